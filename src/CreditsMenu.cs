@@ -1,0 +1,6 @@
+public class CreditsMenu : Menu
+{
+	public CreditsMenu()
+	{
+	}
+}

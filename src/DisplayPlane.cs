@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DisplayPlane : MonoBehaviour
+{
+	public DisplayPlane()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void FixedUpdate()
+	{
+		base.transform.Rotate(0f, 1f, 0f, Space.Self);
+	}
+}

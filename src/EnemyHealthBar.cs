@@ -1,0 +1,81 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EnemyHealthBar : MonoBehaviour
+{
+	public Canvas canvas;
+
+	public Image OnScreenSprite;
+
+	public bool displayOnScreen;
+
+	private Image onSprite;
+
+	public float fillPercent;
+
+	private Rect centerRect;
+
+	private Vector3 screenCenter = new Vector3(Screen.width, Screen.height, 0f) * 0.5f;
+
+	private Vector3 offScreen = new Vector3(-100f, -100f, 0f);
+
+	public EnemyHealthBar()
+	{
+	}
+
+	public void Start()
+	{
+		if (OnScreenSprite != null)
+		{
+			onSprite = Object.Instantiate(OnScreenSprite, offScreen, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+			onSprite.rectTransform.SetParent(canvas.transform);
+		}
+		centerRect.width = Screen.width / 2;
+		centerRect.height = Screen.height / 2;
+		centerRect.position = new Vector2(screenCenter.x - centerRect.width / 2f, screenCenter.y - centerRect.height / 2f);
+	}
+
+	private void Update()
+	{
+		if (onSprite != null)
+		{
+			PlaceIndicator();
+			onSprite.fillAmount = fillPercent;
+		}
+	}
+
+	public void DeleteIndicator()
+	{
+		if (onSprite != null)
+		{
+			Object.Destroy(onSprite);
+		}
+	}
+
+	private void PlaceIndicator()
+	{
+		Vector3 vector = Camera.main.WorldToScreenPoint(base.transform.position);
+		if (vector.z < -0.8f && onSprite != null)
+		{
+			onSprite.rectTransform.position = offScreen;
+		}
+		else if (vector.z > 0f && vector.x < (float)Screen.width && vector.x > 0f && vector.y < (float)Screen.height && vector.y > 0f)
+		{
+			if (displayOnScreen)
+			{
+				if (onSprite != null)
+				{
+					onSprite.rectTransform.position = vector;
+				}
+			}
+			else if (onSprite != null)
+			{
+				onSprite.rectTransform.position = offScreen;
+			}
+		}
+		else if (onSprite != null)
+		{
+			onSprite.rectTransform.position = offScreen;
+		}
+	}
+}

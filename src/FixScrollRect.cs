@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class FixScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IEventSystemHandler, IScrollHandler
+{
+	public ScrollRect MainScroll;
+
+	public FixScrollRect()
+	{
+	}
+
+	public void Start()
+	{
+		if (MainScroll == null)
+		{
+			Transform parent = base.transform.parent;
+			Transform parent2 = parent.transform.parent;
+			Transform parent3 = parent2.transform.parent;
+			MainScroll = parent3.GetComponent<ScrollRect>();
+		}
+	}
+
+	public void OnBeginDrag(PointerEventData eventData)
+	{
+		MainScroll.OnBeginDrag(eventData);
+	}
+
+	public void OnDrag(PointerEventData eventData)
+	{
+		MainScroll.OnDrag(eventData);
+	}
+
+	public void OnEndDrag(PointerEventData eventData)
+	{
+		MainScroll.OnEndDrag(eventData);
+	}
+
+	public void OnScroll(PointerEventData data)
+	{
+		MainScroll.OnScroll(data);
+	}
+}

@@ -1,0 +1,16 @@
+/*
+ * Whenever enabled, moves its object to last sibling, drawing it above siblings.
+ */
+using UnityEngine;
+
+public class MoveToFront : MonoBehaviour
+{
+    public MoveToFront()
+    {
+    }
+
+    void OnEnable()
+    {
+        transform.SetAsLastSibling();
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+[Serializable]
+public class PilotLevelInfo
+{
+	public string[] skillNames;
+
+	public string[] skillDescriptions;
+
+	public PilotLevelInfo()
+	{
+	}
+}

@@ -1,0 +1,17 @@
+/*
+ * Menu subclass whose PlayVideo only logs the requested index.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PilotStoryMenu : Menu
+{
+    public PilotStoryMenu()
+    {
+    }
+
+    public void PlayVideo(int index)
+    {
+        Debug.Log("Playing video at index " + index);
+    }
+}

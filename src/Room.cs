@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Room
+{
+    public string name;
+}

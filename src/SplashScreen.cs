@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+
+public class SplashScreen : MonoBehaviour {
+
+	// Use this for initialization
+	IEnumerator Start () {
+		yield return new WaitForSeconds(1.0f);
+		if(!PlayerPrefs.HasKey("ReplayIntro"))
+        {
+            PlayerPrefs.SetInt("ReplayIntro", 0);
+            SaveDataManager.i.SaveData(); 
+        }
+        yield return new WaitForSeconds(1.0f);
+
+		if(!PlayerPrefs.HasKey("isPlayed"))
+        {
+			PlayerPrefs.SetInt("isPlayed", 1);
+			LoadingScreen.show("IntroVideoScene");
+		}
+		else
+        {
+            LoadingScreen.show("MainMenu");
+		}
+        yield return null;
+	}
+}
