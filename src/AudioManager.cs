@@ -4,7 +4,6 @@
  * a reference.
  */
 using UnityEngine;
-using Dreamteck;
 
 public class AudioManager : MonoBehaviour
 {
@@ -44,7 +43,7 @@ public class AudioManager : MonoBehaviour
         SoundManager.PlaySFX(name,false,0,vol, float.MaxValue, new Vector3(),null, SoundDuckingSetting.DoNotDuck);        
     }
 
-    public static void LoopClip(AudioSource gO, string name, bool tillDestroy){
+    public static void LoopClip(AudioSource gO, string name, bool tillDestroy = true){
         SoundManager.PlaySFXLoop(gO.gameObject, name, tillDestroy);
     }
 

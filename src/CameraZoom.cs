@@ -46,7 +46,7 @@ public class CameraZoom : MonoBehaviour
         midZoom = zoomedInPos.z + (zoomedOutPos.z - zoomedInPos.z)/2;
         // Each weather case sets only the flags it names; other flags keep their animator
         // defaults.
-        if(currentWeather == WeatherComponent.DayNightCycle.DAY){
+        if(currentWeather == WeatherComponent.DayNightCycle.DAY_CIRCLE){
             GetComponent<Animator>().SetBool("isDay", true);
             GetComponent<Animator>().SetBool("isRain", false);
             GetComponent<Animator>().SetBool("looping", true);

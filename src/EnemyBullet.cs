@@ -44,7 +44,7 @@ public class EnemyBullet : Projectile {
             incomingDamage[2] = 1; // id of me
             c.gameObject.SendMessage("TakeDamage", incomingDamage, SendMessageOptions.DontRequireReceiver);
             
-            GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position);
+            GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
             explode.GetComponent<Explosion>().Init(-1, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration);
             
             // reset my velocity
@@ -64,7 +64,7 @@ public class EnemyBullet : Projectile {
             col.gameObject.SendMessage("ReceiveDamage", incomingDamage, SendMessageOptions.DontRequireReceiver);
         }
 
-        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position);
+        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
         explode.GetComponent<Explosion>().Init(-1, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration);
         
         // reset my velocity

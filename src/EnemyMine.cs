@@ -22,7 +22,7 @@ public class EnemyMine : Projectile {
         }
 
         // The explosion prefab name is the current theme followed by the explosion field.
-        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position);
+        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
         explode.GetComponent<Explosion>().Init(-1, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration);
         
         ObjectPool.instance.PoolObject(this.gameObject);

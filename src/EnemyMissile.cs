@@ -58,7 +58,7 @@ public class EnemyMissile : Projectile {
         // Stops the seeking loop so it cannot pick a new target once the missile is pooled.
         StopAllCoroutines();
         
-        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position);
+        GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
         if (col != null) {
             float[] incomingDamage = new float[3];
             incomingDamage[0] = playerIndex;

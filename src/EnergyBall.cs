@@ -225,7 +225,7 @@ public class EnergyBall : Projectile {
             float[] hitData = new float[3];
             hitData[0] = playerIndex;
             hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-            hitData[2] = (int)WeaponType.ENERGYBALL;
+            hitData[2] = (int)WeaponType.ENERGY;
             col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
         }
 

@@ -9,7 +9,7 @@ public class EnergyBallEletricalString : ElectricalLaser {
 
         hitData[0] = playerIndex;
         hitData[1] = Global.CalculateDamage(damage, colliderHit.transform, 0, true);
-        hitData[2] = (int)WeaponType.ENERGYBALLHIT;
+        hitData[2] = (int)WeaponType.ENERGY;
 
         if (colliderHit.CompareTag("Enemy")) {
             colliderHit.gameObject.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
@@ -21,7 +21,7 @@ public class EnergyBallEletricalString : ElectricalLaser {
             float[] hitData2 = new float[3];
             hitData2[0] = playerIndex;
             hitData2[1] = Global.CalculateDamage(damage, colliderHit.transform, 0, true);
-            hitData2[2] = (int)WeaponType.ENERGYBALLHIT;
+            hitData2[2] = (int)WeaponType.ENERGY;
             theParent.gameObject.SendMessage("TakeDamage", hitData2, SendMessageOptions.DontRequireReceiver);
         }
     }

@@ -373,3 +373,19 @@ public enum WingmanType {
 public enum dir {
   Horizontal, Vertical
 }
+
+//DropTypes indexes DropManager's drop percentages, in the order of its DropItem fields.
+public enum DropTypes {
+  BLUEPRINT = 0,
+  CURRENCY = 1,
+  SKINS = 2,
+  DECAL = 3,
+  USEABLEITEM = 4
+}
+
+//DamageType is the kind of hit carried in slot 2 of the hit data.
+public enum DamageType {
+  LASER = 3,
+  DOT = 5,
+  COLLISION = 6
+}

@@ -73,7 +73,7 @@ public class LevelSelectMenu : Menu {
         if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ANDREA) {
             target = Instantiate(andreaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
         }
-        else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ROBERT){ 
+        else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ROB){ 
             target = Instantiate(robMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.EVA){ 

@@ -28,7 +28,7 @@ public class Mine : Projectile {
             float[] hitData = new float[3];
             hitData[0] = playerIndex;
             hitData[1] = Global.CalculateDamage(Dam, col.transform, 0, true);
-            hitData[2] = (int)WeaponType.NORMAL;
+            hitData[2] = (int)WeaponType.MINE;
             //Send that hit data to the bot
             col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
         }

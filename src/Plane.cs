@@ -1659,7 +1659,7 @@ public class Plane : MonoBehaviour
         if (damageValue <= 0)
             damageValue = 0;
 
-        AudioManager.PlayClipByName("Player_Hit");
+        AudioManager.PlayClipByName("Player_Hit", SoundManager.GetVolumeSFX());
 
         //crit
         if (damageRecieved < 0)

@@ -7,7 +7,6 @@
  * destroys the plane at zero health.
  */
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class Wingman : BaseAI {
     public WingmanType _type;

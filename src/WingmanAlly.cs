@@ -111,7 +111,7 @@ public class WingmanAlly : Wingman {
 
        
             //Set up special weapons
-            if (myPilot.pilot == CharacterTypes.ROB)
+            if (myPilot.pilot == Characters.ROB)
             {
                 robsWeapons[0].type = WeaponType.BULLET;
                 robsWeapons[0].Init(playerIndex, rateOfFireMod, colDamage / 2, 0);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Rewired.Integration.UnityUI;
 using UnityEngine.EventSystems;
 
 public class WingmanUpgradesMenu : Menu

@@ -1,0 +1,8 @@
+namespace JaltaVan.Shared {
+  /// <summary>
+  /// Answers questions about files on disk.
+  /// </summary>
+  public interface IIOHelper {
+    bool FileExists(string file);
+  }
+}
