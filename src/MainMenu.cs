@@ -113,7 +113,7 @@ public class MainMenu : Menu {
 
 	public void SetPlaneModel(){
 		//searches plane collection and instantiates the appropriate model
-        currentPreset = SaveDataManager.i.save.selectedPlane;
+        currentPreset = SaveDataManager.i.save.selectedPreset;
         currentPreset = Mathf.Clamp(currentPreset, 0, 19);
         PlaneType type = PlaneCollection.i.stats[currentPreset].type;
         if (model != null)
@@ -497,7 +497,7 @@ public class MainMenu : Menu {
 		}
 
 
-		for (int i = currentPreset+1; i <= System.Enum.GetNames(typeof(PlaneType)).Length-1; i ++ ) {
+		for (int i = currentPreset+1; i <= PlaneCollection.i.stats.Count-1; i ++ ) {
 			if (PlaneCollection.i.stats[i].level >= 1) {
 				currentPreset = i;
 				currentPreset = Mathf.Clamp (currentPreset, 0, PlaneCollection.i.stats.Count-1);

@@ -115,6 +115,7 @@ public class PlaneCollection : MonoBehaviour
             planeStats.wings = planeDefaultStats.wings * (blueprintPercents[planeStats.level] / 100f);
             planeStats.selectedTheme = planeDefaultStats.selectedTheme;
             planeStats.skins = new List<Skin>();
+            planeStats.decals = new List<DecalType>();
             stats.Add(planeStats);
         }
         UpgradePlane(rand);

@@ -418,6 +418,7 @@ public class PlanesMenu : Menu
         if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 24)
         {
             wingmanUpgrades[2].transform.gameObject.SetActive(true);
+            wingmanUpgrades[3].transform.gameObject.SetActive(true);
 
             if (PlaneCollection.i.stats[currentIndex].hunterUpgrade2 != 0)
                 wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].hunterUpgrade2 - 38];

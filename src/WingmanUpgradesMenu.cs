@@ -76,6 +76,7 @@ public class WingmanUpgradesMenu : Menu
         if (PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == 24)
         {
             wingmanUpgrades[2].gameObject.transform.gameObject.SetActive(true);
+            wingmanUpgrades[3].gameObject.transform.gameObject.SetActive(true);
             if (PlaneCollection.i.stats[menu.currentIndex].hunterUpgrade2 != 0)
             {
                 wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[menu.currentIndex].hunterUpgrade2 - 38];

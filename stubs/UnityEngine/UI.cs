@@ -81,15 +81,34 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		bool on;
 
+		public ToggleGroup group;
+
+		// In an active group a toggle turned on turns the others off first; the last one on stays on unless allowSwitchOff.
 		public bool isOn
 		{
 			get { return on; }
-			set { if (on == value) return; on = value; onValueChanged.Invoke(on); }
+			set
+			{
+				if (on == value) return;
+				on = value;
+				if (group != null && IsActive() && (on || !group.allowSwitchOff && !Array.Exists(group.Toggles(), t => t.on)))
+				{
+					on = true;
+					foreach (var t in group.Toggles()) if (t != this) t.isOn = false;
+				}
+				onValueChanged.Invoke(on);
+			}
 		}
 
 		void Flip() { if (IsActive() && IsInteractable()) isOn = !isOn; }
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Flip(); }
 		public virtual void OnSubmit(BaseEventData eventData) { Flip(); }
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		public bool allowSwitchOff;
+		internal Toggle[] Toggles() { return Array.FindAll(FindObjectsOfType<Toggle>(), t => t.group == this && t.IsActive()); }
 	}
 
 	public class Slider : Selectable
