@@ -59,8 +59,13 @@ public static class Program
 				case "quit": return false;
 				case "frames": Frames(Int(a[1])); break;
 				case "seconds": Frames((int)Math.Round(float.Parse(a[1], IC) * 60)); break;
-				case "press": if (a.Length > 2) n = Int(a[2]); Hold(() => Rewired.ReInput.Hold(a[1], n)); break;
-				case "axis": if (a.Length > 3) n = Int(a[3]); var v = float.Parse(a[2], IC); Hold(() => Rewired.ReInput.HoldAxis(a[1], v, n)); break;
+				case "press": var pn = Numbers(a, 1); if (pn.Length > 0) n = (int)pn[0]; Hold(() => Rewired.ReInput.Hold(Action(a, pn), n)); break;
+				case "axis":
+					var an = Numbers(a, 2);
+					if (an.Length == 0) throw new Bad("want axis ACTION VALUE [N]");
+					if (an.Length > 1) n = (int)an[1];
+					Hold(() => Rewired.ReInput.HoldAxis(Action(a, an), an[0], n));
+					break;
 				case "key":
 					if (a.Length > 2) n = Int(a[2]);
 					if (!Enum.TryParse(a[1], true, out KeyCode k) || int.TryParse(a[1], out _)) throw new Bad("no key " + a[1]);
@@ -93,6 +98,16 @@ public static class Program
 	}
 
 	static int Int(string s) { return int.Parse(s, IC); }
+
+	/// <summary>Up to max numbers at the end of a command line (an action name may hold spaces: "Roll Left").</summary>
+	static float[] Numbers(string[] a, int max)
+	{
+		int i = a.Length;
+		while (i > 2 && a.Length - i < max && float.TryParse(a[i - 1], NumberStyles.Float, IC, out _)) i--;
+		return a.Skip(i).Select(x => float.Parse(x, IC)).ToArray();
+	}
+
+	static string Action(string[] a, float[] numbers) { return string.Join(" ", a.Skip(1).Take(a.Length - 1 - numbers.Length)); }
 
 	static void Hold(Action a)
 	{

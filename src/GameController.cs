@@ -75,7 +75,6 @@ public static class GameController
         isPaused = false;
         isGameOver = false;
         yValue = 50f;
-        isHardcore = false;
         leveledUp = false;
 
         dodgeChance = 0f;

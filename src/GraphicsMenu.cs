@@ -43,7 +43,6 @@ public class GraphicsMenu : Menu {
 
 	public void PreviousResolution() {
 		selectedResolution--;
-		selectedResolution = Mathf.Clamp(selectedResolution, 0, resolutions.Length - 1);
 		SetResolution(selectedResolution);
 		SetResolutionText();
 	}

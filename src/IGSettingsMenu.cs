@@ -97,6 +97,8 @@ public class IGSettingsMenu : Menu
     }
 
     public void ReplayIntro(){
+        PlayerManager.Instance.PauseGame(false);
+        PlayerPrefs.SetInt("ReplayIntro", 1);
         LoadingScreen.show("IntroVideoScene");
     }
 

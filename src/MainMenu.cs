@@ -54,6 +54,7 @@ public class MainMenu : Menu {
 
 	public void Start(){
 		p = Rewired.ReInput.players.GetPlayer (0);
+		GameController.isHardcore = false;
 		currentPilot = SaveDataManager.i.save.selectedPilot;
         currentPreset = SaveDataManager.i.save.selectedPlane;
 		if (MenuManager.Instance.CurrentMenu == this) {

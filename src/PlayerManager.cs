@@ -573,6 +573,7 @@ public class PlayerManager : MonoBehaviour
                 player.GetComponent<Pilot>().SavePilot();
             }
         }
+        SaveDataManager.i.SaveData();
 
         if (ObjectiveManager.i.activeObjectiveIndex == 0)
         {

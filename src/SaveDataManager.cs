@@ -22,6 +22,7 @@ public class SaveDataManager : MonoBehaviour
         if(shouldSaveFirst)
             SaveData();//create Save file if none
 		LoadData();
+		LoadGraphicsSettings();
     }
 
     public void Update(){

@@ -57,7 +57,7 @@ public static class BootScene
 		});
 		var u = new UnlockContent();
 		u.isPilotUnlocked = Fill(6, i => new Content { name = ((Characters)i).ToString(), isUnlocked = i < 2 });
-		u.isUpgradeUnlocked = Fill(20, i => new Content { name = ((UpgradeType)i).ToString(), isUnlocked = i == 0 });
+		u.isUpgradeUnlocked = Fill(35, i => new Content { name = ((UpgradeType)i).ToString(), isUnlocked = i == 0 });
 		u.isWeaponUnlocked = Fill(12, i => new Content { isUnlocked = i % 4 == 0 });
 		u.isWingmanUpgradeUnlocked = Fill(9, i => new Content { name = i < 6 ? ((UpgradeType)(38 + i)).ToString() : "" });
 		u.isMapUnlocked[0] = true;
@@ -134,11 +134,17 @@ public static class BootScene
 			p.skill1Points = p.skill2Points = p.skill3Points = p.playerLives = -1;
 			p.allyPilots = new Characters[0];
 			p.allySlot = new GameObject[0];
-			p.tagTeamPilots = new TagTeamSetup[0];
+			bool tag = i == 61;
+			p.tagTeamPilots = Fill(2, t => new TagTeamSetup
+			{
+				tagTeamPilot = tag ? (Characters)(t + 1) : Characters.NONE, skill1PointsTagTeam = -1, skill2PointsTagTeam = -1, skill3PointsTagTeam = -1
+			});
+			if (tag) k.Modifiers.Add(Conditions.GameplayModifiers.TAG_TEAM);
+			if (lvl) g.AddComponent<PilotDialogueComponent>().path = "Level" + i;
 			g.AddComponent<WeatherComponent>().dayNight = (WeatherComponent.DayNightCycle)(3 + i % 3);
 			var lo = g.AddComponent<LoadoutComponent>();
 			lo.objectiveLoadout = new PlaneStats { speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
-			lo.tagTeamObjectiveLoadout = new PlaneStats[0];
+			lo.tagTeamObjectiveLoadout = Fill(2, t => new PlaneStats { type = PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 });
 			var r = g.AddComponent<RewardsComponent>();
 			if (lvl && i % 10 == 0 && i >= 20 && i <= 50) r.pilotUnlocked = (Characters)(i / 10);
 			if (lvl && i % 4 == 0) r.modifierUnlocked = i / 4 - 1;

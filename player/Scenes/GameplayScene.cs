@@ -1,11 +1,12 @@
 // The Gameplay Scene: the managers, PlayerManager with the player plane, the camera rig, weather and landscape, and the
 // canvas with the briefing, pre-game, HUD, pause, sim completed/failed and game over menus.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static Build;
 
-public static class GameplayScene
+public static partial class GameplayScene
 {
 	public static void Build()
 	{
@@ -30,8 +31,17 @@ public static class GameplayScene
 		pool.amountToBuffer = new int[0];
 		PoolPrefabs();
 		var dm = Add<DropManager>("DropManager");
-		dm.blueprints = Drop(); dm.currency = Drop(); dm.skins = Drop(); dm.decals = Drop(); dm.useableItems = Drop();
-		dm.dropPercentages = new float[5]; dm.bossDropPercentages = new float[5];
+		var bp = Prefab("Blueprint");
+		bp.tag = "Blueprint";
+		var bc = Add<SphereCollider>(bp);
+		bc.isTrigger = true;
+		bc.radius = 5;
+		var db = Add<DroppedBlueprint>(bp);
+		db.pickupPrefab = Prefab("BlueprintPickup");
+		Add<SetLifeSpan>(db.pickupPrefab).timer = 1;
+		dm.blueprints = Drop(bp); dm.currency = Drop(); dm.skins = Drop(); dm.decals = Drop(); dm.useableItems = Drop();
+		dm.dropPercentages = new float[] { 100, 0, 0, 0, 0 }; dm.bossDropPercentages = new float[5];
+		dm.minionDropChance = 20;
 		var plane = Planes();
 
 		var pm = Add<PlayerManager>("PlayerManager");
@@ -80,9 +90,9 @@ public static class GameplayScene
 		// briefing and end dialogue
 		var d = dc.transform;
 		dc.menuManager = mgr; dc.objectiveScreen = pre; dc.gameOverMenu = go; dc.camAnimator = camAnim;
-		dc.messages = new System.Collections.Generic.List<DialogueMessage>();
-		dc.sucessMessages = new System.Collections.Generic.List<DialogueMessage>();
-		dc.failureMessages = new System.Collections.Generic.List<DialogueMessage>();
+		dc.messages = new List<DialogueMessage>();
+		dc.sucessMessages = new List<DialogueMessage>();
+		dc.failureMessages = new List<DialogueMessage>();
 		var typer = Add<TextTyper>(Txt("Text", d).gameObject);
 		typer.parentMenu = dc; typer.pilot = Img("Pilot", d); typer.background = Img("Background", d);
 		dc.nextButton = Btn("Next", d, dc.NextMessageButton).gameObject;
@@ -136,7 +146,7 @@ public static class GameplayScene
 		hud.haydeMedals = medals("Hayde"); hud.hinaMedals = medals("Hina"); hud.silMedals = medals("Sil");
 		hud.WaveCounter = Obj("Wave", h, false);
 		hud.waveNum = Txt("Number", hud.WaveCounter.transform);
-		hud.InGamePopups = Fill(8, i => Obj("Popup" + i, h, false));
+		hud.InGamePopups = Fill(9, i => Obj("Popup" + i, h, false));
 		hud.InGamePopups[7].AddComponent<AudioSource>();
 
 		var pt = pause.transform;
@@ -160,13 +170,13 @@ public static class GameplayScene
 
 		var it = Txt("Text", igd.transform);
 		igd.menuManager = mgr; igd.hud = hud;
-		igd.startMessages = new System.Collections.Generic.List<IGDialogueMessage>();
-		igd.playerHealthMessages = new System.Collections.Generic.List<IGDialogueMessage>();
-		igd.enemyHealthMessages = new System.Collections.Generic.List<IGDialogueMessage>();
+		igd.startMessages = new List<IGDialogueMessage>();
+		igd.playerHealthMessages = new List<IGDialogueMessage>();
+		igd.enemyHealthMessages = new List<IGDialogueMessage>();
 		var igt = Add<InGameTextTyper>(it.gameObject);
 		igt.parentMenu = igd; igt.pilot = Img("Pilot", igd.transform);
 		var tt = tut.transform;
-		tut.tutorial = new System.Collections.Generic.List<TutorialMessage>();
+		tut.tutorial = new List<TutorialMessage>();
 		tut.menuManager = mgr; tut.hud = hud;
 		tut.emptySprite = Spr("Empty");
 		tut.topGlyphObject = Obj("TopGlyph", tt, false); tut.bottomGlyphObject = Obj("BottomGlyph", tt, false);
@@ -235,7 +245,10 @@ public static class GameplayScene
 		return g;
 	}
 
-	static DropItem Drop() { return new DropItem { prefabs = new GameObject[0], minionProbabilities = new float[0], bossProbabilities = new float[0] }; }
+	static DropItem Drop(params GameObject[] p)
+	{
+		return new DropItem { prefabs = p, minionProbabilities = Fill(p.Length, _ => 100f), bossProbabilities = Fill(p.Length, _ => 100f) };
+	}
 
 	/// <summary>The projectiles, hits, wingmen and enemy projectiles ObjectPool loads by path, as plain prefabs.</summary>
 	static void PoolPrefabs()
@@ -392,14 +405,14 @@ public static class GameplayScene
 		go.Upgrades = Fill(35, i => new WindowStat { Name = ((UpgradeType)i).ToString(), Description = "" });
 		go.Weapons = Fill(12, i => new WindowStat { Name = sm.weaponIcons[i].name, Description = "" });
 		go.WingmanUpgrades = Fill(6, i => new WindowStat { Name = ((UpgradeType)(38 + i)).ToString(), Description = "" });
-		var opts = Fill(3, i => Btn("Option" + i, u, () => go.SelectUpgrade(i)));
+		go.upgradeConfirmWindow = Btn("Continue", u, go.CloseUpgradeWindow);
+		go.upgradeConfirmbutton = go.upgradeConfirmWindow;
+		var opts = Fill(3, i => Btn("Option" + i, u, () => { go.SelectUpgrade(i); go.upgradeConfirmbutton.interactable = true; }));
 		go.upgradebuttons = opts;
 		go.button1 = opts[0].gameObject;
 		go.Names = Fill(3, i => Txt("Name", opts[i].transform));
 		go.Descriptions = Fill(3, i => Txt("Description", opts[i].transform));
 		go.Sprites = Fill(3, i => Img("Icon", opts[i].transform));
-		go.upgradeConfirmWindow = Btn("Continue", u, go.CloseUpgradeWindow);
-		go.upgradeConfirmbutton = go.upgradeConfirmWindow;
 		go.confirmationPopup = Obj("Unlocked", u, false);
 
 		go.BlueprintPage = Obj("Blueprint", t, false);

@@ -122,7 +122,6 @@ public static class HangarScene
 		pl.UpgradesButton = Btn("Upgrades", lt, () => { pl.ToggleSubMenu(su.gameObject); pl.OpenWeaponsPage(); su.LoadUpgrades(); }).gameObject;
 		pl.WingmenButton = Btn("Wingmen", lt, () => { pl.ToggleSubMenu(wm.gameObject); pl.OpenWeaponsPage(); wm.LoadUpgrades(); }).gameObject;
 		bs.prevSelected = Btn("Blueprint", lt, () => { pl.ToggleSubMenu(bs.gameObject); pl.OpenWeaponsPage(); bs.Load(); });
-		pl.weaponsPage = wu.gameObject;
 
 		// Weapon page: a row a weapon (equips in slot one) with its slot-two button, shown with dual weaponry.
 		var wt = wu.transform;

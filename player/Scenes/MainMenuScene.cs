@@ -36,6 +36,10 @@ public static class MainMenuScene
 		var ls = Menu<LevelSelectMenu>("LevelSelect", c);
 		var cg = Menu<CustomGamesScreen>("CustomGames", c);
 		var st = Menu<SettingsMenu>("Settings", c);
+		var lb = Menu<LeaderboardMenu>("Leaderboard", c);
+		lb.gameObject.SetActive(false); // woken by its button: its Update refreshes the Steam rows every frame
+		var cr = Menu<CreditsMenu>("Credits", c);
+		var ps = Menu<PilotStoryMenu>("PilotStory", c);
 
 		var m = mm.transform;
 		mm.planePilotObject = pp;
@@ -131,7 +135,7 @@ public static class MainMenuScene
 		cg.modelPos = Obj("ModelPos", cp.transform).transform;
 		cg.loadedData = BootScene.NewCustomData();
 		cg.modifiers = Fill(15, i => new Modifier { name = mods[i].ToString(), description = "", percent = 10, mod = mods[i], img = Spr(mods[i].ToString()) });
-		cg.maxMaps = 6;
+		cg.maxMaps = 8; // NextMap walks up to index maxMaps - 3: 8 reaches all six maps
 		cg.mapNames = Fill(6, i => ((Environments)i).ToString());
 		cg.mapImgs = Sprs(cg.mapNames);
 		var mp = Obj("MapPanel", ct, false).transform;
@@ -149,6 +153,12 @@ public static class MainMenuScene
 		cg.mapSize[1].onValueChanged.AddListener(v => { if (v) cg.SetLargeMapSize(); });
 		cg.timeToggles = Toggles("Time", mp, 5);
 		cg.weatherToggles = Toggles("Weather", mp, 5);
+		var themes = Toggles("Theme", mp, 4);
+		foreach (var g in new[] { cg.mapSize, cg.timeToggles, cg.weatherToggles, themes })
+		{
+			var tg = mp.gameObject.AddComponent<ToggleGroup>();
+			foreach (var t in g) t.group = tg;
+		}
 		cg.modifierToggles = Toggles("Modifier", op, 15);
 		cg.enemyGroup = Toggles("Enemy", ep, 6);
 		for (int i = 0; i < 15; i++)
@@ -156,6 +166,7 @@ public static class MainMenuScene
 			int k = i;
 			if (k < 5) cg.timeToggles[k].onValueChanged.AddListener(v => cg.SelectTime(k));
 			if (k < 5) cg.weatherToggles[k].onValueChanged.AddListener(v => cg.SelectWeather(k));
+			if (k < 4) themes[k].onValueChanged.AddListener(v => { if (v) cg.SelectTheme(k); });
 			if (k < 6) cg.enemyGroup[k].onValueChanged.AddListener(v => { cg.SelectEnemy(k); cg.ToggleEnemy(v); });
 			cg.modifierToggles[k].onValueChanged.AddListener(v => { cg.SetSelectedModifier(k); cg.ToggleModifier(v); });
 		}
@@ -168,19 +179,31 @@ public static class MainMenuScene
 		Btn("Play", ct, cg.SetUpCustomGame);
 		Btn("Back", ct, cg.ExitButton);
 
-		var tt = st.transform;
-		st.music = Add<Slider>("Music", tt);
-		st.sfx = Add<Slider>("Sfx", tt);
-		st.zoom = Add<Toggle>("Zoom", tt);
-		st.brake = Add<Toggle>("Brake", tt);
-		st.special = Add<Toggle>("Special", tt);
-		st.startingButton = st.music.gameObject;
-		st.settingsButton = sb;
-		st.mainMenu = mm;
-		st.map = Add<Rewired.UI.ControlMapper.ControlMapper>("ControlMapper", tt);
-		st.quickSelect = mm.nextButton.gameObject;
-		st.quickSelectPrev = mm.prevButton.gameObject;
-		Btn("Back", tt, st.ExitButton);
+		Action<Menu, GameObject> open = (menu, sel) => { mgr.ShowMenu(menu); EventSystem.current.SetSelectedGameObject(sel); };
+		var bt = lb.transform;
+		var rows = Fill(10, i => Obj("Row" + (i + 1), bt).transform);
+		lb.names = Fill(10, i => Txt("Name", rows[i]));
+		lb.scores = Fill(10, i => Txt("Score", rows[i]));
+		var gb = Btn("Global", bt, lb.GetGlobalLeaderboard).gameObject;
+		Btn("Friends", bt, lb.GetFriendsLeaderboard);
+		Btn("Local", bt, lb.GetLocalLeaderboard);
+		Btn("Back", bt, lb.ExitButton);
+		lb.mainMenu = mm;
+		lb.thingsToReEnable = new[] { pp };
+		lb.LeaderboardButton = Btn("Leaderboard", m, () =>
+		{
+			lb.gameObject.SetActive(true);
+			open(lb, gb);
+			pp.SetActive(false);
+			lb.GetGlobalLeaderboard();
+		}).gameObject;
+		Txt("Title", cr.transform, "Credits");
+		var cb = Btn("Back", cr.transform).gameObject;
+		var crb = Btn("Credits", m, () => open(cr, cb)).gameObject;
+		cb.GetComponent<Button>().onClick.AddListener(() => open(mm, crb));
+		var videos = Fill(6, i => Btn(((Characters)i).ToString(), ps.transform, () => ps.PlayVideo(i)).gameObject);
+		var psb = Btn("PilotStory", m, () => open(ps, videos[0])).gameObject;
+		Btn("Back", ps.transform, () => open(mm, psb));
 
 		mgr = cv.AddComponent<MenuManager>();
 		mgr.CurrentMenu = mm;
@@ -193,5 +216,6 @@ public static class MainMenuScene
 		mgr.customplane = cp;
 		mgr.custombutton = cg.startingButton;
 		ls.manager = cg.manager = st.manager = mgr;
+		SettingsMenus.InMainMenu(st, mm, sb, mgr);
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for Facepunch.Steamworks (the legacy 0.x client API): a Steam client that is always
 // valid for one local user, and leaderboards kept on this machine in a text file per board
 // (Application.dataPath/steam_leaderboard_<name>.txt, one "score<TAB>name" line per user), so they
-// survive runs. A fetch is answered at the client's next Update(), as Steam answers later.
+// survive runs. A fetch is answered at the client's second Update() after it, as Steam answers
+// later, so the query runs for a frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +66,7 @@ namespace Facepunch.Steamworks
 		readonly string name;
 		readonly Client.LeaderboardSortMethod sort;
 		RequestType pendingType;
-		int pendingStart, pendingEnd;
+		int pendingStart, pendingEnd, wait;
 
 		internal Leaderboard(Client client, string name, Client.LeaderboardSortMethod sort)
 		{
@@ -115,20 +116,21 @@ namespace Facepunch.Steamworks
 
 		/// <summary>Global: ranks start..end (1-based, inclusive). GlobalAroundUser: start..end are
 		/// offsets from the user's entry, the window moved to stay inside the board (none if the user
-		/// has no entry). Friends: the user alone here. Results come at the client's next Update().</summary>
+		/// has no entry). Friends: the user alone here. Results come at the client's second Update().</summary>
 		public bool FetchScores(RequestType type, int start, int end)
 		{
 			if (!client.IsValid) return false;
 			pendingType = type;
 			pendingStart = start;
 			pendingEnd = end;
+			wait = 2;
 			IsQuerying = true;
 			return true;
 		}
 
 		internal void Answer()
 		{
-			if (!IsQuerying) return;
+			if (!IsQuerying || --wait > 0) return;
 			IsQuerying = false;
 			var list = Load();
 			int me = list.FindIndex(e => e.Name == client.Username);

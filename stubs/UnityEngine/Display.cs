@@ -1,5 +1,6 @@
 // Stand-in for Unity's display settings: Screen (a fixed list of resolutions), Resolution, QualitySettings
-// (six fixed levels), AnisotropicFiltering and Cursor. They keep the values set; nothing is shown.
+// (six fixed levels), AnisotropicFiltering and Cursor. They keep the values set; nothing is shown. As Unity's player does,
+// the screen size and the quality level are also kept in PlayerPrefs, so the next run starts with them.
 namespace UnityEngine
 {
 	public struct Resolution
@@ -26,8 +27,14 @@ namespace UnityEngine
 		{
 			current = new Resolution(width, height, preferredRefreshRate > 0 ? preferredRefreshRate : 60);
 			fullScreen = fullscreen;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", width);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
 		}
-		internal static void Reset() { current = modes[3]; fullScreen = true; }
+		internal static void Reset()
+		{
+			current = new Resolution(PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920), PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080), 60);
+			fullScreen = true;
+		}
 	}
 
 	public enum AnisotropicFiltering { Disable = 0, ForceEnable = 2 }
@@ -42,12 +49,16 @@ namespace UnityEngine
 		public static int maxQueuedFrames { get; set; } = 2;
 		public static int vSyncCount { get; set; } = 1;
 		public static int GetQualityLevel() => level;
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, Levels - 1); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+		{
+			level = Mathf.Clamp(index, 0, Levels - 1);
+			PlayerPrefs.SetInt("UnityGraphicsQuality", level);
+		}
 		public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level + 1, applyExpensiveChanges); }
 		public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(level - 1, applyExpensiveChanges); }
 		internal static void Reset()
 		{
-			level = Levels - 1; anisotropicFiltering = AnisotropicFiltering.Disable; antiAliasing = 0; maxQueuedFrames = 2; vSyncCount = 1;
+			level = PlayerPrefs.GetInt("UnityGraphicsQuality", Levels - 1); anisotropicFiltering = AnisotropicFiltering.Disable; antiAliasing = 0; maxQueuedFrames = 2; vSyncCount = 1;
 		}
 	}
 

@@ -42,9 +42,9 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Resources.Reset();
 			Application.dataPath = dataPath;
+			PlayerPrefs.Load();
 			Systems.Reset();
 			Random.InitState(seed);
-			PlayerPrefs.Load();
 		}
 
 		// The root objects of the loaded scene(s), DontDestroyOnLoad ones included, in creation order.
