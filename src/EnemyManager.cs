@@ -137,10 +137,6 @@ public class EnemyManager : MonoBehaviour
                 canSpawn = true;
             }
         }
-        else
-        {
-            canSpawn = true;
-        }
     }
 
     public void SpawnLewisClones(Transform pos)
@@ -180,7 +176,7 @@ public class EnemyManager : MonoBehaviour
                 enemy.GetComponent<EnemyHealthBar>().canvas = canvas;
                 enemy.GetComponent<EnemyHealthBar>().enabled = true;
         }
-        if (enemy.GetComponent<HunterType>() || enemy.GetComponent<RoamingType>())
+        if (enemy.GetComponent<HunterType>() || enemy.GetComponent<RoamingType>() || enemy.GetComponent<RacingType>())
         {
             enemy.name = "Enemy_" + prefab.name;
             enemies.Add(enemy);

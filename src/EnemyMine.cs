@@ -18,7 +18,7 @@ public class EnemyMine : Projectile {
     public override void DealDamage() {
         base.DealDamage();
         if (col != null) {
-            SendMessage("ReceiveDamage", Global.CalculateDamage(_damage, col.transform, _critChance, true), SendMessageOptions.DontRequireReceiver);
+            col.gameObject.SendMessage("ReceiveDamage", new float[] { playerIndex, Global.CalculateDamage(_damage, col.transform, _critChance, true), (int)_weapType }, SendMessageOptions.DontRequireReceiver);
         }
 
         // The explosion prefab name is the current theme followed by the explosion field.

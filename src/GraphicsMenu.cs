@@ -43,6 +43,7 @@ public class GraphicsMenu : Menu {
 
 	public void PreviousResolution() {
 		selectedResolution--;
+		selectedResolution = Mathf.Clamp(selectedResolution, 0, resolutions.Length - 1);
 		SetResolution(selectedResolution);
 		SetResolutionText();
 	}

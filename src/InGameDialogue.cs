@@ -79,6 +79,7 @@ public class InGameDialogue : Menu
             if (messageIndex >= message.Count)
             {
                 FinishedDialogue();
+                yield break;
             }
             else
             {

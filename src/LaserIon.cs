@@ -22,7 +22,7 @@ public class LaserIon : Projectile
     {
         base.DealDamage();       
         if(col != null)
-            SendMessage("ReceiveDamage", Global.CalculateDamage(_damage, col.transform, _critChance, true), SendMessageOptions.DontRequireReceiver);       
+            col.gameObject.SendMessage("ReceiveDamage", new float[] { playerIndex, Global.CalculateDamage(_damage, col.transform, _critChance, true), (int)_weapType }, SendMessageOptions.DontRequireReceiver);       
 
         // The pool key is the current theme's name followed by the explosion name, so each theme
         // needs its own pooled explosion.

@@ -223,13 +223,13 @@ public class HangarTests
 		string u = "click Canvas/Planes/UpgradesPage/";
 		string[] run = InHangar(NewSave(Unlocks), "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Upgrades; frames 2; "
 			+ u + "MULTIDIRECTIONALGUN/Slots/SlotOne; frames 1; screen; " + u + "DUALWEAPONRY/Slots/SlotTwo; frames 1; screen; "
-			+ u + "AFTERBURNERS/Slots/SlotOne; " + u + "AFTERBURNERS/Slots/SlotTwo; frames 1; screen").Split("scene: ");
+			+ u + "AFTERBURNERS/Slots/SlotTwo; " + u + "AFTERBURNERS/Slots/SlotOne; frames 1; screen").Split("scene: ");
 		Assert.Contains("UpgradesPage/Loadout/Upgrade1: sprite MULTIDIRECTIONALGUN", run[1]);
 		Assert.Contains("UpgradesPage/Loadout/Upgrade2: sprite MULTIDIRECTIONALGUN", run[1]);
 		Assert.Contains("UpgradesPage/Loadout/Upgrade1: sprite NONE", run[2]);
 		Assert.Contains("UpgradesPage/Loadout/Upgrade2: sprite DUALWEAPONRY", run[2]);
-		Assert.Contains("UpgradesPage/Loadout/Upgrade1: sprite NONE", run[3]);
-		Assert.Contains("UpgradesPage/Loadout/Upgrade2: sprite AFTERBURNERS", run[3]);
+		Assert.Contains("UpgradesPage/Loadout/Upgrade1: sprite AFTERBURNERS", run[3]);
+		Assert.Contains("UpgradesPage/Loadout/Upgrade2: sprite NONE", run[3]);
 	}
 
 	[Theory]

@@ -72,6 +72,15 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void ReplayIntroPlaysTheIntroThenReopensTheSettings()
+	{
+		string run = Play.Run(Play.NewData(), Cmds(openSettings, "click Canvas/Settings/ReplayIntro", "frames 1", "screen", "seconds 1", "screen"));
+		Assert.Contains("scene: IntroVideoScene", run);
+		Assert.StartsWith("scene: MainMenu", Play.LastScreen(run));
+		Assert.Contains("selected: Canvas/Settings/Audio", Play.LastScreen(run));
+	}
+
+	[Fact]
 	public void SavedGraphicsSettingsApplyAtTheNextStart()
 	{
 		string data = Play.NewData();
@@ -88,6 +97,7 @@ public class SettingsTests
 		const string g = "click Canvas/Settings/GraphicsPanel/";
 		string run = Play.Run(Play.NewData(), Cmds(openSettings, "click Canvas/Settings/Graphics", "frames 1", Times(6, g + "Resolution/Previous"),
 			"screen", Times(6, g + "Resolution/Next"), g + "Quality/Next", "screen", Times(7, g + "Quality/Previous"), "screen"));
+		Assert.DoesNotContain("IndexOutOfRange", run);
 		string[] s = run.Split("scene: ");
 		Assert.Contains("GraphicsPanel/Resolution: 1280 x 720", s[s.Length - 3]);
 		Assert.Contains("GraphicsPanel/Resolution: 1920 x 1080", s[s.Length - 2]);
@@ -120,5 +130,19 @@ public class SettingsTests
 		string run = Play.Run(data, "frames 1");
 		Assert.Contains("Error: SerializationException: Unexpected type in save data: System.", run);
 		Assert.Contains("[SaveDataManager.Start]", run);
+	}
+
+	[Fact]
+	public void InGameSettingsOpenFromPauseSaveAndReplayIntroUnpausesIntoTheMainMenusSettings()
+	{
+		string data = Play.NewData();
+		string run = Play.Run(data, "seconds 3", "click Canvas/MainMenu/QuickPlay", "seconds 4", "call PlayerManager PlayerManager.PauseGame true",
+			"frames 2", "click Canvas/PauseMenu/Settings", "frames 2", "call Canvas/Settings IGSettingsMenu.MouseControl true", "press UICancel",
+			"frames 2", "screen", "click Canvas/PauseMenu/Settings", "frames 2", "click Canvas/Settings/ReplayIntro", "seconds 1", "screen");
+		Assert.Contains("selected: Canvas/PauseMenu/Settings", run);
+		Assert.True(SaveLoad.Load(Path.Combine(data, "..", "SaveData.kgs")).settings.mouseAim);
+		Assert.StartsWith("scene: MainMenu", Play.LastScreen(run));
+		Assert.DoesNotContain("Loading...", Play.LastScreen(run));
+		Assert.Contains("selected: Canvas/Settings/Audio", Play.LastScreen(run));
 	}
 }

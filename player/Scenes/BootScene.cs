@@ -16,19 +16,19 @@ public static class BootScene
 		100, 70, 80, 100, 90, 80,  120, 60, 80, 70, 70, 110,  130, 50, 70, 70, 80, 100,  110, 60, 100, 60, 70, 100 };
 
 	// projectiles, damage, secondary damage, seconds between shots, crit %, speed, area radius, area seconds,
-	// lifespan, damage per level, secondary damage per level, fire interval per level, strings
+	// lifespan (a beam's length), damage per level, secondary damage per level, fire interval per level, strings
 	static readonly float[][] weapons = {
 		new float[] { 1, 10, 0, 0.1f, 5, 200, 0, 0, 1, 2, 0, -0.005f, 0 },
-		new float[] { 5, 4, 0, 0.4f, 5, 180, 0, 0, 0.6f, 1, 0, -0.02f, 0 },
+		new float[] { 5, 4, 4, 0.4f, 5, 180, 10, 0.5f, 0.6f, 1, 0, -0.02f, 0 },
 		new float[] { 1, 8, 2, 0.12f, 5, 200, 0, 2, 1, 1.5f, 0.5f, -0.005f, 0 },
 		new float[] { 1, 25, 0, 0.3f, 10, 260, 0, 0, 1.2f, 4, 0, -0.01f, 0 },
-		new float[] { 2, 30, 15, 0.8f, 5, 120, 8, 0, 3, 0, 0, 0, 0 },
-		new float[] { 2, 15, 10, 1, 5, 110, 12, 0, 3, 0, 0, 0, 0 },
+		new float[] { 2, 30, 15, 0.8f, 5, 120, 8, 0.5f, 3, 0, 0, 0, 0 },
+		new float[] { 2, 15, 10, 1, 5, 110, 12, 0.5f, 3, 0, 0, 0, 0 },
 		new float[] { 2, 20, 5, 1, 5, 110, 8, 3, 3, 0, 0, 0, 0 },
-		new float[] { 1, 40, 20, 1.2f, 5, 100, 8, 0, 4, 0, 0, 0, 0 },
-		new float[] { 1, 5, 0, 0.05f, 5, 0, 0, 0, 2, 1, 0, 0, 0 },
+		new float[] { 1, 40, 20, 1.2f, 5, 100, 8, 0.5f, 4, 0, 0, 0, 0 },
+		new float[] { 1, 5, 0, 0.05f, 5, 0, 0, 0, 30, 1, 0, 0, 0 },
 		new float[] { 1, 12, 6, 0.25f, 5, 150, 0, 0, 1.5f, 2, 1, 0, 0 },
-		new float[] { 1, 6, 0, 0.1f, 5, 0, 0, 0, 1.5f, 1, 0, 0, 2 },
+		new float[] { 1, 6, 0, 0.1f, 5, 0, 0, 0, 15, 1, 0, 0, 2 },
 		new float[] { 1, 40, 0, 1, 10, 250, 0, 0, 2, 6, 0, 0, 0 } };
 
 	public static void Build()
@@ -61,6 +61,7 @@ public static class BootScene
 		u.isWeaponUnlocked = Fill(12, i => new Content { isUnlocked = i % 4 == 0 });
 		u.isWingmanUpgradeUnlocked = Fill(9, i => new Content { name = i < 6 ? ((UpgradeType)(38 + i)).ToString() : "" });
 		u.isMapUnlocked[0] = true;
+		u.hinaWingmenLifespanMod = 0.1f; // a super clone lives Special x 0.1 seconds
 		Add<ContentManager>("ContentManager").loadedData = u;
 		Add<WeaponInitializer>("WeaponInitializer").loadedData = new WeaponLoader
 		{
@@ -145,10 +146,14 @@ public static class BootScene
 			var lo = g.AddComponent<LoadoutComponent>();
 			lo.objectiveLoadout = new PlaneStats { speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
 			lo.tagTeamObjectiveLoadout = Fill(2, t => new PlaneStats { type = PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 });
+			foreach (var s in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout)) // no weapon or upgrade forced: the hangar's
+				s.selectedWeapon = s.secondaryWeapon = s.upgradeSlot1 = s.upgradeSlot2 = s.hunterUpgrade1 = s.hunterUpgrade2 = s.shieldUpgrade1 = s.shieldUpgrade2 = -1;
 			var r = g.AddComponent<RewardsComponent>();
 			if (lvl && i % 10 == 0 && i >= 20 && i <= 50) r.pilotUnlocked = (Characters)(i / 10);
 			if (lvl && i % 4 == 0) r.modifierUnlocked = i / 4 - 1;
 			if (lvl && i % 10 == 5 && i < 50) r.mapUnlocked = (Environments)(i / 10 + 1);
 		}
+		GameplayScene.LevelData(om.transform);
+		GameplayScene.Foes(om.transform);
 	}
 }

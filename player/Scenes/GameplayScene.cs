@@ -27,9 +27,8 @@ public static partial class GameplayScene
 		gl.numberPrefab = Popup("DamagePopup"); gl.criticalPrefab = Popup("CritPopup");
 		gl.messPrefab = Popup("MessagePopup"); gl.expPrefab = Popup("ExplosionPopup");
 		var pool = Add<ObjectPool>("ObjectPool");
-		pool.objectPrefabs = new GameObject[32];
+		pool.objectPrefabs = WeaponPrefabs();
 		pool.amountToBuffer = new int[0];
-		PoolPrefabs();
 		var dm = Add<DropManager>("DropManager");
 		var bp = Prefab("Blueprint");
 		bp.tag = "Blueprint";
@@ -39,9 +38,7 @@ public static partial class GameplayScene
 		var db = Add<DroppedBlueprint>(bp);
 		db.pickupPrefab = Prefab("BlueprintPickup");
 		Add<SetLifeSpan>(db.pickupPrefab).timer = 1;
-		dm.blueprints = Drop(bp); dm.currency = Drop(); dm.skins = Drop(); dm.decals = Drop(); dm.useableItems = Drop();
-		dm.dropPercentages = new float[] { 100, 0, 0, 0, 0 }; dm.bossDropPercentages = new float[5];
-		dm.minionDropChance = 20;
+		Drops(dm, bp);
 		var plane = Planes();
 
 		var pm = Add<PlayerManager>("PlayerManager");
@@ -82,6 +79,7 @@ public static partial class GameplayScene
 		var igd = Menu<InGameDialogue>("InGameDialogue", c);
 		var tut = Menu<TutorialManager>("Tutorial", c);
 		var mgr = cv.AddComponent<MenuManager>();
+		SettingsMenus.InGame(c, pause, mgr);
 		mgr.CurrentMenu = dc;
 		Txt("Text", done.transform, "Sim Completed");
 		Txt("Text", fail.transform, "Sim Failed");
@@ -146,7 +144,7 @@ public static partial class GameplayScene
 		hud.haydeMedals = medals("Hayde"); hud.hinaMedals = medals("Hina"); hud.silMedals = medals("Sil");
 		hud.WaveCounter = Obj("Wave", h, false);
 		hud.waveNum = Txt("Number", hud.WaveCounter.transform);
-		hud.InGamePopups = Fill(9, i => Obj("Popup" + i, h, false));
+		hud.InGamePopups = Fill(10, i => Obj("Popup" + i, h, false));
 		hud.InGamePopups[7].AddComponent<AudioSource>();
 
 		var pt = pause.transform;
@@ -189,7 +187,7 @@ public static partial class GameplayScene
 		pm.playerPrefab = plane;
 		pm.canvas = canvas; pm.menuManager = mgr; pm.pauseScreen = pause; pm.hud = hud; pm.gameOver = dc;
 		pm.simCompleted = done; pm.simFailed = fail; pm.simStarted = started;
-		pm.special = Obj("Special", c, false);
+		pm.special = SpecialVideo(c, cam);
 		pm.specialVideos = Fill(6, i => Obj("SpecialVideo" + i, c, false));
 		pm.specialVideoTime = 3;
 		pm.cam = cam;
@@ -211,6 +209,8 @@ public static partial class GameplayScene
 		em.campaignWaves = new[] { new DifficultyWave { numEnemies = 3, timesToExecute = 1, spawnDelay = 2,
 			enemyPrefabs = new[] { new EnemyPrefab { prefab = Enemy(), numberToSpawn = 100, maxAllowedAtATime = 3 } } } };
 		em.probabilityWaves = new DifficultyWaveCampaign[0];
+		Level(pm, em, pool, hud, canvas);
+		Foes(em, pm, pool, rig.transform);
 	}
 
 	/// <summary>A plain hunter: no weapon, dies in one collision with the player.</summary>
@@ -231,7 +231,8 @@ public static partial class GameplayScene
 		ai.deathExplosion = Prefab("EnemyExplosion");
 		Add<SetLifeSpan>(ai.deathExplosion).timer = 2;
 		ai.theWeapon = new EnemyTurret[0];
-		ai.Armor = 20; ai.Power = 10; ai.Wing = 100; ai.speed = 100; ai.scoreValue = 100; ai.expValue = 20; ai.minThrottle = 0.5f;
+		ai.Armor = 20; ai.Power = 10; ai.Wing = 100; ai.speed = 100; ai.scoreValue = 100; ai.expValue = 20; ai.minThrottle = 0.5f; ai.specialPoints = 10;
+		ai.flameParticles = Burns(e.transform);
 		return e;
 	}
 
@@ -243,30 +244,6 @@ public static partial class GameplayScene
 		Txt("Text", g.transform);
 		Add<SetLifeSpan>(g).timer = 1;
 		return g;
-	}
-
-	static DropItem Drop(params GameObject[] p)
-	{
-		return new DropItem { prefabs = p, minionProbabilities = Fill(p.Length, _ => 100f), bossProbabilities = Fill(p.Length, _ => 100f) };
-	}
-
-	/// <summary>The projectiles, hits, wingmen and enemy projectiles ObjectPool loads by path, as plain prefabs.</summary>
-	static void PoolPrefabs()
-	{
-		foreach (var s in new[] { "PlayerProjectiles/Bullets/PAPER/PAPER_Bullet{Default,Flack,Hot,High Impact}",
-			"PlayerProjectiles/Missiles/PAPER/PAPER_Missiles{Default,Cluster,Incendiary,Guided}",
-			"PlayerProjectiles/Lasers/PAPER/PAPER_{LaserBeam,PrismBullet,ElectricalLaser,ChargeLaser}",
-			"Explosion/PAPER/PAPER_{BulletHit,FlackExplosion,HotShot_Burn,MissileExplosion,MissileClusterExplosion,MissileIncendiaryExplosionV2,LaserHitEffect,PrismLaser}",
-			"Wingmen/Wingman_{COMBAT,ROGUE,SHIELD,SUPERCLONE}",
-			"EnemyProjectiles/PAPER/PAPER_{Bullet_Enemy,LaserBeam_Enemy,MissilesDefault_Enemy,MissilesGuided_Enemy}" })
-		{
-			int a = s.IndexOf('{');
-			foreach (var n in s.Substring(a + 1, s.Length - a - 2).Split(','))
-			{
-				var path = s.Substring(0, a) + n;
-				Prefab(path.Substring(path.LastIndexOf('/') + 1), path);
-			}
-		}
 	}
 
 	/// <summary>The player plane prefab (PlayerManager spawns it) and the plane models PlaneSkins loads by type.</summary>

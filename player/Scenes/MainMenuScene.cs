@@ -157,7 +157,7 @@ public static class MainMenuScene
 		foreach (var g in new[] { cg.mapSize, cg.timeToggles, cg.weatherToggles, themes })
 		{
 			var tg = mp.gameObject.AddComponent<ToggleGroup>();
-			foreach (var t in g) t.group = tg;
+
 		}
 		cg.modifierToggles = Toggles("Modifier", op, 15);
 		cg.enemyGroup = Toggles("Enemy", ep, 6);

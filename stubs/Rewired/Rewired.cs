@@ -17,7 +17,8 @@ namespace Rewired
 		struct Span { public int from, to; public float value; }
 
 		static readonly Dictionary<string, List<Span>> holds = new Dictionary<string, List<Span>>();
-		static int seenFrame, lastHeldFrame;
+		static int seenFrame, lastHeldFrame, fixedFrame, prevFixedFrame;
+		static float fixedAt = -1;
 		static readonly Player player0 = new Player();
 		internal static readonly List<InputAction> actions = new List<InputAction>();
 		internal static readonly List<ActionElementMap> keyMaps = new List<ActionElementMap>();
@@ -88,12 +89,14 @@ namespace Rewired
 		static void Sync()
 		{
 			int f = Time.frameCount;
-			if (f < seenFrame) { holds.Clear(); lastHeldFrame = 0; }
+			if (f < seenFrame) { holds.Clear(); lastHeldFrame = fixedFrame = prevFixedFrame = 0; fixedAt = -1; }
 			seenFrame = f;
+			// Input read in FixedUpdate is sampled once a fixed step (Rewired's FixedUpdate loop): note the frame of each.
+			if (Time.inFixedTimeStep && Time.time != fixedAt) { prevFixedFrame = fixedFrame; fixedFrame = f; fixedAt = Time.time; }
 			foreach (var list in holds.Values)
 				list.RemoveAll(s =>
 				{
-					if (s.to >= f - 1) return false;
+					if (s.to >= Math.Min(f - 1, prevFixedFrame)) return false;
 					if (s.value != 0 && s.to > lastHeldFrame) lastHeldFrame = s.to;
 					return true;
 				});
@@ -107,6 +110,9 @@ namespace Rewired
 				if (list[i].from <= frame && frame <= list[i].to) return list[i].value;
 			return 0f;
 		}
+
+		// The frame of the fixed step before the current one (inside a fixed step).
+		internal static int PrevFixedFrame() { Sync(); return prevFixedFrame; }
 
 		// The last frame up to now in which any action was held non-zero, 0 if none.
 		internal static int LastHeldFrame()
@@ -139,10 +145,11 @@ namespace Rewired
 
 		public ControllerHelper controllers { get; } = new ControllerHelper();
 
+		/// <summary>Held now and not at the previous frame; inside a fixed step, not at the previous fixed step.</summary>
 		public bool GetButtonDown(string actionName)
 		{
 			int f = Time.frameCount;
-			return ReInput.Value(actionName, f) != 0 && ReInput.Value(actionName, f - 1) == 0;
+			return ReInput.Value(actionName, f) != 0 && ReInput.Value(actionName, Time.inFixedTimeStep ? ReInput.PrevFixedFrame() : f - 1) == 0;
 		}
 
 		public bool GetButton(string actionName) { return ReInput.Value(actionName, Time.frameCount) != 0; }

@@ -378,6 +378,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedStep : scale / 60f; } }
 		public static float fixedDeltaTime { get { return fixedStep; } set { fixedStep = value; } }
 		public static float time { get { return (float)(inFixed ? fixedNow : now); } }
+		public static bool inFixedTimeStep { get { return inFixed; } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 		public static float unscaledTime { get { return (float)unscaled; } }

@@ -1,6 +1,6 @@
 // Stand-in for the weather asset's pieces that src uses and does not hold: the rain, snow,
 // lightning and thunder components (no visuals; lightning and thunder log one line when told to
-// process) and gWeatherFunctions.orwConversions.
+// process while the scene's weather level is stormy) and gWeatherFunctions.orwConversions.
 using UnityEngine;
 
 public class gWeatherRain : MonoBehaviour { }
@@ -16,7 +16,7 @@ public class gWeatherLightning : MonoBehaviour
 	{
 		if (!bProcess) return;
 		bProcess = false;
-		Debug.Log("[gWeather] Lightning");
+		if (Weather.Stormy()) Debug.Log("[gWeather] Lightning");
 	}
 }
 
@@ -29,7 +29,18 @@ public class gWeatherThunder : MonoBehaviour
 	{
 		if (!bProcess) return;
 		bProcess = false;
-		Debug.Log("[gWeather] Thunder");
+		if (Weather.Stormy()) Debug.Log("[gWeather] Thunder");
+	}
+}
+
+static class Weather
+{
+	/// <summary>The weather controller's level (its nLevel, from the humidity) is 5 or more: thunder and lightning.</summary>
+	internal static bool Stormy()
+	{
+		foreach (var m in Object.FindObjectsOfType<MonoBehaviour>())
+			if (m.GetType().GetField("nLevel") is System.Reflection.FieldInfo f) return (int)f.GetValue(m) >= 5;
+		return false;
 	}
 }
 
