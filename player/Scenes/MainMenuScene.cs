@@ -1,4 +1,5 @@
-// The MainMenu scene: MenuManager on the canvas with the main menu, level select, custom games and settings menus.
+// The MainMenu scene: MenuManager on the canvas with the main menu, level select, custom games, settings, leaderboard,
+// credits and pilot story menus.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -157,7 +158,7 @@ public static class MainMenuScene
 		foreach (var g in new[] { cg.mapSize, cg.timeToggles, cg.weatherToggles, themes })
 		{
 			var tg = mp.gameObject.AddComponent<ToggleGroup>();
-
+			foreach (var t in g) t.group = tg;
 		}
 		cg.modifierToggles = Toggles("Modifier", op, 15);
 		cg.enemyGroup = Toggles("Enemy", ep, 6);
