@@ -338,10 +338,11 @@ public class EnemyPilotClone : BaseAI
             weapon.ammoCount = 10;
         }
 
-        if (InGameDialogue.Instance.enemyHealthMessages.Count > 0 && InGameDialogue.Instance.enemyHealthMessages[0].value <= HealthPercent())
+        if (InGameDialogue.Instance.enemyHealthMessages.Count > 0 && InGameDialogue.Instance.enemyHealthMessages[0].value >= HealthPercent())
         {
             PlayerManager.Instance.menuManager.ShowMenu(InGameDialogue.Instance);
             InGameDialogue.Instance.LoadMessages(InGameDialogue.Instance.enemyHealthMessages);
+            InGameDialogue.Instance.enemyHealthMessages = new List<IGDialogueMessage>();
         }
 
         //managing where the health value goes for professors clones

@@ -78,6 +78,11 @@ public static class GameController
         leveledUp = false;
 
         dodgeChance = 0f;
+        screenVision = 0f;
+        critChanceMod = 0f;
+        enemyHealthMod = 0f;
+        enemyShotSkipMod = 0f;
+        wingmanRegenMod = 0f;
 
         enemyRateOfFireMod = 1f;
         enemyMobility = 1f;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class EnemyTests
@@ -25,12 +26,137 @@ public class EnemyTests
 		return Play.Run(data, ("seconds 3; " + start + "; " + commands).Split("; "));
 	}
 
+	/// <summary>Where the last tree shown before the end of run put the object named name.</summary>
+	static Vector3 At(string run, string name)
+	{
+		string line = run.Split('\n').Last(l => l.TrimStart().StartsWith(name + " ["));
+		var p = line.Substring(line.LastIndexOf('(') + 1).TrimEnd(')', '\r').Split(", ").Select(float.Parse).ToArray();
+		return new Vector3(p[0], p[1], p[2]);
+	}
+
+	[Fact]
+	public void WingmenFromTheObjectiveKeepFormationAndFireWithThePlayerAndTheAllyUsesItsSpecial()
+	{
+		string run = Level(NewSave(), 18, "seconds 2; screen; tree Player_0; tree Wingman_1; tree Wingman_2; press Fire 30; frames 30; tree; seconds 3; tree");
+		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite COMBAT", run);
+		Assert.Contains("Canvas/HUD/Wingman1/Icon: sprite COMBAT", run);
+		string start = run.Substring(0, run.IndexOf("PAPER_MissilesDefault ["));
+		Assert.True(Vector3.Distance(At(start, "Wingman_1"), At(start, "WingmanSpawn0")) < 2);
+		Assert.True(Vector3.Distance(At(start, "Wingman_2"), At(start, "WingmanSpawn1")) < 2);
+		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", run);
+		Assert.Contains("Ally_20 [WingmanAlly", run);
+		Assert.Contains("Clone using special", run);
+		Assert.Contains("Wingman_150 [WingmanSuperClone", run);
+		Assert.Contains("Wingman_151 [WingmanSuperClone", run);
+	}
+
+	[Fact]
+	public void LevelWavesSpawnFightDieWithScoreAndTheNextWaveComes()
+	{
+		string run = Level(NewSave(), 12, "seconds 3; tree; seconds 9; screen; seconds 5; tree");
+		string[] part = run.Split("Increasing Wave to: 1");
+		Assert.Equal(2, part.Length);
+		Assert.Equal(2, part[0].Split("Enemy_Hunter [HunterType").Length - 1);
+		Assert.DoesNotContain("Canvas/HUD/Score: 000000", part[1]);
+		Assert.DoesNotContain("Canvas/HUD/Exp: fill 0\n", part[1]);
+		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", part[1]);
+		Assert.Contains("Enemy_Gunner [HunterType", part[1]);
+		Assert.Contains("PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]", part[1]);
+	}
+
+	[Fact]
+	public void PilotClonesBringTheirWeaponHealthDialogueSpecialsDecoysBarrageAndShield()
+	{
+		string data = NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
+		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 2; screen");
+		Assert.Contains("Canvas/HUD/Enemy/Face: sprite EVA", eva);
+		Assert.Contains("Canvas/HUD/Enemy/Plane: sprite ELEGANCE", eva);
+		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", eva);
+		string hit = Play.LastScreen(eva);
+		Assert.Contains("Canvas/InGameDialogue/Text: Half of me is still better than all of you!", hit);
+		Assert.Contains("Enemy using special", eva);
+
+		string professor = Level(data, 40, "seconds 8; tree");
+		Assert.Contains("Enemy using special", professor);
+		Assert.Contains("Clone_-2", professor.Substring(professor.IndexOf("Enemy using special")).Replace("Clone_-20", ""));
+
+		string shield = Level(data, 50, "seconds 2; tree Clone_-20; seconds 1; tree Clone_-20; seconds 2; tree Clone_-20");
+		string[] at = shield.Split("Clone_-20 [EnemyPilotClone");
+		Assert.Contains("  Shield []", at[1]);
+		Assert.DoesNotContain("  Shield []", at[3]);
+
+		string sebastian = Level(data, 60, "seconds 6; tree");
+		Assert.Contains("PAPER_MissilesGuided_Sebastian [Rigidbody, SphereCollider, EnemyMissile]", sebastian);
+	}
+
+	[Fact]
+	public void CustomGameModifiersAndScreenLasersBringHazardsThatHurtThePlayer()
+	{
+		string data = NewSave(s => { foreach (int m in new[] { 0, 1, 10, 11, 14 }) s.unlocks.isModifierUnlocked[m] = s.selectedEnemies.modifierOn[m] = true; });
+		string off = string.Concat(Enumerable.Range(0, 6).Select(i => "click Canvas/CustomGames/EnemiesPanel/Enemy" + i + "; "));
+		string run = Play.Run(data, ("seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Modifiers; click Canvas/CustomGames/Enemies; "
+			+ off + "click Canvas/CustomGames/Play; seconds 2; seconds 8; screen; tree").Split("; "));
+		foreach (string hazard in new[] { "AirMine_0 [Rigidbody, SphereCollider, EnemyMine]", "IonLaser_0 [Rigidbody, SphereCollider, LaserIon]",
+			"RotatingTurret_0 [LaserRotation]", "PAPER_LaserBeam_Enemy [LineRenderer, LaserBeam]", "PAPER_MissilesGuided_Enemy [Rigidbody, SphereCollider, EnemyMissile]",
+			"PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]" })
+			Assert.Contains(hazard, run);
+		Assert.DoesNotContain("Enemy_", run);
+		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", run);
+
+		string lasers = Level(NewSave(), 13, "seconds 3; screen; tree");
+		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", lasers);
+		Assert.Contains("LaserCross [LaserCrossManager]", lasers);
+	}
+
+	[Fact]
+	public void TurretsAimAtThePlayerAndHitItBeforeAnyEnemyRamsIt()
+	{
+		string run = Level(NewSave(), 15, "seconds 8; tree");
+		string beforeRam = run.Substring(0, run.IndexOf("Enemy Explosion"));
+		Assert.True(beforeRam.Split("Player_Hit").Length > 3);
+		Assert.Contains("PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]", run);
+	}
+
+	[Fact]
+	public void WavesMoveOnWhenEmptiedOrAfterTheirKillsAndCustomGamesSpawnOnlyToggledKinds()
+	{
+		string data = NewSave();
+		foreach (var (level, next) in new[] { (12, "Enemy_Gunner ["), (15, "Enemy_Seeker [") })
+		{
+			string[] part = Level(data, level, "seconds 8; tree; seconds 6; tree").Split("Increasing Wave to: 1");
+			Assert.Equal(2, part.Length);
+			Assert.Equal(2, part[0].Split("Enemy Explosion").Length);
+			Assert.DoesNotContain(next, part[0]);
+			Assert.Contains(next, part[1]);
+		}
+		string custom = Play.Run(data, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Enemies",
+			"click Canvas/CustomGames/EnemiesPanel/Enemy4", "click Canvas/CustomGames/Play", "seconds 2", "seconds 8", "tree");
+		Assert.Contains("Enemy_Gunner [", custom);
+		Assert.DoesNotContain("Enemy_Lancer [", custom);
+	}
+
+	[Fact]
+	public void EnemyLasersHitAsEnergyAndUnderDotOnlyRamsHurtOnlyThePlayer()
+	{
+		string plain = Level(NewSave(), 13, "seconds 2; screen");
+		string plated = Level(NewSave(s => s.planeStats[s.selectedPreset].upgradeSlot1 = (int)UpgradeType.ENERGYPLATING), 13, "seconds 2; screen");
+		Assert.Contains("Canvas/HUD/Health: fill 0.667", plain);
+		Assert.Contains("Canvas/HUD/Health: fill 0.693", plated);
+
+		string dot = Level(NewSave(), 14, "seconds 12; tree");
+		Assert.Contains("Player_Hit", dot);
+		Assert.DoesNotContain("Enemy Explosion", dot);
+		Assert.DoesNotContain("Increasing Wave", dot);
+		Assert.Equal(2, dot.Split("Enemy_Hunter [").Length - 1);
+	}
+
 	[Fact]
 	public void Explore()
 	{
 		string cmds = Environment.GetEnvironmentVariable("EXPLORE9");
 		if (cmds == null) return;
-		string data = NewSave(s => { for (int i = 0; i < 15; i++) s.unlocks.isModifierUnlocked[i] = true; foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
+		string data = NewSave(s => { for (int i = 0; i < 15; i++) s.unlocks.isModifierUnlocked[i] = true; foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true;
+			if (Environment.GetEnvironmentVariable("EXPLORE9_PLATING") != null) s.planeStats[s.selectedPreset].upgradeSlot1 = (int)UpgradeType.ENERGYPLATING; });
 		int n = int.Parse(Environment.GetEnvironmentVariable("EXPLORE9_LEVEL") ?? "-1");
 		string run = n < 0 ? Play.Run(data, cmds.Split("; ")) : Level(data, n, cmds);
 		File.WriteAllText("/tmp/explore9.txt", run);

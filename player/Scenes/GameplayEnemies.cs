@@ -50,7 +50,7 @@ public static partial class GameplayScene
 			if (w is WingmanSuperClone sc)
 			{
 				sc.spawnParticles = Obj("SpawnParticles", g.transform, false);
-				PlaneSlots(g.transform, out _, out _);
+				PlaneSlots(g.transform);
 			}
 		}
 
@@ -175,21 +175,24 @@ public static partial class GameplayScene
 		if (ai is Wingman w) { w.weapon = new Weapon(); w.decalMats = new Material[0]; w.renders = new Renderer[0]; }
 	}
 
-	/// <summary>A pilot's plane: the weapon slots under its Plane child (the model), the slots its wingmen and
-	/// super clones keep to.</summary>
-	static GameObject PlaneSlots(Transform t, out GameObject[] wingmen, out GameObject[] clones)
+	/// <summary>A pilot's plane, its model: the Plane child with the weapon slots.</summary>
+	static GameObject PlaneSlots(Transform t)
 	{
 		var plane = Obj("Plane", t);
 		var w = Obj("Weapon", plane.transform).transform;
 		foreach (var n in new[] { "Front_Slot", "Back_Slot", "Rear_Slot_L", "Rear_Slot_R" }) Obj(n, w).transform.localPosition = new Vector3(0, 0, 3);
-		wingmen = Fill(2, i => Obj("WingmanSpawn" + i, t));
-		clones = Fill(2, i => Obj("CloneSpawn" + i, t));
-		for (int i = 0; i < 2; i++)
-		{
-			wingmen[i].transform.localPosition = new Vector3(i == 0 ? -6 : 6, 0, -5);
-			clones[i].transform.localPosition = new Vector3(i == 0 ? -10 : 10, 0, 0);
-		}
 		return plane;
+	}
+
+	/// <summary>The slots a pilot's wingmen (behind) and super clones (beside) keep to.</summary>
+	static GameObject[] Slots(Transform t, string name, float x, float z)
+	{
+		return Fill(2, i =>
+		{
+			var g = Obj(name + i, t);
+			g.transform.localPosition = new Vector3(i == 0 ? -x : x, 0, z);
+			return g;
+		});
 	}
 
 	/// <summary>An enemy kind: its AI, stats and (unless weapon is NONE) one turret with its weapon.</summary>
@@ -218,8 +221,11 @@ public static partial class GameplayScene
 		c.rangeModififer = 1;
 		c.specialPercentage = 50;
 		c.peelDistance = 0;
+		c.selfColDamage = 16;
 		c.shieldObject = Obj("Shield", c.transform, false);
-		c.model = PlaneSlots(c.transform, out c.wingmanSpawns, out c.cloneSpawns);
+		c.model = PlaneSlots(c.transform);
+		c.wingmanSpawns = Slots(c.transform, "WingmanSpawn", 6, -5);
+		c.cloneSpawns = Slots(c.transform, "CloneSpawn", 10, 0);
 		var p = Add<ClonePilotComponent>(c.gameObject);
 		p.pilot = pilot;
 		p.skills = Fill(3, _ => new Skill());
@@ -230,7 +236,8 @@ public static partial class GameplayScene
 
 	/// <summary>The objectives' part, after BootScene built them (levels below 10 keep the scene's plain hunters): from 11
 	/// normal waves, endless ones at 15, 25, ..., a pilot's clone at 10, 20, ..., racers on race levels, the custom game's
-	/// six kinds; starting wingmen at 11 (shield) and 18 (combat, with an ally), screen lasers at 13.</summary>
+	/// six kinds; starting wingmen at 11 (shield) and 18 (combat, with an ally), screen lasers at 13, only damage over
+	/// time hurting enemies at 14.</summary>
 	public static void Foes(Transform objectives)
 	{
 		var kinds = new GameObject[] {
@@ -244,7 +251,9 @@ public static partial class GameplayScene
 		var clones = new[] { Characters.SIL, Characters.EVA, Characters.ANDREA, Characters.PROFESSOR, Characters.HAYDE, Characters.SEBASTIAN };
 		var ally = Add<WingmanAlly>(Prefab("Ally"));
 		Body(ally, "Ally");
-		ally.model = PlaneSlots(ally.transform, out ally.wingmanSpawns, out ally.cloneSpawns);
+		ally.model = PlaneSlots(ally.transform);
+		ally.wingmanSpawns = Slots(ally.transform, "WingmanSpawn", 6, -5);
+		ally.cloneSpawns = Slots(ally.transform, "CloneSpawn", 10, 0);
 		ally.robsWeapons = Fill(3, _ => new Weapon());
 		ally.Armor = 100; ally.Power = 10; ally.speed = 100;
 		var ap = Add<ClonePilotComponent>(ally.gameObject);
@@ -279,7 +288,7 @@ public static partial class GameplayScene
 					c.sebastianBarrageTimer = 4; c.sebastianBarrageDamage = 10;
 					c.sebastianStats = new WeaponStats { baseNumProjectiles = 6, bulletSpeed = 40, projectileLifespan = 6, areaOfEffectRadius = 3, baseSecondaryDamage = 2, areaDuration = 0.5f };
 				}
-				if (i == 10) { k.Modifiers.Add(Conditions.GameplayModifiers.ENEMY_SHIELDS); k.shieldOnTime = k.shieldOffTime = 2; }
+				if (i == 50) { k.Modifiers.Add(Conditions.GameplayModifiers.ENEMY_SHIELDS); k.shieldOnTime = 2; k.shieldOffTime = 3; }
 				ec.campaignWaves = new[] { new DifficultyWave { numEnemies = 1, timesToExecute = 1, spawnDelay = 1, enemyPrefabs = new[] { Wave(c.gameObject, 1, 1) } } };
 			}
 			else
@@ -300,6 +309,7 @@ public static partial class GameplayScene
 				pc.allyPilots = new[] { Characters.HINA };
 			}
 			if (i == 13) k.Modifiers.Add(Conditions.GameplayModifiers.SCREEN_LASERS);
+			if (i == 14) k.Modifiers.Add(Conditions.GameplayModifiers.DOT_ONLY);
 		}
 		var cg = objectives.GetChild(63).gameObject.AddComponent<EnemyComponent>();
 		cg.campaignWaves = new DifficultyWave[0];

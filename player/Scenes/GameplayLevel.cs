@@ -60,9 +60,8 @@ public static partial class GameplayScene
 	{
 		// Laps on the player; the checkpoints: a loop the plane flies turning right from where it starts (radius about 26).
 		Add<Laps>(pm.playerPrefab);
-		var mk = Prefab("Marker");
-		Add<RectTransform>(mk);
-		var marker = Add<Image>(mk);
+		Func<string, Image> sprite = n => { var g = Prefab(n); Add<RectTransform>(g); return Add<Image>(g); };
+		Image marker = sprite("Marker"), arrow = sprite("Arrow"), bar = sprite("HealthBar");
 		var cpa = Add<CheckpointArray>("Checkpoints");
 		cpa.checkPointArray = Fill(4, i =>
 		{
@@ -72,7 +71,7 @@ public static partial class GameplayScene
 			cp.GetComponent<SphereCollider>().radius = 8;
 			Add<MeshRenderer>(cp.gameObject).material = new Material { color = i == 0 ? Color.green : Color.red };
 			var ind = Add<Indicator>(cp.gameObject);
-			ind.canvas = canvas; ind.OnScreenSprite = ind.OffScreenSprite = marker;
+			ind.canvas = canvas; ind.OnScreenSprite = marker; ind.OffScreenSprite = arrow;
 			ind.displayOnScreen = ind.displayOffscreen = i == 0;
 			Add<Checkpoint>(cp.gameObject);
 			return cp;
@@ -102,10 +101,10 @@ public static partial class GameplayScene
 		foreach (var e in em.campaignWaves.SelectMany(w => w.enemyPrefabs).Select(p => p.prefab).Distinct())
 		{
 			var ind = e.GetComponent<Indicator>();
-			if (ind && !ind.OffScreenSprite) { ind.OffScreenSprite = marker; ind.displayOffscreen = true; }
+			if (ind && !ind.OffScreenSprite) { ind.OffScreenSprite = arrow; ind.displayOffscreen = true; }
 			if (e.GetComponent<EnemyHealthBar>()) continue;
-			var bar = Add<EnemyHealthBar>(e);
-			bar.OnScreenSprite = marker; bar.displayOnScreen = true; bar.enabled = false;
+			var hb = Add<EnemyHealthBar>(e);
+			hb.OnScreenSprite = bar; hb.displayOnScreen = true; hb.enabled = false;
 		}
 	}
 

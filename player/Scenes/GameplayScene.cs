@@ -231,7 +231,7 @@ public static partial class GameplayScene
 		ai.deathExplosion = Prefab("EnemyExplosion");
 		Add<SetLifeSpan>(ai.deathExplosion).timer = 2;
 		ai.theWeapon = new EnemyTurret[0];
-		ai.Armor = 20; ai.Power = 10; ai.Wing = 100; ai.speed = 100; ai.scoreValue = 100; ai.expValue = 20; ai.minThrottle = 0.5f; ai.specialPoints = 10;
+		ai.Armor = 20; ai.Power = 10; ai.Wing = 100; ai.speed = 100; ai.scoreValue = 100; ai.expValue = 20; ai.minThrottle = 0.5f; ai.specialPoints = 50;
 		ai.flameParticles = Burns(e.transform);
 		return e;
 	}
