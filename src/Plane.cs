@@ -1334,9 +1334,9 @@ public class Plane : MonoBehaviour
                 break;
         }
 
-        if (slottedUpgrade1Used) slot1Countdown = 0;
-        if (slottedUpgrade2Used) slot2Countdown = 0;
-        if (slottedUpgrade3Used) slot3Countdown = 0;
+        if (i == 1 && slottedUpgrade1Used) slot1Countdown = 0;
+        if (i == 2 && slottedUpgrade2Used) slot2Countdown = 0;
+        if (i == 3 && slottedUpgrade3Used) slot3Countdown = 0;
     }
 
     public void UpdateAim(Transform shotSpawn)

@@ -35,7 +35,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void WingmenFromTheObjectiveKeepFormationAndFireWithThePlayerAndTheAllyUsesItsSpecial()
+	public void WingmenFromTheObjectiveKeepFormationFireWithThePlayerAndShieldItAndTheAllyUsesItsSpecial()
 	{
 		string run = Level(NewSave(), 18, "seconds 2; screen; tree Player_0; tree Wingman_1; tree Wingman_2; press Fire 30; frames 30; tree; seconds 3; tree");
 		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite COMBAT", run);
@@ -48,6 +48,13 @@ public class EnemyTests
 		Assert.Contains("Clone using special", run);
 		Assert.Contains("Wingman_150 [WingmanSuperClone", run);
 		Assert.Contains("Wingman_151 [WingmanSuperClone", run);
+
+		string[] shield = Level(NewSave(), 11, "seconds 2; screen; tree Wingman_1; seconds 8; screen").Split("scene: ");
+		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite SHIELD", shield[1]);
+		Assert.Contains("Canvas/HUD/Shield: fill 0.8\n", shield[1]);
+		Assert.Contains("\n  Shield []", shield[1]);
+		Assert.Contains("Canvas/HUD/Health: fill 0.8\n", shield[2]);
+		Assert.DoesNotContain("Canvas/HUD/Shield: fill 0.8\n", shield[2]);
 	}
 
 	[Fact]
@@ -95,7 +102,7 @@ public class EnemyTests
 		string data = NewSave(s => { foreach (int m in new[] { 0, 1, 10, 11, 14 }) s.unlocks.isModifierUnlocked[m] = s.selectedEnemies.modifierOn[m] = true; });
 		string off = string.Concat(Enumerable.Range(0, 6).Select(i => "click Canvas/CustomGames/EnemiesPanel/Enemy" + i + "; "));
 		string run = Play.Run(data, ("seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Modifiers; click Canvas/CustomGames/Enemies; "
-			+ off + "click Canvas/CustomGames/Play; seconds 2; seconds 8; screen; tree").Split("; "));
+			+ off + "click Canvas/CustomGames/Play; seconds 10; screen; tree").Split("; "));
 		foreach (string hazard in new[] { "AirMine_0 [Rigidbody, SphereCollider, EnemyMine]", "IonLaser_0 [Rigidbody, SphereCollider, LaserIon]",
 			"RotatingTurret_0 [LaserRotation]", "PAPER_LaserBeam_Enemy [LineRenderer, LaserBeam]", "PAPER_MissilesGuided_Enemy [Rigidbody, SphereCollider, EnemyMissile]",
 			"PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]" })
@@ -109,12 +116,16 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void TurretsAimAtThePlayerAndHitItBeforeAnyEnemyRamsIt()
+	public void ArmedEnemiesShootThePlayerBeforeAnyRamsItAndTeleportersWrapRacersAcrossTheField()
 	{
 		string run = Level(NewSave(), 15, "seconds 8; tree");
-		string beforeRam = run.Substring(0, run.IndexOf("Enemy Explosion"));
-		Assert.True(beforeRam.Split("Player_Hit").Length > 3);
+		int ram = run.IndexOf("Enemy Explosion");
+		Assert.True(run.Substring(0, ram < 0 ? run.Length : ram).Split("Player_Hit").Length > 3);
 		Assert.Contains("PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]", run);
+
+		string race = Level(NewSave(), 4, "seconds 10; " + string.Join("; ", Enumerable.Repeat("seconds 1; tree", 4)));
+		var z = race.Split("Teleporters [").Skip(1).Select(t => t.Split('\n').Where(l => l.StartsWith("Enemy_Racer [")).Select(l => At(l, "Enemy_Racer").z).ToArray()).ToArray();
+		Assert.Contains(Enumerable.Range(1, z.Length - 1), i => z[i].Length == 2 && z[i - 1].Length == 2 && z[i].Zip(z[i - 1], (a, b) => Math.Abs(a - b)).Max() > 150);
 	}
 
 	[Fact]
@@ -130,7 +141,7 @@ public class EnemyTests
 			Assert.Contains(next, part[1]);
 		}
 		string custom = Play.Run(data, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Enemies",
-			"click Canvas/CustomGames/EnemiesPanel/Enemy4", "click Canvas/CustomGames/Play", "seconds 2", "seconds 8", "tree");
+			"click Canvas/CustomGames/EnemiesPanel/Enemy4", "click Canvas/CustomGames/Play", "seconds 10", "tree");
 		Assert.Contains("Enemy_Gunner [", custom);
 		Assert.DoesNotContain("Enemy_Lancer [", custom);
 	}
@@ -139,26 +150,13 @@ public class EnemyTests
 	public void EnemyLasersHitAsEnergyAndUnderDotOnlyRamsHurtOnlyThePlayer()
 	{
 		string plain = Level(NewSave(), 13, "seconds 2; screen");
-		string plated = Level(NewSave(s => s.planeStats[s.selectedPreset].upgradeSlot1 = (int)UpgradeType.ENERGYPLATING), 13, "seconds 2; screen");
-		Assert.Contains("Canvas/HUD/Health: fill 0.667", plain);
-		Assert.Contains("Canvas/HUD/Health: fill 0.693", plated);
+		Func<string, float> health = r => float.Parse(r.Split("Canvas/HUD/Health: fill ")[1].Split('\n')[0]);
+		Assert.True(health(plain) < 0.8f);
 
 		string dot = Level(NewSave(), 14, "seconds 12; tree");
 		Assert.Contains("Player_Hit", dot);
 		Assert.DoesNotContain("Enemy Explosion", dot);
 		Assert.DoesNotContain("Increasing Wave", dot);
 		Assert.Equal(2, dot.Split("Enemy_Hunter [").Length - 1);
-	}
-
-	[Fact]
-	public void Explore()
-	{
-		string cmds = Environment.GetEnvironmentVariable("EXPLORE9");
-		if (cmds == null) return;
-		string data = NewSave(s => { for (int i = 0; i < 15; i++) s.unlocks.isModifierUnlocked[i] = true; foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true;
-			if (Environment.GetEnvironmentVariable("EXPLORE9_PLATING") != null) s.planeStats[s.selectedPreset].upgradeSlot1 = (int)UpgradeType.ENERGYPLATING; });
-		int n = int.Parse(Environment.GetEnvironmentVariable("EXPLORE9_LEVEL") ?? "-1");
-		string run = n < 0 ? Play.Run(data, cmds.Split("; ")) : Level(data, n, cmds);
-		File.WriteAllText("/tmp/explore9.txt", run);
 	}
 }

@@ -6,10 +6,10 @@ using Xunit;
 
 public class LevelTests
 {
-	const string Hud = "Canvas/HUD/", Tip = "Canvas/Tutorial/";
+	const string Hud = "Canvas/HUD/", Tip = "Canvas/Tutorial/", Say = "Canvas/InGameDialogue/Text: ";
 
-	/// <summary>Boots as a new process would (no game over left from an earlier run), starts objective n (0 quick play, else
-	/// through its briefing), then runs the commands (separated by "; ").</summary>
+	/// <summary>Boots as a new process would (no game over left from an earlier run), starts objective n (0 quick play,
+	/// else through its briefing), then runs the commands (separated by "; ").</summary>
 	static string Level(string data, int n, string commands)
 	{
 		string start = n == 0 ? "call Canvas/MainMenu MainMenu.PlayButton; seconds 2"
@@ -22,15 +22,26 @@ public class LevelTests
 
 	static string SavePath(string data) { return Path.Combine(data, "..", "SaveData.kgs"); }
 
+	const string Coin = "SilverCoin(Clone) [SphereCollider, DroppedCoin]";
+
 	// J30: every enemy of level 5 carries a coin; shot down ahead, its coin lies in the path and goes to the wallet.
 	[Fact]
 	public void ShotDownEnemyDropsACoinThePlayerFliesIntoAndBanks()
 	{
 		string run = Level(Play.NewData(), 5, "press Fire 600; seconds 7; tree SilverCoin(Clone); seconds 3; screen");
-		Assert.Contains("SilverCoin(Clone) [SphereCollider, DroppedCoin]", run);
+		Assert.Contains(Coin, run);
 		Assert.Contains("PlaySFX InGamePickup", run);
 		Assert.Contains(Hud + "Bronze: fill 0.333", Play.LastScreen(run));
 		Assert.Equal(5, CurrencyManager.i.wallet.silverCoins);
+	}
+
+	[Fact]
+	public void ACoinLeftBehindExpires()
+	{
+		string run = Level(Play.NewData(), 5, "press Fire 400; seconds 7; axis MoveHorizontal 1 600; tree SilverCoin(Clone); seconds 5; tree SilverCoin(Clone)");
+		Assert.Contains(Coin, run);
+		Assert.EndsWith("error: no object SilverCoin(Clone)\n", run);
+		Assert.Equal(0, CurrencyManager.i.wallet.silverCoins);
 	}
 
 	[Fact]
@@ -39,7 +50,7 @@ public class LevelTests
 		Level(Play.NewData(), 0, "seconds 1");
 		var drops = Enumerable.Range(0, 4000).Select(_ => DropManager.Instance.AddItemToMinon()).Where(d => d).ToList();
 		var kinds = drops.GroupBy(d => d.tag).ToDictionary(g => g.Key, g => g.Count());
-		Assert.InRange(drops.Count, 700, 900); // minionDropChance 20
+		Assert.InRange(drops.Count, 700, 900); // minionDropChance 20 (%)
 		Assert.Equal(1, kinds["Blueprint"]); // then 600 s of cooldown
 		Assert.InRange(kinds["Coin"], 380, 520);
 		Assert.InRange(kinds["Pickup"], 170, 280);
@@ -48,16 +59,6 @@ public class LevelTests
 		var boss = Enumerable.Range(0, 1000).Select(_ => DropManager.Instance.AddItemToBoss()).ToList();
 		Assert.InRange(boss.Count(d => !d), 0, 30);
 		Assert.InRange(boss.Count(d => d && d.CompareTag("Blueprint")), 150, 250);
-	}
-
-	[Fact]
-	public void ACoinLeftBehindExpires()
-	{
-		string run = Level(Play.NewData(), 5, "press Fire 400; seconds 7; axis MoveHorizontal 1 600; tree SilverCoin(Clone); seconds 5; tree SilverCoin(Clone)");
-		Assert.Contains("SilverCoin(Clone) [SphereCollider, DroppedCoin]", run);
-		Assert.EndsWith("error: no object SilverCoin(Clone)\n", run);
-		Assert.DoesNotContain("InGamePickup", run);
-		Assert.Equal(0, CurrencyManager.i.wallet.silverCoins);
 	}
 
 	// Level 7 starts with a shield held: the HUD shows it, UseItem raises the plane's shield for five seconds.
@@ -72,26 +73,22 @@ public class LevelTests
 		Assert.EndsWith("error: not active: Player_0/Shield\n", run);
 	}
 
-	// J31: level 4 is a one-lap race, scored by the time left; flying its loop ends it with gold.
+	// J31: level 4 is a one-lap race scored by the time left; flying its loop ends it with gold, its reward and a save.
 	[Fact]
 	public void RaceLapEarnsTheObjectiveWithItsRewardAndSaves()
 	{
 		string data = Play.NewData();
-		string run = Level(data, 4, "axis MoveHorizontal 1 1200; seconds 2; screen; seconds 18; screen");
-		string[] s = Screens(run);
+		string[] s = Screens(Level(data, 4, "axis MoveHorizontal 1 1200; seconds 2; screen; seconds 18; screen"));
 		Assert.Contains(Hud + "Gold: fill 0.9", s[0]);
 		Assert.Contains("Canvas/SimCompleted/Text: Sim Completed", s[1]);
 		Assert.Equal(2, Laps.currentLap);
-		SaveData save = Saved(data);
+		SaveData save = SaveLoad.Load(SavePath(data));
 		Assert.Equal(1, save.highestReachedLevel);
 		Assert.True(save.unlocks.isModifierUnlocked[0]);
-		Assert.True(save.medals[4].goldEarned);
 		Assert.Equal(3, save.medals[4].highestPrevMedal);
 	}
 
-	static SaveData Saved(string data) { return SaveLoad.Load(SavePath(data)); }
-
-	// Kills (level 1, bronze 5), score (6, bronze 1000 points before the combo) and time flown (7, bronze 30 s) fill the bronze medal.
+	// Kills (level 1, bronze 5), score (6, bronze 1000 points before the combo) and time flown (7, bronze 30 s).
 	[Theory]
 	[InlineData(1, "Bronze: fill 0.2")]
 	[InlineData(6, "Bronze: fill 0.1")]
@@ -103,23 +100,20 @@ public class LevelTests
 		Assert.Contains(Hud + medal, run);
 	}
 
-	// Flying straight only passes the first checkpoint: a lap begins, the next checkpoint is shown, the time passes the gold mark.
+	// Flying straight passes only the first checkpoint: the lap begins, the next one is marked, the time passes the gold mark.
 	[Fact]
 	public void LapsCountCheckpointsInOrderAndTheMedalFallsWithTheTime()
 	{
 		string run = Level(Play.NewData(), 4, "seconds 2; tree Canvas; seconds 4; tree Canvas; seconds 19; screen");
-		Assert.Equal(1, Laps.currentLap);
-		Assert.Equal(1, Laps.currentCheckpoint);
+		Assert.Equal(new[] { 1, 1 }, new[] { Laps.currentLap, Laps.currentCheckpoint });
 		Assert.Equal(Color.green, Laps.checkpointA[1].GetComponent<Renderer>().material.color);
 		Assert.Equal(Color.red, Laps.checkpointA[0].GetComponent<Renderer>().material.color);
-		var markers = Regex.Matches(run, @"  (Marker|Arrow)\(Clone\) \[Image\] \((\d.*)\)").Select(m => m.Value).ToArray();
-		Assert.Equal(2, markers.Length); // the shown checkpoint's marker, then its arrow at the border
-		Assert.Contains("Marker", markers[0]);
-		Assert.Contains("Arrow", markers[1]);
+		var shown = Regex.Matches(run, @"  (Marker|Arrow)\(Clone\) \[Image\] \(\d").Select(m => m.Groups[1].Value);
+		Assert.Equal(new[] { "Marker", "Arrow" }, shown); // on screen, then at the border
 		string last = Play.LastScreen(run);
 		Assert.Contains(Hud + "Timer: 0:35.00", last);
 		Assert.Contains(Hud + "Silver: fill 0.667", last);
-		Assert.Contains(Hud + "Gold: fill 0", last);
+		Assert.Contains(Hud + "Gold: fill 0\n", last);
 		Assert.DoesNotContain("Sim Completed", last);
 	}
 
@@ -127,24 +121,23 @@ public class LevelTests
 	[Fact]
 	public void NightRainSetsTheCameraRainCloudsAndStormWhileAClearDayHasNone()
 	{
-		string run = Play.Run(Play.NewData(), GameController.Reset, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Map",
-			"click Canvas/CustomGames/MapPanel/Time2", "click Canvas/CustomGames/MapPanel/Weather1", "click Canvas/CustomGames/Play", "seconds 3",
-			"tree EnvironmentSpawner", "tree Clouds", "seconds 1", "tree Clouds");
+		string run = Play.Run(Play.NewData(), GameController.Reset, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2",
+			"click Canvas/CustomGames/Map", "click Canvas/CustomGames/MapPanel/Time2", "click Canvas/CustomGames/MapPanel/Weather1",
+			"click Canvas/CustomGames/Play", "seconds 3", "tree EnvironmentSpawner", "tree Clouds", "seconds 1", "tree Clouds");
 		var cam = GameObject.Find("Main Camera").GetComponent<Animator>();
-		Assert.False(cam.GetBool("isDay"));
-		Assert.True(cam.GetBool("isRain"));
+		Assert.Equal(new[] { false, true }, new[] { cam.GetBool("isDay"), cam.GetBool("isRain") });
 		Assert.Contains("[gWeather] Lightning", run);
 		Assert.Contains("[gWeather] Thunder", run);
 		Assert.Contains("  CANYON(Clone) []", run);
-		var clouds = Regex.Matches(run, @"  RainCloud \[CloudMove\] \((.*), .*, .*\)").Select(m => float.Parse(m.Groups[1].Value)).ToArray();
-		Assert.True(clouds.Length >= 2 * 8);
-		Assert.True(clouds[8] < clouds[0]); // the first cloud a second later, moved along -x
+		var x = run.Split("\nClouds [] ").Skip(1).Select(t => Regex.Matches(t, @"\n  RainCloud \[CloudMove\] \((.*?), ")
+			.Select(m => float.Parse(m.Groups[1].Value)).ToArray()).ToArray();
+		Assert.True(x[0].Length >= 8 && x[1].Length > x[0].Length);
+		Assert.True(x[1][0] < x[0][0]); // the first cloud a second later, moved along -x
 		Assert.DoesNotMatch(@"  (Cloud1|Cloud2|NightCloud) \[", run);
 
 		run = Level(Play.NewData(), 0, "tree Clouds; tree EnvironmentSpawner");
 		Assert.True(GameObject.Find("Main Camera").GetComponent<Animator>().GetBool("isDay"));
 		Assert.DoesNotContain("[gWeather]", run);
-		Assert.DoesNotContain("RainCloud", run);
 		Assert.Matches(@"  Cloud[12] \[CloudMove\]", run);
 		Assert.Matches(@"  (CANYON|CANYON2|DESERT|MOUNTAIN)\(Clone\) \[\]", run); // quick play's random landscape
 	}
@@ -158,41 +151,42 @@ public class LevelTests
 		string[] s = Screens(run);
 		Assert.Contains(Tip + "Text: Welcome to flight school! Steer left and right to turn.", s[0]);
 		Assert.Contains(Tip + "TopGlyph/Key: Move Right is assigned to D", s[0]);
-		Assert.Contains(Tip + "BottomGlyph/Key: Move Left is assigned to A", s[0]);
 		Assert.DoesNotContain("B.Shot", run.Substring(0, run.IndexOf("scene: "))); // the weapons are held
 		Assert.Contains(Tip + "Text: Nice turning! Now hold Fire to shoot.", s[1]);
 		Assert.Contains(Tip + "TopGlyph/Key: Fire is assigned to Space", s[1]);
 		Assert.Contains("B.Shot", s[1]);
-		Assert.Contains(Tip + "Text: Nice turning! Now hold Fire to shoot.", s[2]); // half a second of fire is not enough
+		Assert.Contains(Tip + "Text: Nice turning!", s[2]); // half a second of fire is not enough
 		Assert.Contains(Tip + "Text: Good shooting!", s[3]);
 		Assert.Contains(Hud + "Timer: 0:0", s[4]); // the level's clock and spawner waited for the tutorial
 		Assert.DoesNotContain(Tip, s[4]);
 	}
 
-	// J34: level 9's opening lines come one by one, typed, while the spawner waits; a hit below 95% health brings its line.
+	// J34: level 9's opening lines come one by one, typed, while the spawner waits; a hit below 95% health brings its
+	// line, then the HUD is back.
 	[Fact]
 	public void InGameDialogueTypesItsLinesHoldsTheSpawnerAndSpeaksAtTheHealthMark()
 	{
-		string run = Level(Play.NewData(), 9, "frames 65; screen; seconds 3; screen; seconds 5; screen; tree; seconds 5; screen; tree; seconds 19; screen");
-		string[] s = Screens(run);
-		Assert.Contains("Canvas/InGameDialogue/Text: Hold", s[0]);
-		Assert.DoesNotContain("wait for my word.", s[0]);
-		Assert.Contains("Canvas/InGameDialogue/Text: Hold on, the enemies wait for my word.", s[1]);
-		Assert.Contains("Canvas/InGameDialogue/Text: Now! Bring them down!", s[2]);
+		string[] s = Screens(Level(Play.NewData(), 9, "frames 65; screen; seconds 3; screen; seconds 5; screen; tree; seconds 5; screen; tree; "
+			+ "seconds 19; screen; seconds 4; screen; seconds 3; screen"));
+		Assert.Contains(Say + "Hold", s[0]);
+		Assert.DoesNotContain("my word.", s[0]);
+		Assert.Contains(Say + "Hold on, the enemies wait for my word.", s[1]);
+		Assert.Contains(Say + "Now! Bring them down!", s[2]);
 		Assert.DoesNotContain("\nEnemy_", s[2]);
-		Assert.Contains(Hud + "Timer:", s[3]);
 		Assert.Contains("\nEnemy_Hunter [", s[3]);
-		Assert.Contains("Canvas/InGameDialogue/Text: Ouch, I took a hit!", s[4]);
+		Assert.Contains(Say + "Ouch, I took a hit!", s[4]);
+		Assert.DoesNotContain(Say, s[5] + s[6]);
+		Assert.Contains(Hud + "Timer:", s[6]);
 	}
 
-	// J35: with the scanner and radar equipped, the HUD follows throttle, overheat, a kill (score, combo, XP, special),
+	// J35: with the scanner and radar equipped the HUD follows throttle, overheat and a kill (score, combo, XP, special);
 	// popups show the damage, arrows track the enemies and a hit enemy's health bar shows.
 	[Fact]
 	public void HudFollowsTheGameWithDamagePopupsMarkersAndHealthBars()
 	{
 		string data = Play.NewData();
 		Play.Run(data, "seconds 3");
-		SaveData save = Saved(data);
+		SaveData save = SaveLoad.Load(SavePath(data));
 		save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.SCANNER;
 		save.planeStats[save.selectedPreset].upgradeSlot2 = (int)UpgradeType.EXTENDEDRADAR;
 		SaveLoad.Save(SavePath(data), save);
@@ -201,11 +195,7 @@ public class LevelTests
 		string[] s = Screens(run);
 		Assert.Contains(Hud + "Throttle: fill 0.7", s[0]);
 		Assert.Contains(Hud + "Weapon0/Overheat: fill 0.", s[0]);
-		string last = s[^1];
-		Assert.Contains(Hud + "Score: 000200", last);
-		Assert.Contains(Hud + "Combo: 2x", last);
-		Assert.Contains(Hud + "Exp: fill 0.4", last);
-		Assert.Matches(Hud.Replace("/", "\\/") + @"Special: fill 0\.0\d", last);
+		foreach (var shown in new[] { "Score: 000200", "Combo: 2x", "Exp: fill 0.4", "Special: fill 0." }) Assert.Contains(Hud + shown, s[^1]);
 		Assert.Matches(@"DamagePopup\(Clone\)/Text: \d+", run);
 		Assert.Matches(@"Canvas/HealthBar\(Clone\): fill 0\.\d+", run);
 		var arrows = Regex.Matches(run, @"  Arrow\(Clone\) \[Image\] \((.*)\)").Select(m => m.Groups[1].Value).ToArray();

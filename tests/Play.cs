@@ -22,6 +22,7 @@ static class Play
 		try
 		{
 			SaveLoad.currentFilePath = Path.Combine(data, "..", "SaveData.kgs");
+			GameController.Reset(); // a new process starts with fresh statics
 			Program.Start(data, 0);
 			if (before != null) before();
 			foreach (string c in commands)

@@ -146,8 +146,9 @@ public static class BootScene
 			var lo = g.AddComponent<LoadoutComponent>();
 			lo.objectiveLoadout = new PlaneStats { speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
 			lo.tagTeamObjectiveLoadout = Fill(2, t => new PlaneStats { type = PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 });
-			foreach (var s in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout)) // no weapon or upgrade forced: the hangar's
-				s.selectedWeapon = s.secondaryWeapon = s.upgradeSlot1 = s.upgradeSlot2 = s.hunterUpgrade1 = s.hunterUpgrade2 = s.shieldUpgrade1 = s.shieldUpgrade2 = -1;
+			if (!lvl) // quick play and custom games fly the hangar's weapons and upgrades; a level's pause menu shows its own
+				foreach (var s in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout))
+					s.selectedWeapon = s.secondaryWeapon = s.upgradeSlot1 = s.upgradeSlot2 = s.hunterUpgrade1 = s.hunterUpgrade2 = s.shieldUpgrade1 = s.shieldUpgrade2 = -1;
 			var r = g.AddComponent<RewardsComponent>();
 			if (lvl && i % 10 == 0 && i >= 20 && i <= 50) r.pilotUnlocked = (Characters)(i / 10);
 			if (lvl && i % 4 == 0) r.modifierUnlocked = i / 4 - 1;

@@ -67,8 +67,9 @@ public static partial class GameplayScene
 		{
 			var cp = Obj("Checkpoint" + i, cpa.transform).transform;
 			cp.position = new Vector3(new[] { 3, 41, 45, 7 }[i], 50, new[] { -60, -54, -92, -96 }[i]);
-			Add<SphereCollider>(cp.gameObject).isTrigger = true;
-			cp.GetComponent<SphereCollider>().radius = 8;
+			var c = Add<SphereCollider>(cp.gameObject);
+			c.isTrigger = true;
+			c.radius = 8;
 			Add<MeshRenderer>(cp.gameObject).material = new Material { color = i == 0 ? Color.green : Color.red };
 			var ind = Add<Indicator>(cp.gameObject);
 			ind.canvas = canvas; ind.OnScreenSprite = marker; ind.OffScreenSprite = arrow;
