@@ -94,7 +94,7 @@ public static partial class GameplayScene
 	}
 
 	/// <summary>An enemy's burn the hot bullet lights (BaseAI.flameParticles), named as the pool's burn it goes back to.</summary>
-	public static GameObject[] Burns(Transform enemy)
+	static GameObject[] Burns(Transform enemy)
 	{
 		var b = Obj("PAPER_HotShot_Burn", enemy, false);
 		Add<Explosion>(b);

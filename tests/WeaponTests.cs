@@ -1,0 +1,179 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Issue 8: the player's weapons, upgrades in play, pilot specials and XP, in quick play.</summary>
+public class WeaponTests
+{
+	/// <summary>A first run writes the save; edit sets in it what the hangar or an earlier game would have.</summary>
+	static string NewSave(Action<SaveData> edit = null)
+	{
+		string data = Play.NewData(), path = Path.Combine(data, "..", "SaveData.kgs");
+		Play.Run(data, "seconds 3");
+		SaveData s = SaveLoad.Load(path);
+		edit?.Invoke(s);
+		SaveLoad.Save(path, s);
+		return data;
+	}
+
+	static PlaneStats Preset(SaveData s) { return s.planeStats[s.selectedPreset]; }
+
+	/// <summary>Boots to the main menu, starts quick play (or start), then runs the commands (separated by ';').</summary>
+	static string Fly(string data, string commands, string start = "call Canvas/MainMenu MainMenu.PlayButton")
+	{
+		return Play.Run(data, ("seconds 3;" + start + ";seconds 5;" + commands).Split(';'));
+	}
+
+	static string Fly(int weapon, string commands) { return Fly(NewSave(s => Preset(s).selectedWeapon = weapon), commands); }
+
+	static int Count(string s, string what) { return Regex.Matches(s, Regex.Escape(what)).Count; }
+
+	[Fact]
+	public void HoldingFireShootsPooledBulletsThatHitAndKillAnEnemy()
+	{
+		string run = Fly(NewSave(), "press Fire 120;frames 20;tree;frames 100;screen");
+		Assert.Contains("PAPER_BulletDefault [Rigidbody, SphereCollider, PlayerBullet]", run);
+		Assert.Contains("PlaySFX Enemy Explosion", run);
+		Assert.DoesNotContain("Score: 000000", Play.LastScreen(run));
+		Assert.Contains("Weapon0/Overheat: fill 0.2", run);
+	}
+
+	[Theory]
+	[InlineData(0, "PAPER_BombExplosion", "10", "seconds 2;call Player_0 Plane.RecievePowerUp BOMB_EXTRA;press UseItem 3", 1)]
+	[InlineData(2, "PAPER_BulletHot", "6", "press Fire 180", 3)]
+	[InlineData(4, "PAPER_MissilesDefault", "10", "press Fire 240", 4)]
+	[InlineData(8, "PAPER_LaserBeam [LineRenderer, LaserBeam, AudioSource]", "4", "press Fire 600", 10)]
+	[InlineData(9, "PAPER_PrismBullet", "8", "press Fire 180", 3)]
+	[InlineData(10, "PAPER_ElectricalLaser", "4", "press Fire 900", 15)]
+	[InlineData(11, "PAPER_ChargeLaser", "10", "press Fire 30;frames 60;press Fire 30;frames 60;press Fire 30", 4)]
+	public void EachWeaponKindPickedInTheHangarHitsAnEnemy(int weapon, string shot, string damage, string fire, int seconds)
+	{
+		string run = Fly(weapon, fire + ";frames 10;tree" + string.Concat(Enumerable.Repeat(";frames 30;screen", seconds * 2)));
+		Assert.Contains(shot, run);
+		Assert.Contains("DamagePopup(Clone)/Text: " + damage + "\n", run);
+	}
+
+	[Fact]
+	public void BulletsOverheatAfterTenSecondsOfFireAndCoolDownBeforeFiringAgain()
+	{
+		string[] run = Fly(NewSave(), "press Fire 1080;seconds 10.2;screen;seconds 4;screen;seconds 3.8;screen").Split("scene: ");
+		Assert.Contains("Popup5/Text: Overheated!", run[1]);
+		Assert.Contains("Weapon0/Cooldown: fill 0.9", run[1]);
+		Assert.Equal(0, Count(run[1], "B.Shot"));
+		Assert.NotEqual(0, Count(run[2], "B.Shot"));
+		Assert.DoesNotContain("Overheated!", run[3]);
+	}
+
+	[Fact]
+	public void MissilesSpendTwoAVolleyRegainTheClipAfterTheCooldownAndAPickupRaisesTheirLevel()
+	{
+		string[] run = Fly(NewSave(s => Preset(s).selectedWeapon = 4), "press Fire 300;frames 300;screen;seconds 2.5;screen;seconds 3;screen;"
+			+ "call Player_0 Plane.RecievePowerUp WEAPON_UPG;call Player_0 Plane.RecievePowerUp WEAPON_UPG;press Fire 3;frames 10;screen;tree").Split("scene: ");
+		Assert.Equal(5, Count(run[0], "M.Launch 1"));
+		Assert.Contains("Weapon1/Overheat: fill 0\n", run[1]);
+		Assert.Equal(0, Count(run[1], "M.Launch"));
+		Assert.Contains("Weapon1/Cooldown: fill 0.4", run[2]);
+		Assert.DoesNotContain("Weapon1/Overheat", run[3]);
+		Assert.Contains("Popup0/Text: Weapon Upgrade!", run[4]);
+		Assert.Contains("Weapon1/Overheat: fill 0.467", run[4]);
+		Assert.Equal(3, Count(run[4], "PAPER_MissilesDefault ["));
+	}
+
+	static float Health(string run) { return float.Parse(Regex.Match(Play.LastScreen(run), @"HUD/Health: fill ([\d.]+)").Groups[1].Value); }
+
+	[Fact]
+	public void CritsHitFiveFoldWithAirSupremacyAndImpactPlatingCutsBulletDamage()
+	{
+		string crit = Fly(NewSave(s => { s.rob_Skill2Points = 10; Preset(s).selectedWeapon = 9; }), "press Fire 120;frames 105;screen",
+			"call Canvas/MainMenu MainMenu.PlayHardcoreButton");
+		Assert.Contains("CritPopup(Clone)/Text: 21", crit);
+		Assert.Contains("DamagePopup(Clone)/Text: 4", crit);
+		string custom = "click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play";
+		float bare = Health(Fly(NewSave(), "seconds 3;screen", custom));
+		float plated = Health(Fly(NewSave(s => Preset(s).upgradeSlot1 = (int)UpgradeType.IMPACTPLATING), "seconds 3;screen", custom));
+		Assert.True(plated > bare, plated + " > " + bare);
+	}
+
+	[Fact]
+	public void UpgradeButtonsRunTheEquippedActivesWithTheirCooldownOnTheHud()
+	{
+		string[] run = Fly(NewSave(s => { Preset(s).upgradeSlot1 = 3; Preset(s).upgradeSlot2 = 7; Preset(s).secondaryWeapon = 4; }),
+			"press UseUpg1 3;frames 30;screen;press UseUpg1 3;frames 10;press UseUpg2 120;frames 120;screen;seconds 5;screen").Split("scene: ");
+		Assert.Equal(1, Count(string.Concat(run), "PlaySFX Afterburners"));
+		Assert.Contains("Upgrade1: fill 0.08", run[1]);
+		Assert.Contains("Upgrade1: fill 0.44", run[2]);
+		Assert.Contains("Weapon4/Overheat: fill 0.4", run[2]);
+		Assert.Equal(3, Count(run[1], "M.Launch 1"));
+		Assert.DoesNotContain("B.Shot", string.Concat(run));
+		Assert.DoesNotContain("Upgrade1: fill", run[3]);
+	}
+
+	[Theory]
+	[InlineData(UpgradeType.AIRMINES, "Upgrade1: fill 0.098", "PAPER_PlayerMines [Rigidbody, SphereCollider, Mine]")]
+	[InlineData(UpgradeType.COUNTERMEASURES, "Upgrade1: fill 0.098", "  Flare [] ")]
+	[InlineData(UpgradeType.HOOK, "Upgrade1: fill 0.033", "PAPER_PlayerHook [Rigidbody, SphereCollider, Hook]")]
+	[InlineData(UpgradeType.REINFORCEDWING, "Upgrade1: fill 0.197", @"Player_0 \[.*\] \(-?0, 50, -")]
+	[InlineData(UpgradeType.STEALTHBODY, "Upgrade1: fill 0.098", "Invis")]
+	[InlineData(UpgradeType.SCANNER, "Upgrade1: sprite SCANNER", "  Scanner [] ")]
+	public void EachSlottedUpgradeDoesItsPart(UpgradeType upgrade, string hud, string effect)
+	{
+		string run = Fly(NewSave(s => Preset(s).upgradeSlot1 = (int)upgrade), "press UseUpg1 3;frames 60;tree;screen");
+		Assert.Contains(hud, run);
+		Assert.Matches(effect.StartsWith("Player_0") ? effect : Regex.Escape(effect), run);
+	}
+
+	static double[][] Enemies(string tree)
+	{
+		return Regex.Matches(tree, @"^Enemy_\S+ \[[^\]]*\] \(([^)]*)\)$", RegexOptions.Multiline)
+			.Select(m => m.Groups[1].Value.Split(", ").Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToArray();
+	}
+
+	[Theory]
+	[InlineData(Characters.ROB, "PlaySFX B.Shot 4", 1)] // his extra guns
+	[InlineData(Characters.SIL, "PlaySFX B.Shot 1", 7)] // pulse: twice the rate of fire
+	[InlineData(Characters.EVA, "HUD/Health: fill 0.0", 1)] // armour: 1000 more
+	[InlineData(Characters.ANDREA, null, 0)] // jam: enemies stop
+	[InlineData(Characters.HINA, "Wingman_5 [WingmanSuperClone", 1)] // super clones
+	[InlineData(Characters.HAYDE, null, 0)] // slows everything
+	public void DamageChargesTheSpecialAndUseSpecialRunsThePilotsOwn(Characters pilot, string effect, int times)
+	{
+		string[] run = Fly(NewSave(s => s.selectedPilot = (int)pilot),
+			"press Fire 480;seconds 8;screen;press UseSpecial 3;press Fire 40;frames 5;screen;tree;frames 30;screen;tree").Split("scene: ");
+		Assert.Contains("HUD/SpecialReady:", run[1]);
+		Assert.DoesNotContain("HUD/Special: fill", run[1]);
+		Assert.Contains("HUD/Special: fill 0\n", run[2]);
+		Assert.NotEqual(run[2].Split('\n')[1], run[3].Split('\n')[1]);
+		if (effect != null) Assert.True(Count(run[2], effect) >= times, effect);
+		else
+		{
+			double[][] a = Enemies(run[2]), b = Enemies(run[3]);
+			Assert.NotEmpty(a);
+			Assert.All(a.Zip(b), p => Assert.True(Math.Abs(p.First[0] - p.Second[0]) + Math.Abs(p.First[2] - p.Second[2]) < 2));
+		}
+	}
+
+	[Fact]
+	public void KillsGiveXpAndTheLevelUpIsKeptAfterTheLevel()
+	{
+		string run = Fly(NewSave(), "press Fire 600;seconds 10;press Pause 3;frames 5;screen;click Canvas/PauseMenu/Quit;seconds 4;screen");
+		Assert.Contains("PauseMenu/Level: 1\n", run);
+		Assert.Contains("PauseMenu/ExpText: 60 / 1000", run);
+		Assert.Contains("MainMenu/Loadout/Level: 1\n", Play.LastScreen(run));
+	}
+
+	[Fact]
+	public void TheSpecialWaitsForAFullBarAndHardcoreKillsGiveFiveTimesTheXp()
+	{
+		string[] run = Fly(NewSave(), "press UseSpecial 3;frames 5;screen;press Fire 120;frames 120;screen").Split("scene: ");
+		Assert.Contains("HUD/Special: fill 0\n", run[1]);
+		Assert.DoesNotContain("B.Shot 4", run[1]);
+		Assert.Contains("HUD/Special: fill 0.36\n", run[2]);
+		string hard = Fly(NewSave(s => Preset(s).selectedWeapon = 7), "press Fire 720;seconds 12;screen;press Pause 3;frames 5;screen",
+			"call Canvas/MainMenu MainMenu.PlayHardcoreButton");
+		Assert.Contains("HUD/Score: 000500", hard);
+		Assert.Contains("PauseMenu/ExpText: 100 / 1000", hard);
+	}
+}
