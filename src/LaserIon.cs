@@ -28,5 +28,7 @@ public class LaserIon : Projectile
         // needs its own pooled explosion.
         var obj = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
         obj.GetComponent<Explosion>().Init(-1, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration);
+
+        ObjectPool.instance.PoolObject(this.gameObject);
     }
 }

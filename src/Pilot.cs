@@ -97,7 +97,7 @@ public class Pilot : MonoBehaviour
             skills[i].SetStats();
         }
         
-        PlayerManager.Instance.hud.expBar.fillAmount = experience.GetPercentInToLevel(level);
+        PlayerManager.Instance.hud.expBar.fillAmount = experience.GetPercentInToLevel();
     }
 
     /// <summary>

@@ -1116,7 +1116,7 @@ public class Plane : MonoBehaviour
                     hasStartedSpoken = true;
                     InGameDialogue.Instance.LoadMessages(InGameDialogue.Instance.startMessages);
                 }
-                else if (TutorialManager.Instance.tutorial.Count != 0 && !TutorialManager.Instance.tutorial[
+                else if (TutorialManager.Instance.tutorial.Count > TutorialManager.Instance.messageIndex && !TutorialManager.Instance.tutorial[
                              TutorialManager.Instance.messageIndex]
                          .hasSpoken && TutorialManager.Instance.tutorial[TutorialManager.Instance.messageIndex]
                              .startingTrigger == TutorialStartTriggers.GAMESTART)
@@ -1995,7 +1995,7 @@ public class Plane : MonoBehaviour
                     {
                         case WingmanType.COMBAT:
                             wingmanClone.GetComponent<WingmanCombat>()
-                                .Initialize(playerIndex + manager.numPlayers, type, Speed, Damage / 2);
+                                .Initialize(playerIndex + manager.numPlayers * (i + 1), type, Speed, Damage / 2);
 
                             myWingmen[i] = wingmanClone.GetComponent<WingmanCombat>();
 
@@ -2006,7 +2006,7 @@ public class Plane : MonoBehaviour
                             break;
                         case WingmanType.SHIELD:
                             wingmanClone.GetComponent<WingmanShield>()
-                                .Initialize(playerIndex + manager.numPlayers, type, Speed, Damage / 2);
+                                .Initialize(playerIndex + manager.numPlayers * (i + 1), type, Speed, Damage / 2);
 
                             myWingmen[i] = wingmanClone.GetComponent<WingmanShield>();
 
@@ -2979,7 +2979,7 @@ public class Plane : MonoBehaviour
             {
                 myWeapons[1].isOverheated = true;
 
-                if (TutorialManager.Instance.tutorial.Count != 0 && TutorialManager.Instance.tutorial[
+                if (TutorialManager.Instance.tutorial.Count > TutorialManager.Instance.messageIndex && TutorialManager.Instance.tutorial[
                         TutorialManager.Instance.messageIndex]
                     .startingTrigger == TutorialStartTriggers.WEAPONOVERHEATED && !TutorialManager.Instance.tutorial[
                         TutorialManager.Instance.messageIndex]

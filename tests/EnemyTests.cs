@@ -40,6 +40,7 @@ public class EnemyTests
 		string run = Level(NewSave(), 18, "seconds 2; screen; tree Player_0; tree Wingman_1; tree Wingman_2; press Fire 30; frames 30; tree; seconds 3; tree");
 		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite COMBAT", run);
 		Assert.Contains("Canvas/HUD/Wingman1/Icon: sprite COMBAT", run);
+		Assert.Contains("Canvas/HUD/Wingman1/Health: fill 0.8", run); // each wingman keeps its own HUD bar
 		string start = run.Substring(0, run.IndexOf("PAPER_MissilesDefault ["));
 		Assert.True(Vector3.Distance(At(start, "Wingman_1"), At(start, "WingmanSpawn0")) < 2);
 		Assert.True(Vector3.Distance(At(start, "Wingman_2"), At(start, "WingmanSpawn1")) < 2);
@@ -102,13 +103,15 @@ public class EnemyTests
 		string data = NewSave(s => { foreach (int m in new[] { 0, 1, 10, 11, 14 }) s.unlocks.isModifierUnlocked[m] = s.selectedEnemies.modifierOn[m] = true; });
 		string off = string.Concat(Enumerable.Range(0, 6).Select(i => "click Canvas/CustomGames/EnemiesPanel/Enemy" + i + "; "));
 		string run = Play.Run(data, ("seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Modifiers; click Canvas/CustomGames/Enemies; "
-			+ off + "click Canvas/CustomGames/Play; seconds 10; screen; tree").Split("; "));
+			+ off + "click Canvas/CustomGames/Play; seconds 10; screen; tree; seconds 30; tree").Split("; "));
 		foreach (string hazard in new[] { "AirMine_0 [Rigidbody, SphereCollider, EnemyMine]", "IonLaser_0 [Rigidbody, SphereCollider, LaserIon]",
 			"RotatingTurret_0 [LaserRotation]", "PAPER_LaserBeam_Enemy [LineRenderer, LaserBeam]", "PAPER_MissilesGuided_Enemy [Rigidbody, SphereCollider, EnemyMissile]",
 			"PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]" })
 			Assert.Contains(hazard, run);
 		Assert.DoesNotContain("Enemy_", run);
 		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", run);
+		string last = run.Substring(run.LastIndexOf("\nPlayerManager ["));
+		Assert.InRange(last.Split("IonLaser_0 [").Length - 1, 1, 2); // spent ion lasers go back to the pool
 
 		string lasers = Level(NewSave(), 13, "seconds 3; screen; tree");
 		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", lasers);

@@ -80,7 +80,7 @@ public class GameplayTests
 	[Fact]
 	public void QuickPlaySpawnsThePlayerRunsTimerScoreAndComboAndRespawnsAfterADeath()
 	{
-		string run = Run(Play.NewData(), (o, _) => Fragile(o, 0, 2), QuickPlay + "; press Decellerate 1200; screen; " + Watch(18));
+		string run = Run(Play.NewData(), (o, save) => { Fragile(o, 0, 2); save.rob_exp = 525; }, QuickPlay + "; press Decellerate 1200; screen; " + Watch(18));
 		string[] s = Screens(run);
 		Assert.Null(Shown(s[0], "Canvas/Dialogue/Text"));
 		Assert.Equal("000000 1x", Shown(s[0], "Canvas/HUD/Score") + " " + Shown(s[0], "Canvas/HUD/Combo"));
@@ -91,6 +91,7 @@ public class GameplayTests
 		Assert.True(dead > 0);
 		Assert.Equal("fill 0", Shown(s[dead + 4], "Canvas/HUD/Health"));
 		Assert.Equal("fill 0.8", Shown(s[dead + 6], "Canvas/HUD/Health"));
+		Assert.Equal("fill 0.5", Shown(s[dead + 6], "Canvas/HUD/Exp")); // the respawned pilot's saved XP, halfway into level 1
 		Assert.DoesNotContain("Out Of Lives", run);
 	}
 

@@ -147,7 +147,7 @@ public class LevelTests
 	public void TutorialBlocksControlsUntilTheNamedActionsAreHeldLongEnough()
 	{
 		string run = Level(Play.NewData(), 2, "seconds 3; press Fire 90; frames 90; screen; axis MoveHorizontal 1 150; frames 150; seconds 3; screen; "
-			+ "press Fire 30; frames 30; seconds 1; screen; press Fire 90; frames 90; screen; seconds 4; screen");
+			+ "press Fire 30; frames 30; seconds 1; screen; press Fire 90; frames 90; screen; seconds 4; screen; press Fire 900; seconds 13; screen");
 		string[] s = Screens(run);
 		Assert.Contains(Tip + "Text: Welcome to flight school! Steer left and right to turn.", s[0]);
 		Assert.Contains(Tip + "TopGlyph/Key: Move Right is assigned to D", s[0]);
@@ -159,6 +159,8 @@ public class LevelTests
 		Assert.Contains(Tip + "Text: Good shooting!", s[3]);
 		Assert.Contains(Hud + "Timer: 0:0", s[4]); // the level's clock and spawner waited for the tutorial
 		Assert.DoesNotContain(Tip, s[4]);
+		Assert.Contains(Hud + "Popup5/Text: Overheated!", s[5]); // past the last tip an overheat goes on without a tip
+		Assert.DoesNotContain("Error:", run);
 	}
 
 	// J34: level 9's opening lines come one by one, typed, while the spawner waits; a hit below 95% health brings its
