@@ -139,9 +139,9 @@ public class GraphicsMenu : Menu {
 	public void SetRefreshText() {
 		if (refreshRates.Count != 0) {
 			refreshRateText.text = refreshRates[refreshRate].ToString() + "hz";
-		}
-		if (refreshRates[refreshRate] == 0) {
-			refreshRateText.text = "60hz";
+			if (refreshRates[refreshRate] == 0) {
+				refreshRateText.text = "60hz";
+			}
 		}
 	}
 

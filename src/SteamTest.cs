@@ -75,7 +75,7 @@ public class SteamTest : MonoBehaviour {
   /// <param name="requestType"></param>
   public void GetScores(Leaderboard.RequestType requestType) {
     if (SteamClient != null && leaderBoard != null)
-      leaderBoard.FetchScores(requestType, 0, leaderboardLength);
+      leaderBoard.FetchScores(requestType, 0, leaderboardLength - 1);
   }
 
   /// <summary>

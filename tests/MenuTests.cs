@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -127,6 +128,16 @@ public class MenuTests
 			+ Board + "Row3/Score: 800", s[4].Replace("\r", ""));
 		Assert.DoesNotContain(Board, s[5]);
 		Assert.Contains("selected: Canvas/MainMenu/Leaderboard", s[5]);
+	}
+
+	[Fact]
+	public void TheGlobalViewShowsTenRowsAroundThePlayerOnABoardOfMore()
+	{
+		string data = Play.NewData();
+		File.WriteAllLines(Path.Combine(data, "steam_leaderboard_Highscore.txt"), Enumerable.Range(1, 12).Select(i => i * 100 + "\tPilot" + i));
+		string run = Play.Run(data, "seconds 3", "call SteamTest SteamTest.AddScoreToLeaderboard 650", "click Canvas/MainMenu/Leaderboard", "frames 3", "screen");
+		Assert.Contains(Board + "Row10/Score: ", Play.LastScreen(run));
+		Assert.DoesNotContain("Error:", run);
 	}
 
 	[Fact]

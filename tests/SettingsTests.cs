@@ -48,6 +48,7 @@ public class SettingsTests
 			"click Canvas/Settings/GraphicsPanel/Apply", "click Canvas/Settings/Gameplay", "click Canvas/Settings/GameplayPanel/MouseAim",
 			"press UICancel", "frames 2", "press UICancel", "frames 2", "screen"));
 		Assert.Contains("[SoundManager] SetVolumeMusic 0.4", first);
+		Assert.DoesNotContain("Error:", first); // the graphics panel's first opening shows its refresh rate
 		Assert.Contains("selected: Canvas/MainMenu/Settings", Play.LastScreen(first));
 		Assert.Equal(3, QualitySettings.GetQualityLevel());
 
