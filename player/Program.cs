@@ -149,9 +149,15 @@ public static class Program
 		return g;
 	}
 
+	/// <summary>The object at path p from i on; a name ending in #N takes the N-th of same-named siblings.</summary>
 	static GameObject Resolve(IEnumerable<GameObject> c, string[] p, int i)
 	{
-		foreach (var g in c.Where(g => g && g.name == p[i]).OrderBy(g => g.activeInHierarchy ? 0 : 1))
+		string name = p[i];
+		int h = name.LastIndexOf('#'), nth = 0;
+		if (h > 0 && int.TryParse(name.Substring(h + 1), NumberStyles.None, IC, out nth) && nth > 0) name = name.Substring(0, h);
+		var same = c.Where(g => g && g.name == name);
+		if (nth > 0) same = same.Skip(nth - 1).Take(1);
+		foreach (var g in same.OrderBy(g => g.activeInHierarchy ? 0 : 1))
 		{
 			var r = i == p.Length - 1 ? g : Resolve(Children(g), p, i + 1);
 			if (r) return r;

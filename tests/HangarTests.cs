@@ -140,11 +140,13 @@ public class HangarTests
 	public void WorkshopCountsBlueprintsSwapsViewsOpensPanelsAndAppliesADecal()
 	{
 		string data = NewSave();
-		string[] run = InHangar(data, "call PlaneCollection PlaneCollection.AddDecal Decal_Stripes; click Canvas/Hangar/Workshop; frames 2; "
+		string[] run = InHangar(data, "call PlaneCollection PlaneCollection.AddDecal Decal_Stripes; call PlaneCollection PlaneCollection.AddDecal Decal_Squares; "
+			+ "click Canvas/Hangar/Workshop; frames 2; "
 			+ "screen; click Canvas/Workshop/Blueprints/View; tree Canvas/Workshop/Blueprints; screen; "
 			+ "click Canvas/Workshop/Blueprints/LargeView/Close; tree Canvas/Workshop/Blueprints; screen; press NextItem; frames 2; "
-			+ "tree Canvas/Workshop/Planes; click Canvas/Workshop/Planes/List/Content/PlaneButton(Clone); click Canvas/Workshop/Planes/Decal; "
-			+ "frames 1; screen; click Canvas/Workshop/Planes/DecalPanel/Apply; press UICancel; frames 2; press UICancel; frames 2; "
+			+ "tree Canvas/Workshop/Planes; click Canvas/Workshop/Planes/List/Content/PlaneButton(Clone)#2; click Canvas/Workshop/Planes/Decal; "
+			+ "frames 1; screen; click Canvas/Workshop/Planes/DecalPanel/List/DecalButton(Clone)#2; click Canvas/Workshop/Planes/DecalPanel/Apply; "
+			+ "press UICancel; frames 2; press UICancel; frames 2; "
 			+ "click Canvas/Hangar/Pilots; frames 2; click Canvas/Pilots/Back").Split("scene: ");
 		Assert.Contains("Blueprints/List/FADED/Count: 4", run[1]);
 		Assert.Contains("  LargeView [", run[1]);
@@ -152,10 +154,10 @@ public class HangarTests
 		Assert.Contains("  List [", run[2]);
 		Assert.DoesNotContain("LargeView [", run[2]);
 		Assert.Contains("PlaneButton(Clone) [", run[3]);
-		Assert.Contains("DecalPanel/Name: sprite AKULA", run[4]);
+		Assert.Contains("DecalPanel/Name: sprite APPLEFALL", run[4]);
 		Assert.Contains("DecalPanel/List/DecalButton(Clone)/Text: Decal_Stripes", run[4]);
 		Assert.Contains("Applying!", run[4]);
-		Assert.Contains(DecalType.Decal_Stripes, Saved(data).planeStats[0].decals);
+		Assert.Equal(new[] { DecalType.Decal_Squares }, Saved(data).planeStats[1].decals); // the second plane, the second decal
 	}
 
 	[Fact]
