@@ -322,6 +322,7 @@ public class GameOverMenu : Menu {
 
 		GameController.isPaused = false;
 		GameController.isGameOver = false;
+		SaveDataManager.i.SaveData();
 
 		LoadingScreen.show ("Gameplay Scene");
 	}
@@ -330,6 +331,7 @@ public class GameOverMenu : Menu {
 
 		GameController.isPaused = false;
 		GameController.isGameOver = false;
+		SaveDataManager.i.SaveData();
 		if(ObjectiveManager.i.activeObjectiveIndex == 63)
 		{
 			PlayerPrefs.SetInt("ReplayIntro", 3);
@@ -344,6 +346,7 @@ public class GameOverMenu : Menu {
 
 	public void QuitToOS(){
 
+		SaveDataManager.i.SaveData();
 		Application.Quit ();
 	}
 

@@ -157,12 +157,12 @@ public class GameplayTests
 	{
 		string data = Play.NewData();
 		// The XP comes from a shot-down hunter (a ramming kills the plane first, and its XP comes after the pilot is saved);
-		// the level-up points and the unlock are in SaveDataManager's save and reach the file at its next SaveData (a pilot change).
+		// the level-up points and the unlock reach the save file as the game-over screen is left.
 		string[] s = Screens(Run(data, (o, save) => { Fragile(o, 0, 1); save.rob_exp = 40; }, QuickPlay
 			+ "; press Fire 1200; press Decellerate 1200; seconds 18; screen; call Canvas/SimCompleted SimCompleted.EndGame; seconds 1; screen; "
 			+ "click Canvas/GameOver/LevelUp/Skill1/Increase; screen; click Canvas/GameOver/LevelUp/Confirm; frames 1; screen; "
 			+ "click Canvas/GameOver/Upgrades/Option0; seconds 2; click Canvas/GameOver/Upgrades/Continue; frames 1; screen; "
-			+ "click Canvas/GameOver/Quit; seconds 3; press NextItem; frames 3; press PrevItem; frames 3; screen"));
+			+ "click Canvas/GameOver/Quit; seconds 3; screen"));
 		Assert.Equal("Sim Completed", Shown(s[0], "Canvas/SimCompleted/Text"));
 		Assert.Equal("1", Shown(s[1], "Canvas/GameOver/Level"));
 		foreach (string stat in new[] { "EnemiesDestroyed", "Points", "DamageReceived" })
