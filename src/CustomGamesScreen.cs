@@ -258,7 +258,7 @@ public class CustomGamesScreen : Menu
 			{
 				weatherToggles[4].isOn = true;
 			}
-			else if (weatherToggles[3].isOn)
+			else if (weatherToggles[4].isOn)
 			{
 				weatherToggles[0].isOn = true;
 			}
@@ -274,7 +274,7 @@ public class CustomGamesScreen : Menu
 			{
 				timeToggles[4].isOn = true;
 			}
-			else if (timeToggles[3].isOn)
+			else if (timeToggles[4].isOn)
 			{
 				timeToggles[0].isOn = true;
 			}

@@ -94,6 +94,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheDayCycleStaysWithWeather4AndWeather3WithTime4AndTheCustomGameFliesTheCycle()
+	{
+		string run = Play.Run(Play.NewData(), "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Map",
+			"click " + Map + "Weather3", "screen", "click " + Map + "Time3", "screen", "click Canvas/CustomGames/Play", "seconds 2");
+		string[] s = run.Split("scene: ");
+		Assert.Contains(Map + "Weather3: toggle on", s[1]);
+		Assert.Contains(Map + "Time4: toggle on", s[1]);
+		Assert.Contains(Map + "Time3: toggle on", s[2]);
+		Assert.Contains(Map + "Weather4: toggle on", s[2]);
+		Assert.Equal(WeatherComponent.DayNightCycle.DAY_CIRCLE, ObjectiveManager.i.objectives[63].GetComponent<WeatherComponent>().dayNight);
+		Assert.True(GameObject.Find("Main Camera").GetComponent<Animator>().GetBool("looping"));
+	}
+
+	[Fact]
 	public void OnlyUnlockedMapsAndModifiersCanBeChosen()
 	{
 		string data = Play.NewData();
