@@ -167,9 +167,10 @@ public class DropManager : MonoBehaviour
                     switch (i)
                     {
                         case (int)DropTypes.BLUEPRINT:
+                            int randBlueprint = Random.Range(0, 100);
                             for(int j = 0; j < blueprints.minionProbabilities.Length; j++)
                             {
-                                if(firstRand < blueprints.minionProbabilities[j] + pct2 && firstRand >= pct2)
+                                if(randBlueprint < blueprints.minionProbabilities[j] + pct2 && randBlueprint >= pct2)
                                 {
                                     StartCoroutine(BlueprintCooldown());
                                     return blueprints.prefabs[j];
@@ -181,9 +182,10 @@ public class DropManager : MonoBehaviour
                             }
                             break;
                         case (int)DropTypes.CURRENCY:
+                            int randCurrency = Random.Range(0, 100);
                             for (int j = 0; j < currency.minionProbabilities.Length; j++)
                             {
-                                if (firstRand < currency.minionProbabilities[j] + pct2 && firstRand > pct2)
+                                if (randCurrency < currency.minionProbabilities[j] + pct2 && randCurrency > pct2)
                                 {
                                     
                                     return currency.prefabs[j];
@@ -195,9 +197,10 @@ public class DropManager : MonoBehaviour
                             }
                             break;
                         case (int)DropTypes.SKINS:
+                            int randSkin = Random.Range(0, 100);
                             for (int j = 0; j < skins.minionProbabilities.Length; j++)
                             {
-                                if (firstRand < skins.minionProbabilities[j] + pct2 && firstRand > pct2)
+                                if (randSkin < skins.minionProbabilities[j] + pct2 && randSkin > pct2)
                                 {
                                     return skins.prefabs[j];
                                 }
@@ -209,9 +212,10 @@ public class DropManager : MonoBehaviour
                             break;
                         case (int)DropTypes.DECAL:
                             pct2 = 0;
+                            int randDecal = Random.Range(0, 100);
                             for (int j = 0; j < decals.minionProbabilities.Length; j++)
                             {
-                                if (firstRand < decals.minionProbabilities[j] + pct2 && firstRand > pct2)
+                                if (randDecal < decals.minionProbabilities[j] + pct2 && randDecal > pct2)
                                 {
                                     return decals.prefabs[j];
                                 }

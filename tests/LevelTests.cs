@@ -22,26 +22,26 @@ public class LevelTests
 
 	static string SavePath(string data) { return Path.Combine(data, "..", "SaveData.kgs"); }
 
-	const string Coin = "SilverCoin(Clone) [SphereCollider, DroppedCoin]";
+	const string Coin = "GoldCoin(Clone) [SphereCollider, DroppedCoin]";
 
-	// J30: every enemy of level 5 carries a coin; shot down ahead, its coin lies in the path and goes to the wallet.
+	// J30: the first enemy of level 5 shot down ahead drops a gold coin; it lies in the path and goes to the wallet.
 	[Fact]
 	public void ShotDownEnemyDropsACoinThePlayerFliesIntoAndBanks()
 	{
-		string run = Level(Play.NewData(), 5, "press Fire 600; seconds 7; tree SilverCoin(Clone); seconds 3; screen");
+		string run = Level(Play.NewData(), 5, "press Fire 600; seconds 7; tree GoldCoin(Clone); seconds 3; screen");
 		Assert.Contains(Coin, run);
 		Assert.Contains("PlaySFX InGamePickup", run);
 		Assert.Contains(Hud + "Bronze: fill 0.333", Play.LastScreen(run));
-		Assert.Equal(5, CurrencyManager.i.wallet.silverCoins);
+		Assert.Equal(1, CurrencyManager.i.wallet.goldCoins);
 	}
 
 	[Fact]
 	public void ACoinLeftBehindExpires()
 	{
-		string run = Level(Play.NewData(), 5, "press Fire 400; seconds 7; axis MoveHorizontal 1 600; tree SilverCoin(Clone); seconds 5; tree SilverCoin(Clone)");
+		string run = Level(Play.NewData(), 5, "press Fire 400; seconds 7; axis MoveHorizontal 1 600; tree GoldCoin(Clone); seconds 5; tree GoldCoin(Clone)");
 		Assert.Contains(Coin, run);
-		Assert.EndsWith("error: no object SilverCoin(Clone)\n", run);
-		Assert.Equal(0, CurrencyManager.i.wallet.silverCoins);
+		Assert.EndsWith("error: no object GoldCoin(Clone)\n", run);
+		Assert.Equal(0, CurrencyManager.i.wallet.goldCoins);
 	}
 
 	[Fact]
@@ -56,6 +56,7 @@ public class LevelTests
 		Assert.InRange(kinds["Pickup"], 170, 280);
 		Assert.InRange(kinds["Decal"], 50, 110);
 		Assert.InRange(kinds["Skin"], 20, 60);
+		Assert.Superset(new[] { "SilverCoin", "GoldCoin", "Decal_Circles", "Decal_Stripes" }.ToHashSet(), drops.Select(d => d.name).ToHashSet());
 		var boss = Enumerable.Range(0, 1000).Select(_ => DropManager.Instance.AddItemToBoss()).ToList();
 		Assert.InRange(boss.Count(d => !d), 0, 30);
 		Assert.InRange(boss.Count(d => d && d.CompareTag("Blueprint")), 150, 250);
