@@ -176,4 +176,15 @@ public class WeaponTests
 		Assert.Contains("HUD/Score: 000500", hard);
 		Assert.Contains("PauseMenu/ExpText: 100 / 1000", hard);
 	}
+
+	[Fact]
+	public void CustomGameKillsChargeTheSpecialAndTheHotBulletBurnsTheirEnemies()
+	{
+		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 3;tree;seconds 12;screen",
+			"click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play");
+		Assert.Contains("PlaySFX Enemy Explosion", run);
+		Assert.DoesNotContain("Exception", run);
+		Assert.Contains("\n  PAPER_HotShot_Burn [Explosion]", run);
+		Assert.DoesNotContain("HUD/Special: fill 0\n", Play.LastScreen(run));
+	}
 }

@@ -201,6 +201,7 @@ public static partial class GameplayScene
 		var ai = Add<T>(Prefab(name));
 		Body(ai, "Enemy");
 		ai.Armor = armor; ai.Power = 5; ai.speed = 150; ai.scoreValue = score; ai.expValue = score / 5; ai.colDamage = 10; ai.selfColDamage = 100;
+		ai.specialPoints = 50; ai.flameParticles = Burns(ai.transform);
 		if (type == WeaponType.NONE) { ai.peelDistance = 0; return ai; }
 		var t = Add<EnemyTurret>("Turret", ai.transform);
 		t.controller = ai;
