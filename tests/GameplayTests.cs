@@ -117,6 +117,16 @@ public class GameplayTests
 		Assert.True(Fill(s[3], "Canvas/HUD/Dizzy") > 0.3f);
 	}
 
+	[Theory]
+	[InlineData(200, -1)]
+	[InlineData(1720, 1)]
+	public void WithMouseAimOnTheMouseLeftOrRightOfCentreTurnsThePlaneThatWay(int x, int side)
+	{
+		string run = Run(Play.NewData(), null, "seconds 3; call Canvas/Settings SettingsMenu.MouseControl true; call Canvas/MainMenu MainMenu.PlayButton; "
+			+ "seconds 2; press Fire 2; mouse " + x + " 540; seconds 1; tree Player_0");
+		Assert.True(side * Positions(run, "Player_0")[0].x > 5);
+	}
+
 	[Fact]
 	public void PauseShowsPilotAndPlaneAndStopsTheTimerResumeGoesOnRestartReloadsAndQuitOpensLevelSelect()
 	{

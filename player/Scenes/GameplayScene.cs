@@ -57,6 +57,11 @@ public static partial class GameplayScene
 		zoom.zoomedOutPos = new Vector3(0, 100, -40);
 		zoom.zoomTime = 1;
 		cam.transform.localRotation = Quaternion.Euler(65, 0, 0);
+		// the floor the mouse aim's camera ray meets (Plane.floorMask), just under the planes so it crosses no flight path
+		var ground = Add<BoxCollider>("Ground");
+		ground.gameObject.layer = LayerMask.NameToLayer("Ground");
+		ground.size = new Vector3(1000, 0, 1000);
+		ground.transform.position = new Vector3(0, GameController.yValue - 5, 0);
 		Add<gWeatherLightning>("_Lightning");
 		Add<gWeatherThunder>("_Thunder");
 		var wc = Add<WeatherController>("WeatherController");
