@@ -59,6 +59,15 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TheAllysSuperClonesFireFromTheirOwnGunsWhileThePlayerFires()
+	{
+		string run = Level(NewSave(), 18, "seconds 2; press Fire 600; seconds 6; tree");
+		Assert.Contains("Wingman_150 [WingmanSuperClone", run);
+		Assert.DoesNotContain("Exception", run);
+		Assert.Matches(@"\nPAPER_BulletDefault \[.*\] \((?!0, )", run); // the player's own shots fly along x = 0
+	}
+
+	[Fact]
 	public void LevelWavesSpawnFightDieWithScoreAndTheNextWaveComes()
 	{
 		string run = Level(NewSave(), 12, "seconds 3; tree; seconds 9; screen; seconds 5; tree");

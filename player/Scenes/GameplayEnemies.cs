@@ -50,7 +50,8 @@ public static partial class GameplayScene
 			if (w is WingmanSuperClone sc)
 			{
 				sc.spawnParticles = Obj("SpawnParticles", g.transform, false);
-				PlaneSlots(g.transform);
+				var slots = PlaneSlots(g.transform).transform.GetChild(0);
+				sc.weapon.shotSpawn = Fill(4, slots.GetChild);
 			}
 		}
 
