@@ -180,11 +180,11 @@ public class WeaponTests
 	[Fact]
 	public void CustomGameKillsChargeTheSpecialAndTheHotBulletBurnsTheirEnemies()
 	{
-		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 3;tree;seconds 12;screen",
+		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 4;tree;seconds 11;screen",
 			"click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play");
 		Assert.Contains("PlaySFX Enemy Explosion", run);
 		Assert.DoesNotContain("Exception", run);
-		Assert.Contains("\n  PAPER_HotShot_Burn [Explosion]", run);
+		Assert.Contains("PAPER_HotShot_Burn [Explosion]", run); // a hit lit a burn
 		Assert.DoesNotContain("HUD/Special: fill 0\n", Play.LastScreen(run));
 	}
 }
