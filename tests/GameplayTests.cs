@@ -95,6 +95,21 @@ public class GameplayTests
 		Assert.DoesNotContain("Out Of Lives", run);
 	}
 
+	// Quick play flies the hangar preset's plane, here COWBOYDANGER.
+	[Fact]
+	public void QuickPlayFliesThePlaneOfTheSelectedPreset()
+	{
+		string data = Play.NewData();
+		Play.Run(data, "seconds 3");
+		string file = Path.Combine(data, "..", "SaveData.kgs");
+		SaveData save = SaveLoad.Load(file);
+		save.selectedPreset = save.selectedPlane = (int)PlaneType.COWBOYDANGER;
+		SaveLoad.Save(file, save);
+		string run = Run(data, null, QuickPlay + "; tree Player_0");
+		Assert.Contains("\n    cowboydanger [", run);
+		Assert.DoesNotContain("akula", run);
+	}
+
 	[Fact]
 	public void FlightControlsMoveAndTurnThePlaneThrottleOverheatsSharpTurnsMakeDizzyAndTheCameraFollows()
 	{

@@ -144,7 +144,7 @@ public static class BootScene
 			if (lvl) g.AddComponent<PilotDialogueComponent>().path = "Level" + i;
 			g.AddComponent<WeatherComponent>().dayNight = (WeatherComponent.DayNightCycle)(3 + i % 3);
 			var lo = g.AddComponent<LoadoutComponent>();
-			lo.objectiveLoadout = new PlaneStats { speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
+			lo.objectiveLoadout = new PlaneStats { type = lvl ? PlaneType.AKULA : PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
 			lo.tagTeamObjectiveLoadout = Fill(2, t => new PlaneStats { type = PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 });
 			if (!lvl) // quick play and custom games fly the hangar's weapons and upgrades; a level's pause menu shows its own
 				foreach (var s in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout))
