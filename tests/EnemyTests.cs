@@ -42,8 +42,8 @@ public class EnemyTests
 		Assert.Contains("Canvas/HUD/Wingman1/Icon: sprite COMBAT", run);
 		Assert.Contains("Canvas/HUD/Wingman1/Health: fill 0.8", run); // each wingman keeps its own HUD bar
 		string start = run.Substring(0, run.IndexOf("PAPER_MissilesDefault ["));
-		Assert.True(Vector3.Distance(At(start, "Wingman_1"), At(start, "WingmanSpawn0")) < 2);
-		Assert.True(Vector3.Distance(At(start, "Wingman_2"), At(start, "WingmanSpawn1")) < 2);
+		Assert.True(Vector3.Distance(At(start, "Wingman_1"), At(start, "WingmanSpawn0")) < 3);
+		Assert.True(Vector3.Distance(At(start, "Wingman_2"), At(start, "WingmanSpawn1")) < 3);
 		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", run);
 		Assert.Contains("Ally_20 [WingmanAlly", run);
 		Assert.Contains("Clone using special", run);
@@ -85,7 +85,7 @@ public class EnemyTests
 	public void PilotClonesBringTheirWeaponHealthDialogueSpecialsDecoysBarrageAndShield()
 	{
 		string data = NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
-		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 2; screen");
+		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen");
 		Assert.Contains("Canvas/HUD/Enemy/Face: sprite EVA", eva);
 		Assert.Contains("Canvas/HUD/Enemy/Plane: sprite ELEGANCE", eva);
 		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", eva);
@@ -130,12 +130,12 @@ public class EnemyTests
 	[Fact]
 	public void ArmedEnemiesShootThePlayerBeforeAnyRamsItAndTeleportersWrapRacersAcrossTheField()
 	{
-		string run = Level(NewSave(), 15, "seconds 8; tree");
+		string run = Level(NewSave(), 15, "press Decellerate 480; seconds 6; tree; seconds 2");
 		int ram = run.IndexOf("Enemy Explosion");
 		Assert.True(run.Substring(0, ram < 0 ? run.Length : ram).Split("Player_Hit").Length > 3);
 		Assert.Contains("PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]", run);
 
-		string race = Level(NewSave(), 4, "seconds 10; " + string.Join("; ", Enumerable.Repeat("seconds 1; tree", 4)));
+		string race = Level(NewSave(), 4, "seconds 13; " + string.Join("; ", Enumerable.Repeat("seconds 1; tree", 4)));
 		var z = race.Split("Teleporters [").Skip(1).Select(t => t.Split('\n').Where(l => l.StartsWith("Enemy_Racer [")).Select(l => At(l, "Enemy_Racer").z).ToArray()).ToArray();
 		Assert.Contains(Enumerable.Range(1, z.Length - 1), i => z[i].Length == 2 && z[i - 1].Length == 2 && z[i].Zip(z[i - 1], (a, b) => Math.Abs(a - b)).Max() > 150);
 	}
@@ -144,7 +144,7 @@ public class EnemyTests
 	public void WavesMoveOnWhenEmptiedOrAfterTheirKillsAndCustomGamesSpawnOnlyToggledKinds()
 	{
 		string data = NewSave();
-		foreach (var (level, next) in new[] { (12, "Enemy_Gunner ["), (15, "Enemy_Seeker [") })
+		foreach (var (level, next) in new[] { (12, "Enemy_Gunner ["), (15, "Enemy_MineLayer [") })
 		{
 			string[] part = Level(data, level, "seconds 8; tree; seconds 6; tree").Split("Increasing Wave to: 1");
 			Assert.Equal(2, part.Length);

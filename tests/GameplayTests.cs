@@ -159,6 +159,19 @@ public class GameplayTests
 		Assert.Contains("selected: Canvas/LevelSelect/", s[5]);
 	}
 
+	// A campaign level flies its own plane and pilot: the pause menu shows the stats and skill points the plane flies with,
+	// not the save's.
+	[Fact]
+	public void CampaignPauseShowsTheLevelsOwnStatsAndSkillPointsThePlaneFliesWith()
+	{
+		string run = Run(Play.NewData(), (o, save) => save.rob_Skill1Points = 2, Level1 + "; " + Start + "; press Pause 2; frames 2; screen");
+		Assert.Equal("110", Shown(run, "Canvas/PauseMenu/Armor/Value"));
+		Assert.Equal("0", Shown(run, "Canvas/PauseMenu/Skill1/Points"));
+		var player = GameObject.Find("Player_0");
+		Assert.Equal(110, player.GetComponent<Plane>().Armor);
+		Assert.Equal(0, player.GetComponent<Pilot>().skills[0].level);
+	}
+
 	[Fact]
 	public void PauseFreezesTheWorldCancelResumesAfterAQuarterSecondAndQuitFromACustomGameOpensCustomGames()
 	{

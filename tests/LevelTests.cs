@@ -24,11 +24,11 @@ public class LevelTests
 
 	const string Coin = "GoldCoin(Clone) [SphereCollider, DroppedCoin]";
 
-	// J30: the first enemy of level 5 shot down ahead drops a gold coin; it lies in the path and goes to the wallet.
+	// J30: the first enemy of level 5 shot down ahead (the plane slowed) drops a gold coin; it lies in the path and goes to the wallet.
 	[Fact]
 	public void ShotDownEnemyDropsACoinThePlayerFliesIntoAndBanks()
 	{
-		string run = Level(Play.NewData(), 5, "press Fire 600; seconds 7; tree GoldCoin(Clone); seconds 3; screen");
+		string run = Level(Play.NewData(), 5, "press Fire 600; press Decellerate 420; seconds 7; tree GoldCoin(Clone); seconds 4; screen");
 		Assert.Contains(Coin, run);
 		Assert.Contains("PlaySFX InGamePickup", run);
 		Assert.Contains(Hud + "Bronze: fill 0.333", Play.LastScreen(run));
@@ -38,7 +38,7 @@ public class LevelTests
 	[Fact]
 	public void ACoinLeftBehindExpires()
 	{
-		string run = Level(Play.NewData(), 5, "press Fire 400; seconds 7; axis MoveHorizontal 1 600; tree GoldCoin(Clone); seconds 5; tree GoldCoin(Clone)");
+		string run = Level(Play.NewData(), 5, "press Fire 400; press Decellerate 420; seconds 7; axis MoveHorizontal 1 600; tree GoldCoin(Clone); seconds 5; tree GoldCoin(Clone)");
 		Assert.Contains(Coin, run);
 		Assert.EndsWith("error: no object GoldCoin(Clone)\n", run);
 		Assert.Equal(0, CurrencyManager.i.wallet.goldCoins);

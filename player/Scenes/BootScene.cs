@@ -103,6 +103,13 @@ public static class BootScene
 		};
 	}
 
+	/// <summary>A level flies an AKULA with its default stats; quick play and custom games (NONE, -1) the hangar's preset.</summary>
+	static PlaneStats Loadout(bool lvl)
+	{
+		float s(int k) { return lvl ? planes[k] : -1; }
+		return new PlaneStats { type = lvl ? PlaneType.AKULA : PlaneType.NONE, speed = s(0), armor = s(1), damage = s(2), tech = s(3), special = s(4), wings = s(5) };
+	}
+
 	/// <summary>Objective 0 quick play, 1-62 the campaign (ten levels a pilot), 63 the custom game.</summary>
 	static void Objectives()
 	{
@@ -111,7 +118,7 @@ public static class BootScene
 		for (int i = 0; i < 64; i++)
 		{
 			bool lvl = i > 0 && i < 63;
-			int c = (i - 1) / 10, kills = 5 + i / 2;
+			int c = (i - 1) / 10, kills = 5 + i / 2, pts = lvl ? 0 : -1; // a level's pilot flies with no skill points, others with the save's
 			var g = Obj(i == 0 ? "QuickPlay" : lvl ? "Level" + i : "CustomGame", om.transform);
 			var o = g.AddComponent<ObjectiveComponent>();
 			o.Name = g.name;
@@ -132,20 +139,21 @@ public static class BootScene
 			k.levelTime = lvl ? 120 : 0;
 			var p = g.AddComponent<PilotComponent>();
 			p.pilot = lvl ? (Characters)(c % 6) : Characters.NONE;
-			p.skill1Points = p.skill2Points = p.skill3Points = p.playerLives = -1;
+			p.skill1Points = p.skill2Points = p.skill3Points = pts;
+			p.playerLives = -1;
 			p.allyPilots = new Characters[0];
 			p.allySlot = new GameObject[0];
 			bool tag = i == 61;
 			p.tagTeamPilots = Fill(2, t => new TagTeamSetup
 			{
-				tagTeamPilot = tag ? (Characters)(t + 1) : Characters.NONE, skill1PointsTagTeam = -1, skill2PointsTagTeam = -1, skill3PointsTagTeam = -1
+				tagTeamPilot = tag ? (Characters)(t + 1) : Characters.NONE, skill1PointsTagTeam = pts, skill2PointsTagTeam = pts, skill3PointsTagTeam = pts
 			});
 			if (tag) k.Modifiers.Add(Conditions.GameplayModifiers.TAG_TEAM);
 			if (lvl) g.AddComponent<PilotDialogueComponent>().path = "Level" + i;
 			g.AddComponent<WeatherComponent>().dayNight = (WeatherComponent.DayNightCycle)(3 + i % 3);
 			var lo = g.AddComponent<LoadoutComponent>();
-			lo.objectiveLoadout = new PlaneStats { type = lvl ? PlaneType.AKULA : PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 };
-			lo.tagTeamObjectiveLoadout = Fill(2, t => new PlaneStats { type = PlaneType.NONE, speed = -1, armor = -1, damage = -1, tech = -1, special = -1, wings = -1 });
+			lo.objectiveLoadout = Loadout(lvl);
+			lo.tagTeamObjectiveLoadout = Fill(2, t => Loadout(lvl));
 			if (!lvl) // quick play and custom games fly the hangar's weapons and upgrades; a level's pause menu shows its own
 				foreach (var s in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout))
 					s.selectedWeapon = s.secondaryWeapon = s.upgradeSlot1 = s.upgradeSlot2 = s.hunterUpgrade1 = s.hunterUpgrade2 = s.shieldUpgrade1 = s.shieldUpgrade2 = -1;
