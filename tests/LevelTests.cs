@@ -89,6 +89,23 @@ public class LevelTests
 		Assert.Equal(3, save.medals[4].highestPrevMedal);
 	}
 
+	// Level 7 is won by staying in the air to its time, a pilot-clone level (20) by shooting down its one clone; either
+	// win opens the next level.
+	[Theory]
+	[InlineData(7)]
+	[InlineData(20)]
+	public void SurvivingToTheTimeOrShootingDownTheCloneWinsAndOpensTheNextLevel(int level)
+	{
+		string data = Play.NewData();
+		Play.Run(data, "seconds 3");
+		SaveData save = SaveLoad.Load(SavePath(data));
+		save.highestReachedLevel = level - 1;
+		SaveLoad.Save(SavePath(data), save);
+		string run = Level(data, level, "press Fire 7800; seconds 125; screen");
+		Assert.Contains("Canvas/SimCompleted/Text: Sim Completed", Play.LastScreen(run));
+		Assert.Equal(level, SaveLoad.Load(SavePath(data)).highestReachedLevel);
+	}
+
 	// Kills (level 1, bronze 5), score (6, bronze 1000 points before the combo) and time flown (7, bronze 30 s).
 	[Theory]
 	[InlineData(1, "Bronze: fill 0.2")]

@@ -239,7 +239,7 @@ public static partial class GameplayScene
 	/// <summary>The objectives' part, after BootScene built them (levels below 10 keep the scene's plain hunters): from 11
 	/// normal waves, endless ones at 15, 25, ..., a pilot's clone at 10, 20, ..., racers on race levels, the custom game's
 	/// six kinds; starting wingmen at 11 (shield) and 18 (combat, with an ally), screen lasers at 13, only damage over
-	/// time hurting enemies at 14.</summary>
+	/// time hurting enemies at 14 (its plane fires incendiary missiles, whose burn is such damage).</summary>
 	public static void Foes(Transform objectives)
 	{
 		var kinds = new GameObject[] {
@@ -311,7 +311,7 @@ public static partial class GameplayScene
 				pc.allyPilots = new[] { Characters.HINA };
 			}
 			if (i == 13) k.Modifiers.Add(Conditions.GameplayModifiers.SCREEN_LASERS);
-			if (i == 14) k.Modifiers.Add(Conditions.GameplayModifiers.DOT_ONLY);
+			if (i == 14) { k.Modifiers.Add(Conditions.GameplayModifiers.DOT_ONLY); o.GetComponent<LoadoutComponent>().objectiveLoadout.selectedWeapon = 6; }
 		}
 		var cg = objectives.GetChild(63).gameObject.AddComponent<EnemyComponent>();
 		cg.campaignWaves = new DifficultyWave[0];

@@ -110,7 +110,8 @@ public static partial class GameplayScene
 	}
 
 	/// <summary>The campaign beyond plain kill levels: 2 the tutorial, 3 health, 4 the race, 5 coins, 6 score,
-	/// 7 survival, 9 in-level dialogue that holds the spawner (its messages in Resources/Levels/Level9.xml).</summary>
+	/// 7 survival, 9 in-level dialogue that holds the spawner (its messages in Resources/Levels/Level9.xml), 10, 20, ..., 60
+	/// a pilot's clone, the level's one enemy.</summary>
 	public static void LevelData(Transform om)
 	{
 		Func<int, GameObject> lvl = i => om.Find("Level" + i).gameObject;
@@ -136,11 +137,14 @@ public static partial class GameplayScene
 		Kind(lvl(6), Conditions.ScoreType.SCORE, "Score as much as you can before time runs out.", 1000, 3000, 6000, 120,
 			Conditions.GameOverConditions.TIME_OUT, Conditions.GameOverConditions.DEATH);
 		var stay = Kind(lvl(7), Conditions.ScoreType.TOTAL_TIME, "Stay in the air as long as you can: you start with a shield, and every enemy drops a powerup.",
-			30, 60, 120, 0, Conditions.GameOverConditions.DEATH);
+			30, 60, 120, 120, Conditions.GameOverConditions.TIME_OUT, Conditions.GameOverConditions.DEATH);
 		stay.Modifiers.Add(Conditions.GameplayModifiers.STARTING_ITEM);
 		stay.itemType = DroppedType.SHIELD_EXTRA;
 		Loot(lvl(7), DropTypes.USEABLEITEM);
 		lvl(9).GetComponent<PilotDialogueComponent>().shouldStopSpawner = true;
+		for (int i = 10; i <= 60; i += 10)
+			Kind(lvl(i), Conditions.ScoreType.KILLS, "Shoot down the pilot's clone before time runs out.", 1, 1, 1, 120,
+				Conditions.GameOverConditions.TIME_OUT, Conditions.GameOverConditions.DEATH);
 	}
 
 	static Conditions Kind(GameObject g, Conditions.ScoreType type, string text, float bronze, float silver, float gold, int time,
