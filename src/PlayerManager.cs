@@ -105,8 +105,7 @@ public class PlayerManager : MonoBehaviour
             {
                 levelTime = ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().levelTime;
             }
-
-            if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameOverCondition(Conditions.GameOverConditions.TIME_OUT))
+            else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameOverCondition(Conditions.GameOverConditions.TIME_OUT))
             {
                 levelTime = ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().levelTime;
             }

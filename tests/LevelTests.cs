@@ -106,7 +106,8 @@ public class LevelTests
 		Assert.Equal(level, SaveLoad.Load(SavePath(data)).highestReachedLevel);
 	}
 
-	// Kills (level 1, bronze 5), score (6, bronze 1000 points before the combo) and time flown (7, bronze 30 s).
+	// Kills (level 1, bronze 5), score (6, bronze 1000 points before the combo) and time flown (7, bronze 30 s); each
+	// HUD timer counts the time flown from 0, the survival level's too.
 	[Theory]
 	[InlineData(1, "Bronze: fill 0.2")]
 	[InlineData(6, "Bronze: fill 0.1")]
@@ -116,6 +117,7 @@ public class LevelTests
 		string run = Level(Play.NewData(), level, "press Fire 600; seconds 8; screen");
 		Assert.Contains(Hud + "Score: 000200", run);
 		Assert.Contains(Hud + medal, run);
+		Assert.Contains(Hud + "Timer: 0:08", run);
 	}
 
 	// Flying straight passes only the first checkpoint: the lap begins, the next one is marked, the time passes the gold mark.
