@@ -21,7 +21,7 @@ public class BlueprintScreen : Menu
 
 	public void Load()
 	{
-		index = PlaneCollection.i.stats[menu.currentIndex].level;
+		index = PlaneCollection.i.stats[menu.currentIndex].level - 1;
 		index = Mathf.Clamp(index, 0, 6);
 		Refresh();
 	}

@@ -46,8 +46,7 @@ public class PlanesMenu : Menu
     public int currentIndex = 0;
 
     /// <summary>
-    /// Copied from save.selectedPlane in LoadPlane and passed to PlaneCollection.i.SetPlane by
-    /// Equip.
+    /// Copied from save.selectedPlane in LoadPlane.
     /// </summary>
     [HideInInspector]
     public int currentSlot;
@@ -444,7 +443,7 @@ public class PlanesMenu : Menu
     /// </summary>
     public void Equip()
     {
-        PlaneCollection.i.SetPlane(currentSlot);
+        PlaneCollection.i.SetPlane(currentIndex);
         SaveDataManager.i.save.selectedPreset = currentIndex;
         SaveDataManager.i.save.selectedPlane = (int)PlaneCollection.i.stats[currentIndex].type;
         SaveDataManager.i.save.selectedWeapon = PlaneCollection.i.stats[currentIndex].selectedWeapon;

@@ -171,13 +171,20 @@ public class WorkshopMenu : Menu{
     {
         if(inUseMenu && isBPView)
         {
+            CloseLargeView();
+            CloseUPGView();
+            CloseUseMenu();
             inUseMenu = false;
             EventSystem.current.SetSelectedGameObject(blueprintButtons[selectedBlueprint]);
         }
         else if(inUseMenu && !isBPView)
         {
+            ClosePlaneUPGView();
+            CloseDismantlePanel();
+            CloseSellPanel();
+            CloseDecalPanel();
             inUseMenu = false;
-            EventSystem.current.SetSelectedGameObject(planeCol[selectedPlane]);
+            EventSystem.current.SetSelectedGameObject(planeCol.Find(g => g.GetComponent<PlaneIndexer>().index == selectedPlane));
         }
         else
         {
@@ -662,7 +669,7 @@ public class WorkshopMenu : Menu{
         {
             adjustedStats[currentIndex].value = (PlaneCollection.i.parts[selectedPart].statValue / 150f);
         }
-        else
+        else if (selectedPart < PlaneCollection.i.parts.Count)
         {
             adjustedStats[(int)PlaneCollection.i.parts[selectedPart].part].value = (PlaneCollection.i.parts[selectedPart].statValue / 150f);
         }

@@ -88,7 +88,7 @@ public class HangarTests
 		Assert.Contains("Planes/PlaneName: sprite CYCLONE", run[3]);
 		Assert.Contains("Planes/Stats/Armor/Value: 42", run[3]);
 		Assert.Contains("Planes/Stats/Armor/Max: slider 0.4", run[3]);
-		Assert.Contains("BlueprintPage/INCOMPLETE: INCOMPLETE", run[4]);
+		Assert.Contains("BlueprintPage/AFADED: AFADED", run[4]); // a level-3 plane opens at its own step, the third
 		Assert.Contains("BlueprintPage/FADED: FADED", run[5]);
 		Assert.DoesNotContain("BlueprintPage/MFADED", run[5]);
 		Assert.Contains("BlueprintPage/AFADED: AFADED", run[6]);
@@ -158,6 +158,20 @@ public class HangarTests
 		Assert.Contains("DecalPanel/List/DecalButton(Clone)/Text: Decal_Stripes", run[4]);
 		Assert.Contains("Applying!", run[4]);
 		Assert.Equal(new[] { DecalType.Decal_Squares }, Saved(data).planeStats[1].decals); // the second plane, the second decal
+	}
+
+	[Fact]
+	public void WorkshopCancelClosesTheOpenViewAndThePartsPanelOpensWithNoParts()
+	{
+		string[] run = InHangar(NewSave(), "click Canvas/Hangar/Workshop; frames 2; click Canvas/Workshop/Blueprints/View; press UICancel; frames 2; "
+			+ "tree Canvas/Workshop/Blueprints; press NextItem; frames 2; click Canvas/Workshop/Planes/Upgrade; frames 2; screen; "
+			+ "press UICancel; frames 2; screen").Split("scene: ");
+		Assert.DoesNotContain("LargeView [", run[0]);
+		Assert.Contains("  List [", run[0]);
+		Assert.Contains("Planes/UpgradePanel/Name: sprite", run[1]);
+		Assert.DoesNotContain("exception:", run[1]);
+		Assert.DoesNotContain("Planes/UpgradePanel/", run[2]);
+		Assert.Contains("selected: Canvas/Workshop/Planes/List/Content/PlaneButton(Clone)", run[2]);
 	}
 
 	[Fact]
