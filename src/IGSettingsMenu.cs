@@ -38,10 +38,13 @@ public class IGSettingsMenu : Menu
     public void Start()
     {
         p = ReInput.players.GetPlayer(0);
-        // Copies the saved volumes into the sliders so they match the data when the panel is first
-        // shown.
+        // Copies the saved volumes and toggles into the sliders and toggles so they match the data
+        // when the panel is first shown.
         music.value = SettingsManager.i.loadedData.musicVolume;
         sfx.value = SettingsManager.i.loadedData.sfxVolume;
+        zoom.isOn = SettingsManager.i.loadedData.automaticZoom;
+        brake.isOn = SettingsManager.i.loadedData.setThrottle;
+        special.isOn = SettingsManager.i.loadedData.skipSpecialScene;
     }
 
     // Update is called once per frame
