@@ -15,7 +15,7 @@ public class EnemyHealthBar : MonoBehaviour
 
 	private Rect centerRect;
 
-	private Vector3 screenCenter = new Vector3(Screen.width, Screen.height, 0f) * 0.5f;
+	private Vector3 screenCenter;
 
 	private Vector3 offScreen = new Vector3(-100f, -100f, 0f);
 
@@ -25,6 +25,7 @@ public class EnemyHealthBar : MonoBehaviour
 
 	public void Start()
 	{
+		screenCenter = new Vector3(Screen.width, Screen.height, 0f) * 0.5f;
 		if (OnScreenSprite != null)
 		{
 			onSprite = Object.Instantiate(OnScreenSprite, offScreen, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
@@ -48,7 +49,7 @@ public class EnemyHealthBar : MonoBehaviour
 	{
 		if (onSprite != null)
 		{
-			Object.Destroy(onSprite);
+			Object.Destroy(onSprite.gameObject);
 		}
 	}
 

@@ -511,7 +511,7 @@ public class GameOverMenu : Menu {
     {
         bool allUpgradesUnlocked = false;
 
-        for (int i = 0; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
+        for (int i = 1; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
         {
             if (ContentManager.i.loadedData.isUpgradeUnlocked[i].isUnlocked) continue;
             else allUpgradesUnlocked = true;
@@ -551,7 +551,7 @@ public class GameOverMenu : Menu {
         }
 
         allUpgradesUnlocked = false;
-        for (int i = 0; i < ContentManager.i.loadedData.isWingmanUpgradeUnlocked.Length; i++)
+        for (int i = 0; i < 6; i++)
         {
             if (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[i].isUnlocked) continue;
             else allUpgradesUnlocked = true;
@@ -599,7 +599,7 @@ public class GameOverMenu : Menu {
         }
 
         allUpgradesUnlocked = false;
-        for (int i = 0; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
+        for (int i = 1; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
         {
             if (ContentManager.i.loadedData.isUpgradeUnlocked[i].isUnlocked) continue;
             else allUpgradesUnlocked = true;
@@ -619,7 +619,7 @@ public class GameOverMenu : Menu {
         }
 
         allUpgradesUnlocked = false;
-        for (int i = 0; i < ContentManager.i.loadedData.isWingmanUpgradeUnlocked.Length; i++)
+        for (int i = 0; i < 6; i++)
         {
             if (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[i].isUnlocked)  continue;
             else allUpgradesUnlocked = true;
@@ -647,7 +647,7 @@ public class GameOverMenu : Menu {
     {
         bool allUpgradesUnlocked = false;
 
-        for (int i = 0; i < ContentManager.i.loadedData.isWingmanUpgradeUnlocked.Length; i++)
+        for (int i = 0; i < 6; i++)
         {
             if (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[i].isUnlocked) continue;
             else allUpgradesUnlocked = true;
@@ -667,7 +667,7 @@ public class GameOverMenu : Menu {
         }
 
         allUpgradesUnlocked = false;
-        for (int i = 0; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
+        for (int i = 1; i < ContentManager.i.loadedData.isUpgradeUnlocked.Length; i++)
         {
             if (ContentManager.i.loadedData.isUpgradeUnlocked[i].isUnlocked) continue;
             else allUpgradesUnlocked = true;
@@ -723,7 +723,7 @@ public class GameOverMenu : Menu {
         else if (button == 2) selection = thirdSelection;
         Debug.Log("Selecting Upgrade");
         StartCoroutine(ToggleConfirmationWindow());
-        if (selection < 0)
+        if (selection <= 0)
         {
 
             ContentManager.i.loadedData.isWeaponUnlocked[Mathf.Abs(selection)].isUnlocked = true;
@@ -809,6 +809,8 @@ public class GameOverMenu : Menu {
 	public void CreatePlane(){
 
 		PlayerManager.Instance.blueprintsCollected--;
+
+        if (PlaneCollection.i.stats.TrueForAll(s => s.level >= 7)) return;
 
         int randomPrint = UnityEngine.Random.Range(0, PlaneCollection.i.stats.Count);
 

@@ -11,7 +11,7 @@ public class Indicator : MonoBehaviour {
 	public bool displayOffscreen;
 	public bool displayOnScreen;
 	
-	Vector3 screenCenter = new Vector3(Screen.width, Screen.height, 0) * .5f;
+	Vector3 screenCenter;
 	Vector3 offScreen = new Vector3(-100, -100, 0);
 	
 	Image onSprite;
@@ -20,6 +20,7 @@ public class Indicator : MonoBehaviour {
 	Rect centerRect;
 
 	public void Start () {
+		screenCenter = new Vector3(Screen.width, Screen.height, 0) * .5f;
 		if (OnScreenSprite != null) {
 			onSprite = Instantiate (OnScreenSprite, offScreen, Quaternion.Euler (new Vector3 (0f, 0f, 0f))) as Image;
 			onSprite.rectTransform.SetParent(canvas.transform);
@@ -47,10 +48,10 @@ public class Indicator : MonoBehaviour {
 	public void DeleteIndicator() {
 
 		if(onSprite != null) {
-			Destroy(onSprite);
+			Destroy(onSprite.gameObject);
 		}
 		if(offSprite != null) {
-			Destroy(offSprite);
+			Destroy(offSprite.gameObject);
 		}
 
 	}

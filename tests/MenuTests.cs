@@ -184,4 +184,46 @@ public class MenuTests
 		Assert.Contains("selected: Canvas/MainMenu/Credits", s[2]);
 		Assert.Contains("Playing video at index 1", s[2]);
 	}
+
+	// J35: a shot-down enemy's radar arrow and health bar leave the HUD with it.
+	[Fact]
+	public void AShotDownEnemysArrowAndHealthBarLeaveTheHud()
+	{
+		string data = Play.NewData();
+		Play.Run(data, "seconds 3");
+		SaveData save = SaveLoad.Load(Save(data));
+		save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.SCANNER;
+		save.planeStats[save.selectedPreset].upgradeSlot2 = (int)UpgradeType.EXTENDEDRADAR;
+		SaveLoad.Save(Save(data), save);
+		string run = Play.Run(data, "seconds 3", "call Canvas/MainMenu MainMenu.PlayButton", "seconds 2", "press Fire 600", "axis Accelerate 1 30",
+			"seconds 5", "screen", "tree Canvas");
+		Assert.Contains("Canvas/HUD/Score: 000200", run);
+		Assert.Contains("  Arrow(Clone) [Image]", run);
+		Assert.DoesNotContain("Arrow(Clone) []", run);
+		Assert.DoesNotContain("HealthBar(Clone) []", run);
+	}
+
+	// J37: with all six wingman upgrades unlocked, a level-up offers other unlocks in the third place.
+	[Fact]
+	public void ALevelUpWithEveryWingmanUpgradeUnlockedOffersAnotherUnlock()
+	{
+		string data = Play.NewData();
+		Play.Run(data, "seconds 3");
+		SaveData save = SaveLoad.Load(Save(data));
+		save.rob_exp = 40;
+		for (int i = 0; i < 6; i++) save.unlocks.isWingmanUpgradeUnlocked[i].isUnlocked = true;
+		SaveLoad.Save(Save(data), save);
+		string run = Play.Run(data, () => SceneManager.RegisterScene("Boot", () =>
+		{
+			BootScene.Build(); // quick play's plane dies at the first hit and it has one life
+			var o = GameObject.Find("ObjectiveManager").transform.GetChild(0);
+			o.GetComponent<PilotComponent>().playerLives = 1;
+			var lo = o.GetComponent<LoadoutComponent>();
+			foreach (var l in lo.tagTeamObjectiveLoadout.Append(lo.objectiveLoadout)) l.armor = 1;
+		}), "seconds 3", "call Canvas/MainMenu MainMenu.PlayButton", "seconds 2", "press Fire 1200", "press Decellerate 1200", "seconds 18",
+			"call Canvas/SimCompleted SimCompleted.EndGame", "seconds 1", "click Canvas/GameOver/LevelUp/Skill1/Increase",
+			"click Canvas/GameOver/LevelUp/Confirm", "frames 1", "screen");
+		string offer = Play.LastScreen(run).Split("Option2/Name: ")[1].Split("\n")[0];
+		Assert.True(Enum.TryParse(offer, out UpgradeType u) && u < UpgradeType.BULLETSHIELDWINGMAN, offer);
+	}
 }
