@@ -26,7 +26,7 @@ public class CustomGamesScreen : Menu
 
 	public int defaultLargeSize = 1000;
 
-	public int maxMaps = 2;
+	public int maxMaps = 8;
 
 	public GameObject startingButton;
 

@@ -33,6 +33,7 @@ public class LevelSelectMenu : Menu {
     public ScrollRect scrollRect;
     public RectTransform contentPanel;
     int itemCount;
+    bool buttonsListening;
 
     public GameObject backButton;
 
@@ -127,14 +128,14 @@ public class LevelSelectMenu : Menu {
                 int index = i;
                 GameObject target = levelButtons[index - 1];
                 target.GetComponent<PlaneIndexer>().index = index;
-                target.GetComponent<Button>().onClick.AddListener(() => { PlayButton(); });
+                if (!buttonsListening) target.GetComponent<Button>().onClick.AddListener(() => { PlayButton(); });
                 EventTrigger trigger = target.GetComponent<EventTrigger>();
                 EventTrigger.Entry entry = new EventTrigger.Entry();
                 entry.eventID = EventTriggerType.Select;
                 entry.callback = new EventTrigger.TriggerEvent();
                 UnityAction<BaseEventData> callback3 = new UnityAction<BaseEventData>(SetIndex);
                 entry.callback.AddListener(callback3);
-                trigger.triggers.Add(entry);
+                if (!buttonsListening) trigger.triggers.Add(entry);
 
 
 
@@ -165,6 +166,8 @@ public class LevelSelectMenu : Menu {
                 target.GetComponent<Selectable>().interactable = false;
             }
         }
+
+        buttonsListening = true;
 
         //Assign navigation
         int count = 0;
