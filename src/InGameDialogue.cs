@@ -49,7 +49,7 @@ public class InGameDialogue : Menu
 
     public void LoadMessages(List<IGDialogueMessage> message)
     {
-        if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>().shouldStopSpawner)
+        if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>() && ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>().shouldStopSpawner)
         {
             EnemyManager.Instance.canSpawn = false;
         }
@@ -60,6 +60,7 @@ public class InGameDialogue : Menu
             return;
         }
             
+        StopAllCoroutines();
         messageIndex = 0;
 
         if (InGameTextTyper.Instance.typed)
@@ -95,7 +96,7 @@ public class InGameDialogue : Menu
     {
         menuManager.ShowMenu(hud);
 
-        if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>().shouldStopSpawner)
+        if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>() && ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>().shouldStopSpawner)
         {
             EnemyManager.Instance.canSpawn = true;
         }

@@ -1,9 +1,9 @@
 /*
  * Plays a pilot's special-move video with its sound during a mission, then hands off to a camera
  * animation. Start picks the pilot, binds that pilot's movie to the RawImage and its audio clip to
- * the AudioSource, then deactivates the object. Each later activation replays both through
- * OnEnable. Update ends playback by setting time scale back to 1, playing the pilot's camera state
- * and deactivating the object again.
+ * the AudioSource, then deactivates the object. Each later activation binds the current pilot's
+ * movie and sound again and replays both through OnEnable. Update ends playback by setting time
+ * scale back to 1, playing the pilot's camera state and deactivating the object again.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,9 +59,16 @@ public class PlaySpecialVideosIG : MonoBehaviour
 
     /// <summary>
     /// OnEnable runs once before Start, while movie and audio are still unset, which is why Play
-    /// checks both for null.
+    /// checks both for null. Each later activation picks the pilot again, so after a tag-team
+    /// swap the current pilot's movie and sound play.
     /// </summary>
     public void OnEnable() {
+        if (movie != null) {
+            AssignPlayer();
+            movie = movies[pilot];
+            GetComponent<RawImage>().texture = movie;
+            audio.clip = movie.audioClip;
+        }
         Play();
     }
 

@@ -248,7 +248,7 @@ public class TutorialManager : Menu {
 
 		Player player = ReInput.players.GetPlayer(0);
 		Controller tempController = player.controllers.GetLastActiveController();
-		if (tempController == null) {
+		if (tempController == null || tempController.type == ControllerType.Mouse) {
 			if (tempController != null && tempController.type == ControllerType.Mouse) {
 				tempController = player.controllers.Keyboard;
 			} else if (player.controllers.joystickCount > 0) {
