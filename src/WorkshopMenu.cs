@@ -179,10 +179,11 @@ public class WorkshopMenu : Menu{
         }
         else if(inUseMenu && !isBPView)
         {
-            ClosePlaneUPGView();
-            CloseDismantlePanel();
-            CloseSellPanel();
-            CloseDecalPanel();
+            planesUpgradePanel.SetActive(false);
+            dismantlePanel.SetActive(false);
+            sellPanel.SetActive(false);
+            decalPanel.SetActive(false);
+            planesScrollList.SetActive(true);
             inUseMenu = false;
             EventSystem.current.SetSelectedGameObject(planeCol.Find(g => g.GetComponent<PlaneIndexer>().index == selectedPlane));
         }
