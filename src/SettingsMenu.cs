@@ -52,6 +52,7 @@ public class SettingsMenu : Menu
 
         music.value = SettingsManager.i.loadedData.musicVolume;
         sfx.value = SettingsManager.i.loadedData.sfxVolume;
+        brake.isOn = SettingsManager.i.loadedData.setThrottle;
     }
 
     public void DisableQuickSelect()

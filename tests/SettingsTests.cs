@@ -148,13 +148,15 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void InGameSettingsShowTheSavedBrake()
+	public void SettingsInTheMenuAndInGameShowTheSavedBrake()
 	{
 		string data = Play.NewData();
 		string run = Play.Run(data, Cmds(openSettings, "click Canvas/Settings/Gameplay", "click Canvas/Settings/GameplayPanel/Brake", "press UICancel",
 			"frames 2", "press UICancel", "frames 2", "click Canvas/MainMenu/QuickPlay", "seconds 4", "call PlayerManager PlayerManager.PauseGame true",
 			"frames 2", "click Canvas/PauseMenu/Settings", "frames 2", "click Canvas/Settings/Gameplay", "frames 1", "screen"));
 		Assert.True(SaveLoad.Load(Path.Combine(data, "..", "SaveData.kgs")).settings.setThrottle);
+		Assert.Contains("Canvas/Settings/GameplayPanel/Brake: toggle on", Play.LastScreen(run));
+		run = Play.Run(data, Cmds(openSettings, "click Canvas/Settings/Gameplay", "frames 1", "screen"));
 		Assert.Contains("Canvas/Settings/GameplayPanel/Brake: toggle on", Play.LastScreen(run));
 	}
 }
