@@ -23,6 +23,9 @@ public class DropItem
         for (int i = 0; i < minionProbabilities.Length; i++)
         {
             oldMinionProbabilities[i] = minionProbabilities[i];
+        }
+        for (int i = 0; i < bossProbabilities.Length; i++)
+        {
             oldBossProbabilities[i] = bossProbabilities[i];
         }
     }
