@@ -261,9 +261,10 @@ public class DropManager : MonoBehaviour
                 switch (i)
                 {
                     case (int)DropTypes.BLUEPRINT:
+                        int randBlueprint = Random.Range(0, 100);
                         for (int j = 0; j < blueprints.bossProbabilities.Length; j++)
                         {
-                            if (firstRand <= blueprints.bossProbabilities[j] + pct2 && firstRand >= pct2)
+                            if (randBlueprint <= blueprints.bossProbabilities[j] + pct2 && randBlueprint >= pct2)
                             {
                                 return blueprints.prefabs[j];
                             }
@@ -274,9 +275,10 @@ public class DropManager : MonoBehaviour
                         }
                         break;
                     case (int)DropTypes.CURRENCY:
+                        int randCurrency = Random.Range(0, 100);
                         for (int j = 0; j < currency.bossProbabilities.Length; j++)
                         {
-                            if (firstRand <= currency.bossProbabilities[j] + pct2 && firstRand >= pct2)
+                            if (randCurrency <= currency.bossProbabilities[j] + pct2 && randCurrency >= pct2)
                             {
 
                                 return currency.prefabs[j];
@@ -288,9 +290,10 @@ public class DropManager : MonoBehaviour
                         }
                         break;
                     case (int)DropTypes.SKINS:
+                        int randSkin = Random.Range(0, 100);
                         for (int j = 0; j < skins.bossProbabilities.Length; j++)
                         {
-                            if (firstRand <= skins.bossProbabilities[j] + pct2 && firstRand >= pct2)
+                            if (randSkin <= skins.bossProbabilities[j] + pct2 && randSkin >= pct2)
                             {
                                 return skins.prefabs[j];
                             }
@@ -301,9 +304,10 @@ public class DropManager : MonoBehaviour
                         }
                         break;
                     case (int)DropTypes.DECAL:
+                        int randDecal = Random.Range(0, 100);
                         for (int j = 0; j < decals.bossProbabilities.Length; j++)
                         {
-                            if (firstRand <= decals.bossProbabilities[j] + pct2 && firstRand >= pct2)
+                            if (randDecal <= decals.bossProbabilities[j] + pct2 && randDecal >= pct2)
                             {
                                 return decals.prefabs[j];
                             }
@@ -314,9 +318,10 @@ public class DropManager : MonoBehaviour
                         }
                         break;
                     case (int)DropTypes.USEABLEITEM:
+                        int randItem = Random.Range(0, 100);
                         for (int j = 0; j < useableItems.bossProbabilities.Length; j++)
                         {
-                            if (firstRand <= useableItems.bossProbabilities[j] + pct2 && firstRand >= pct2)
+                            if (randItem <= useableItems.bossProbabilities[j] + pct2 && randItem >= pct2)
                             {
                                 return useableItems.prefabs[j];
                             }
