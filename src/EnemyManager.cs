@@ -126,7 +126,7 @@ public class EnemyManager : MonoBehaviour
         {
             canSpawn = false;
         }
-        if (ObjectiveManager.i.GetActiveObjective().hasTutorial)
+        else if (ObjectiveManager.i.GetActiveObjective().hasTutorial)
         {
             if (!TutorialManager.Instance.canEnemySpawn)
             {
@@ -302,7 +302,7 @@ public class EnemyManager : MonoBehaviour
         {
             foreach (EnemyPrefab i in campaignWaves[currentWave].enemyPrefabs)
             {
-                if (i.numberToSpawn == 0)
+                if (i.numberToSpawn != 0)
                 {
                     return;
                 }
@@ -410,7 +410,7 @@ public class EnemyManager : MonoBehaviour
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                if (i.name == "Clone_" + (-20 - count).ToString())
+                                if (i.name.StartsWith("Clone_") && campaignWaves[currentWave].enemyPrefabs[rand].prefab.GetComponent<EnemyPilotClone>())
                                 {
                                     totalAllowedAtOnce++;
                                 }
