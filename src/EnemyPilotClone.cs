@@ -689,7 +689,7 @@ public class EnemyPilotClone : BaseAI
                         default:
                             break;
                     }
-                    return;
+                    break;
                 }
             }
         }

@@ -383,13 +383,13 @@ public class WingmanAlly : Wingman {
                             break;
                     }
 
-                    return;
+                    break;
 
                 }
             }
         }
 
-        // if we don't get a new wingman, update the stats based on the spawned wingmen
+        // update the stats based on the spawned wingmen
         UpdateWingmanStats();
     }
 
