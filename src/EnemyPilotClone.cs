@@ -485,7 +485,7 @@ public class EnemyPilotClone : BaseAI
         if (myPilot.pilot == Characters.SEBASTIAN)
         {
             if (sebastianSpecialActive) //heal instead
-                health += arry[1] * sebastianHealingModifer;
+                health += Mathf.Abs(arry[1]) * sebastianHealingModifer;
             else
                 health -= Mathf.Abs(arry[1]);
         }
