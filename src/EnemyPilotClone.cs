@@ -876,7 +876,7 @@ public class EnemyPilotClone : BaseAI
                 EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().Power = power;
                 EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().professorBrain = true;
 
-                if ( shouldRepeatProfessorClones ) EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().StartCoroutine(RepeatSpawnClones());
+                if ( shouldRepeatProfessorClones ) EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().StartCoroutine(EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().RepeatSpawnClones());
             }
             else
             {
