@@ -171,7 +171,7 @@ public class Wingman : BaseAI {
     protected void FixedUpdate() {
         // Keeps this slot's HUD bar in step with health, filled to 0.8 at full health: 50 of 100
         // armor shows 0.4.
-        if (playerIndex < 5) {
+        if (playerIndex > 0 && playerIndex < 5) {
             PlayerManager.Instance.hud.wingmanHealth[playerIndex - 1].fillAmount = (health / Armor) * 0.8f;
         }
 
@@ -319,7 +319,7 @@ public class Wingman : BaseAI {
             if (GameController.scanner) {
                 this.GetComponent<EnemyHealthBar>().DeleteIndicator();
             }
-            if (playerIndex < 5) {
+            if (playerIndex > 0 && playerIndex < 5) {
                 PlayerManager.Instance.hud.wingmanHud[playerIndex - 1].SetActive(false);
             }
             Destroy(this.gameObject);
