@@ -34,13 +34,14 @@ public class Wingman : BaseAI {
     }
 
     /// <summary>
-    /// Renderers with two or more material slots get a two-element array with decal first, and the
-    /// rest get decal as their single material. decal must already be set, as the subclasses'
-    /// SetSkin methods do.
+    /// Renderers with two or more material slots get a two-element array with decal first and
+    /// regularMat second, and the rest get decal as their single material. decal must already be
+    /// set, as the subclasses' SetSkin methods do.
     /// </summary>
     public void SetMaterials() {
         Material[] decory = new Material[2];
         decory[0] = decal;
+        decory[1] = regularMat;
 
         foreach (var r in renders) {
             if (r.materials.Length >= 2) {
