@@ -66,8 +66,8 @@ public class WingmanAlly : Wingman {
 
         playerIndex = pIndex;
         _type = type;
-        Armor = PlaneCollection.i.defaultArmor * (((Armor + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f + GameController.enemyHealthMod) / 100f));
-        baseSpeed = PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f - GameController.enemySpeedMod) / 100f);
+        Armor = PlaneCollection.i.defaultArmor * (((Armor + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f + GameController.enemyHealthMod) / 100f)) * ((100f + healthMod) / 100f);
+        baseSpeed = PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f - GameController.enemySpeedMod) / 100f) * ((100f + speedMod) / 100f);
         Tech = PlaneCollection.i.defaultTech * (Tech / 100f);
         Wing = PlaneCollection.i.defaultWings * ((Wing + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f);
         Power = Power;
@@ -236,6 +236,9 @@ public class WingmanAlly : Wingman {
     public override void TakeDamage(float[] arry)
     {
         if (timeLastDamaged + 1 > Time.time)    // can't take damage more than 1 time per second
+            return;
+
+        if (shieldEnabled)
             return;
 
         const int DAMAGE_LOCATION = 1;
