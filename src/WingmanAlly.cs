@@ -56,6 +56,8 @@ public class WingmanAlly : Wingman {
 
     public bool canSpecial = true;
 
+    private bool robSpecialActive;
+
     public void Initialize(int pIndex, WingmanType type, float _speed, float dmg)
     {
         myPilot = GetComponent<ClonePilotComponent>();
@@ -431,13 +433,13 @@ public class WingmanAlly : Wingman {
 
         SlowEnemies(pct);
 
-        StartCoroutine(ResumeNormalSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeNormalSpeed());
     }
     public void SlowEnemies(float pct)
     {
         GameController.enemySpeedReductionPct = pct;
 
-        StartCoroutine(ResumeEnemySpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeEnemySpeed());
     }
     public IEnumerator ResumeEnemySpeed()
     {
@@ -457,7 +459,7 @@ public class WingmanAlly : Wingman {
 
     public void TripleDamage()
     {
-        weapon.damagePct = 300;
+        damageMod += 200;
         StartCoroutine(RegularDamage());
     }
 
@@ -465,13 +467,14 @@ public class WingmanAlly : Wingman {
     {
         yield return new WaitForSeconds(5.0f);
 
-        weapon.damagePct = (100 + colDamage) / 100;
+        damageMod -= 200;
     }
 
 
     public IEnumerator ShootRobSpecial()
     {
         GameController.critChanceMod *= 3.0f;
+        robSpecialActive = true;
 
        
 
@@ -493,12 +496,20 @@ public class WingmanAlly : Wingman {
     public void FinishRobSpecial()
     {
         GameController.critChanceMod /= 3.0f;
+        robSpecialActive = false;
+    }
+
+    void OnDestroy()
+    {
+        if (robSpecialActive)
+            FinishRobSpecial();
     }
 
 
     public void AddHealth()
     {
         Armor += 1000;
+        health += 1000;
 
         StartCoroutine(RemoveExtraHealth());
     }
