@@ -106,9 +106,10 @@ public class WingmanCombat : Wingman {
             tempTarg = targets[Random.Range(0, targets.Count)];
             ces++;
             // With 10 targets, the candidate becomes the player after 8 rejected draws, and the
-            // player still has to pass the same loop test.
+            // player is taken as it is.
             if (ces >= targets.Count - 2) {
                 tempTarg = player;
+                break;
             }
         }
 
