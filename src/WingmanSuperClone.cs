@@ -50,8 +50,8 @@ public class WingmanSuperClone : Wingman {
 
         lifespan += Time.deltaTime;
         // The lifetime in seconds is Special times hinaWingmenLifespanMod: Special 50 with a mod
-        // of 0.2 gives 10 seconds.
-        if (lifespan >= (player.GetComponent<Plane>().Special) * ContentManager.i.loadedData.hinaWingmenLifespanMod) {
+        // of 0.2 gives 10 seconds. A clone whose player is gone goes at once.
+        if (player == null || lifespan >= (player.GetComponent<Plane>().Special) * ContentManager.i.loadedData.hinaWingmenLifespanMod) {
             if (GameController.scanner) {
                 this.GetComponent<EnemyHealthBar>().DeleteIndicator();
             }
