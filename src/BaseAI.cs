@@ -582,6 +582,8 @@ public abstract class BaseAI : MonoBehaviour
         if (player == null)
         {
             FindPlayer();
+            if (player == null)
+                return;
         }
 
         Vector3 targetRot = (player.transform.position - transform.position);
