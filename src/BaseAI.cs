@@ -657,8 +657,8 @@ public abstract class BaseAI : MonoBehaviour
         // run score checks
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.ENEMY_RADIUS))
         {
-            if (distanceFromPlayer <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMinProximity &&
-                distanceFromPlayer >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMaxProximity)
+            if (distanceFromPlayer >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMinProximity &&
+                distanceFromPlayer <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMaxProximity)
             {
                 if (shieldObject != null)
                 {
