@@ -151,6 +151,7 @@ public class EnemyTests
 			Assert.Equal(2, part[0].Split("Enemy Explosion").Length);
 			Assert.DoesNotContain(next, part[0]);
 			Assert.Contains(next, part[1]);
+			Assert.DoesNotContain("Repeating Wave", part[1]); // the last wave's kinds all have foes left to send
 		}
 		string custom = Play.Run(data, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Enemies",
 			"click Canvas/CustomGames/EnemiesPanel/Enemy4", "click Canvas/CustomGames/Play", "seconds 10", "tree");
