@@ -824,6 +824,7 @@ public class EnemyPilotClone : BaseAI
     public void AddHealth()
     {
         Armor += 1000;
+        health += 1000;
         StartCoroutine(RemoveExtraHealth());
     }
 

@@ -85,13 +85,15 @@ public class EnemyTests
 	public void PilotClonesBringTheirWeaponHealthDialogueSpecialsDecoysBarrageAndShield()
 	{
 		string data = NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
-		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen");
+		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen; seconds 17; screen");
 		Assert.Contains("Canvas/HUD/Enemy/Face: sprite EVA", eva);
 		Assert.Contains("Canvas/HUD/Enemy/Plane: sprite ELEGANCE", eva);
 		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", eva);
-		string hit = Play.LastScreen(eva);
-		Assert.Contains("Canvas/InGameDialogue/Text: Half of me is still better than all of you!", hit);
-		Assert.Contains("Enemy using special", eva);
+		string[] screens = eva.Split("scene: ");
+		Assert.Contains("Enemy using special", screens[1]);
+		Assert.DoesNotContain("Half of me", screens[2]); // her special's added health fills her bar too
+		Assert.Matches(@"Canvas/HUD/Enemy/Health: fill 0\.[78]", screens[2]);
+		Assert.Contains("Canvas/InGameDialogue/Text: Half of me is still better than all of you!", screens[3]);
 
 		string professor = Level(data, 40, "seconds 8; tree");
 		Assert.Contains("Enemy using special", professor);
