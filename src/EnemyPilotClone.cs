@@ -106,8 +106,8 @@ public class EnemyPilotClone : BaseAI
         myWingmen = new Wingman[totalWingmen];
         playerIndex = pIndex;
 
-        Armor = (PlaneCollection.i.defaultArmor * ((Armor + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 + GameController.enemyHealthMod) / 100);
-        baseSpeed = (PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 - GameController.enemySpeedMod) / 100);
+        Armor = (PlaneCollection.i.defaultArmor * ((Armor + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 + GameController.enemyHealthMod) / 100) * ((100f + healthMod) / 100f);
+        baseSpeed = (PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 - GameController.enemySpeedMod) / 100) * ((100f + speedMod) / 100f);
         Tech = (PlaneCollection.i.defaultTech * (Tech / 100.0f));
         Wing = (PlaneCollection.i.defaultWings * (((Wing + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)));
         Power = Power;
@@ -442,7 +442,7 @@ public class EnemyPilotClone : BaseAI
     //to adjust damage received from player based on player stats
     public override void TakeDamage(float[] arry)
     {
-        if (!canTakeDamage || health < 0)
+        if (!canTakeDamage || health < 0 || shieldEnabled)
             return;
 
         if ((int)arry[2] == (int)DamageType.LASER)
