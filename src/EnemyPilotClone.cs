@@ -66,6 +66,7 @@ public class EnemyPilotClone : BaseAI
     public WeaponStats sebastianStats;
     public float sebastianHealingModifer = 0.5f;
     private bool sebastianSpecialActive = false;
+    private bool robSpecialActive = false;
 
     public GameObject sebastianSpecialEffect;
 
@@ -751,7 +752,7 @@ public class EnemyPilotClone : BaseAI
 
         SlowPlayer(pct);
 
-        StartCoroutine(ResumeNormalSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeNormalSpeed());
     }
 
     public void SlowEnemies(float pct)
@@ -763,7 +764,7 @@ public class EnemyPilotClone : BaseAI
     public void SlowPlayer(float pct)
     {
         GameController.playerSpeedReductionPct = pct;
-        StartCoroutine(ResumePlayerSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumePlayerSpeed());
     }
     
     //don't MVC simple routines
@@ -800,6 +801,7 @@ public class EnemyPilotClone : BaseAI
     public IEnumerator ShootRobSpecial()
     {
         GameController.critChanceMod *= 3;
+        robSpecialActive = true;
         float counter = 0;
 
         while (counter < 5.0f)
@@ -819,6 +821,13 @@ public class EnemyPilotClone : BaseAI
     public void FinishRobSpecial()
     {
         GameController.critChanceMod /= 3;
+        robSpecialActive = false;
+    }
+
+    void OnDestroy()
+    {
+        if (robSpecialActive)
+            FinishRobSpecial();
     }
 
     public void AddHealth()
