@@ -443,7 +443,7 @@ public class EnemyPilotClone : BaseAI
     //to adjust damage received from player based on player stats
     public override void TakeDamage(float[] arry)
     {
-        if (!canTakeDamage || health < 0 || shieldEnabled)
+        if (!canTakeDamage || health < 0)
             return;
 
         if ((int)arry[2] == (int)DamageType.LASER)
