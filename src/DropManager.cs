@@ -64,6 +64,9 @@ public class DropManager : MonoBehaviour
         for (int i = 0; i < dropPercentages.Length; i++)
         {
             oldDropPercentages[i] = dropPercentages[i];
+        }
+        for (int i = 0; i < bossDropPercentages.Length; i++)
+        {
             oldBossPercentages[i] = bossDropPercentages[i];
         }
 
