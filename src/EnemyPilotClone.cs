@@ -66,6 +66,7 @@ public class EnemyPilotClone : BaseAI
     public WeaponStats sebastianStats;
     public float sebastianHealingModifer = 0.5f;
     private bool sebastianSpecialActive = false;
+    private bool robSpecialActive = false;
 
     public GameObject sebastianSpecialEffect;
 
@@ -106,8 +107,8 @@ public class EnemyPilotClone : BaseAI
         myWingmen = new Wingman[totalWingmen];
         playerIndex = pIndex;
 
-        Armor = (PlaneCollection.i.defaultArmor * ((Armor + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 + GameController.enemyHealthMod) / 100);
-        baseSpeed = (PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 - GameController.enemySpeedMod) / 100);
+        Armor = (PlaneCollection.i.defaultArmor * ((Armor + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 + GameController.enemyHealthMod) / 100) * ((100f + healthMod) / 100f);
+        baseSpeed = (PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 - GameController.enemySpeedMod) / 100) * ((100f + speedMod) / 100f);
         Tech = (PlaneCollection.i.defaultTech * (Tech / 100.0f));
         Wing = (PlaneCollection.i.defaultWings * (((Wing + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)));
         Power = Power;
@@ -485,7 +486,7 @@ public class EnemyPilotClone : BaseAI
         if (myPilot.pilot == Characters.SEBASTIAN)
         {
             if (sebastianSpecialActive) //heal instead
-                health += arry[1] * sebastianHealingModifer;
+                health += Mathf.Abs(arry[1]) * sebastianHealingModifer;
             else
                 health -= Mathf.Abs(arry[1]);
         }
@@ -689,7 +690,7 @@ public class EnemyPilotClone : BaseAI
                         default:
                             break;
                     }
-                    return;
+                    break;
                 }
             }
         }
@@ -751,7 +752,7 @@ public class EnemyPilotClone : BaseAI
 
         SlowPlayer(pct);
 
-        StartCoroutine(ResumeNormalSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeNormalSpeed());
     }
 
     public void SlowEnemies(float pct)
@@ -763,7 +764,7 @@ public class EnemyPilotClone : BaseAI
     public void SlowPlayer(float pct)
     {
         GameController.playerSpeedReductionPct = pct;
-        StartCoroutine(ResumePlayerSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumePlayerSpeed());
     }
     
     //don't MVC simple routines
@@ -800,6 +801,7 @@ public class EnemyPilotClone : BaseAI
     public IEnumerator ShootRobSpecial()
     {
         GameController.critChanceMod *= 3;
+        robSpecialActive = true;
         float counter = 0;
 
         while (counter < 5.0f)
@@ -819,11 +821,19 @@ public class EnemyPilotClone : BaseAI
     public void FinishRobSpecial()
     {
         GameController.critChanceMod /= 3;
+        robSpecialActive = false;
+    }
+
+    void OnDestroy()
+    {
+        if (robSpecialActive)
+            FinishRobSpecial();
     }
 
     public void AddHealth()
     {
         Armor += 1000;
+        health += 1000;
         StartCoroutine(RemoveExtraHealth());
     }
 
@@ -876,7 +886,7 @@ public class EnemyPilotClone : BaseAI
                 EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().Power = power;
                 EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().professorBrain = true;
 
-                if ( shouldRepeatProfessorClones ) EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().StartCoroutine(RepeatSpawnClones());
+                if ( shouldRepeatProfessorClones ) EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().StartCoroutine(EnemyManager.Instance.lewisClones[i].GetComponent<EnemyPilotClone>().RepeatSpawnClones());
             }
             else
             {

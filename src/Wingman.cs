@@ -34,13 +34,14 @@ public class Wingman : BaseAI {
     }
 
     /// <summary>
-    /// Renderers with two or more material slots get a two-element array with decal first, and the
-    /// rest get decal as their single material. decal must already be set, as the subclasses'
-    /// SetSkin methods do.
+    /// Renderers with two or more material slots get a two-element array with decal first and
+    /// regularMat second, and the rest get decal as their single material. decal must already be
+    /// set, as the subclasses' SetSkin methods do.
     /// </summary>
     public void SetMaterials() {
         Material[] decory = new Material[2];
         decory[0] = decal;
+        decory[1] = regularMat;
 
         foreach (var r in renders) {
             if (r.materials.Length >= 2) {
@@ -171,7 +172,7 @@ public class Wingman : BaseAI {
     protected void FixedUpdate() {
         // Keeps this slot's HUD bar in step with health, filled to 0.8 at full health: 50 of 100
         // armor shows 0.4.
-        if (playerIndex < 5) {
+        if (playerIndex > 0 && playerIndex < 5) {
             PlayerManager.Instance.hud.wingmanHealth[playerIndex - 1].fillAmount = (health / Armor) * 0.8f;
         }
 
@@ -319,7 +320,7 @@ public class Wingman : BaseAI {
             if (GameController.scanner) {
                 this.GetComponent<EnemyHealthBar>().DeleteIndicator();
             }
-            if (playerIndex < 5) {
+            if (playerIndex > 0 && playerIndex < 5) {
                 PlayerManager.Instance.hud.wingmanHud[playerIndex - 1].SetActive(false);
             }
             Destroy(this.gameObject);

@@ -56,6 +56,8 @@ public class WingmanAlly : Wingman {
 
     public bool canSpecial = true;
 
+    private bool robSpecialActive;
+
     public void Initialize(int pIndex, WingmanType type, float _speed, float dmg)
     {
         myPilot = GetComponent<ClonePilotComponent>();
@@ -66,8 +68,8 @@ public class WingmanAlly : Wingman {
 
         playerIndex = pIndex;
         _type = type;
-        Armor = PlaneCollection.i.defaultArmor * (((Armor + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f + GameController.enemyHealthMod) / 100f));
-        baseSpeed = PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f - GameController.enemySpeedMod) / 100f);
+        Armor = PlaneCollection.i.defaultArmor * (((Armor + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f + GameController.enemyHealthMod) / 100f)) * ((100f + healthMod) / 100f);
+        baseSpeed = PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f - GameController.enemySpeedMod) / 100f) * ((100f + speedMod) / 100f);
         Tech = PlaneCollection.i.defaultTech * (Tech / 100f);
         Wing = PlaneCollection.i.defaultWings * ((Wing + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f);
         Power = Power;
@@ -238,6 +240,9 @@ public class WingmanAlly : Wingman {
         if (timeLastDamaged + 1 > Time.time)    // can't take damage more than 1 time per second
             return;
 
+        if (shieldEnabled)
+            return;
+
         const int DAMAGE_LOCATION = 1;
         arry[DAMAGE_LOCATION] -= damageReduction;
 
@@ -383,13 +388,13 @@ public class WingmanAlly : Wingman {
                             break;
                     }
 
-                    return;
+                    break;
 
                 }
             }
         }
 
-        // if we don't get a new wingman, update the stats based on the spawned wingmen
+        // update the stats based on the spawned wingmen
         UpdateWingmanStats();
     }
 
@@ -428,13 +433,13 @@ public class WingmanAlly : Wingman {
 
         SlowEnemies(pct);
 
-        StartCoroutine(ResumeNormalSpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeNormalSpeed());
     }
     public void SlowEnemies(float pct)
     {
         GameController.enemySpeedReductionPct = pct;
 
-        StartCoroutine(ResumeEnemySpeed());
+        PlayerManager.Instance.StartCoroutine(ResumeEnemySpeed());
     }
     public IEnumerator ResumeEnemySpeed()
     {
@@ -454,7 +459,7 @@ public class WingmanAlly : Wingman {
 
     public void TripleDamage()
     {
-        weapon.damagePct = 300;
+        damageMod += 200;
         StartCoroutine(RegularDamage());
     }
 
@@ -462,13 +467,14 @@ public class WingmanAlly : Wingman {
     {
         yield return new WaitForSeconds(5.0f);
 
-        weapon.damagePct = (100 + colDamage) / 100;
+        damageMod -= 200;
     }
 
 
     public IEnumerator ShootRobSpecial()
     {
         GameController.critChanceMod *= 3.0f;
+        robSpecialActive = true;
 
        
 
@@ -490,12 +496,20 @@ public class WingmanAlly : Wingman {
     public void FinishRobSpecial()
     {
         GameController.critChanceMod /= 3.0f;
+        robSpecialActive = false;
+    }
+
+    void OnDestroy()
+    {
+        if (robSpecialActive)
+            FinishRobSpecial();
     }
 
 
     public void AddHealth()
     {
         Armor += 1000;
+        health += 1000;
 
         StartCoroutine(RemoveExtraHealth());
     }

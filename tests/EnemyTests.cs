@@ -85,13 +85,15 @@ public class EnemyTests
 	public void PilotClonesBringTheirWeaponHealthDialogueSpecialsDecoysBarrageAndShield()
 	{
 		string data = NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
-		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen");
+		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen; seconds 17; screen");
 		Assert.Contains("Canvas/HUD/Enemy/Face: sprite EVA", eva);
 		Assert.Contains("Canvas/HUD/Enemy/Plane: sprite ELEGANCE", eva);
 		Assert.Contains("PAPER_MissilesDefault [Rigidbody, SphereCollider, PlayerMissile]", eva);
-		string hit = Play.LastScreen(eva);
-		Assert.Contains("Canvas/InGameDialogue/Text: Half of me is still better than all of you!", hit);
-		Assert.Contains("Enemy using special", eva);
+		string[] screens = eva.Split("scene: ");
+		Assert.Contains("Enemy using special", screens[1]);
+		Assert.DoesNotContain("Half of me", screens[2]); // her special's added health fills her bar too
+		Assert.Matches(@"Canvas/HUD/Enemy/Health: fill 0\.[78]", screens[2]);
+		Assert.Contains("Canvas/InGameDialogue/Text: Half of me is still better than all of you!", screens[3]);
 
 		string professor = Level(data, 40, "seconds 8; tree");
 		Assert.Contains("Enemy using special", professor);
@@ -151,6 +153,7 @@ public class EnemyTests
 			Assert.Equal(2, part[0].Split("Enemy Explosion").Length);
 			Assert.DoesNotContain(next, part[0]);
 			Assert.Contains(next, part[1]);
+			Assert.DoesNotContain("Repeating Wave", part[1]); // the last wave's kinds all have foes left to send
 		}
 		string custom = Play.Run(data, "seconds 3", "click Canvas/MainMenu/CustomGames", "frames 2", "click Canvas/CustomGames/Enemies",
 			"click Canvas/CustomGames/EnemiesPanel/Enemy4", "click Canvas/CustomGames/Play", "seconds 10", "tree");
