@@ -110,7 +110,7 @@ public class CloudSpawner : MonoBehaviour
                 newTarget = ObjectPool.instance.GetObjectForType(cloudNames[Random.Range(0, cloudNames.Length)], false, transform.position, transform.rotation);
             }
 
-            newTarget.transform.position = Random.insideUnitSphere * 1000f + transform.TransformPoint(transform.position);
+            newTarget.transform.position = Random.insideUnitSphere * 1000f + transform.position;
             newTarget.transform.position = new Vector3(newTarget.transform.position.x,
             Random.Range(yMin, yMax),
             newTarget.transform.position.z);

@@ -162,6 +162,19 @@ public class LevelTests
 		Assert.Matches(@"  (CANYON|CANYON2|DESERT|MOUNTAIN)\(Clone\) \[\]", run); // quick play's random landscape
 	}
 
+	// J32: far from the world's middle the clouds keep coming around the path flown: those of the last minute lie on average
+	// behind the plane (it flies along z), not ahead of it at twice its distance from the middle.
+	[Fact]
+	public void CloudsKeepComingAroundThePlaneAsItFliesAway()
+	{
+		string off = string.Concat(Enumerable.Range(0, 6).Select(i => "click Canvas/CustomGames/EnemiesPanel/Enemy" + i + "; "));
+		Play.Run(Play.NewData(), GameController.Reset, ("seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Enemies; " + off
+			+ "click Canvas/CustomGames/Play; seconds 90").Split("; "));
+		var clouds = GameObject.Find("Clouds").transform; // one a second
+		float z = Enumerable.Range(clouds.childCount - 60, 60).Average(i => clouds.GetChild(i).position.z);
+		Assert.InRange(z, 0, GameObject.Find("Player_0").transform.position.z);
+	}
+
 	// J33: level 2's tutorial holds the weapons and the enemies until the turn, then the fire, are held long enough.
 	[Fact]
 	public void TutorialBlocksControlsUntilTheNamedActionsAreHeldLongEnough()
