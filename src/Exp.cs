@@ -28,13 +28,21 @@ public class Exp {
     public int GetExpToNextLevel()
     {
         int startingLevel = GetCurrentLevel();
+        if (startingLevel == SaveDataManager.i.save.xpTargets.Length - 1)
+        {
+            return 0;
+        }
         return SaveDataManager.i.save.xpTargets[startingLevel + 1] - currentXp;
     }
 
     public int GetExpToNextLevel(int exp)
     {
         int startingLevel = GetCurrentLevel(exp);
-        return SaveDataManager.i.save.xpTargets[startingLevel] - exp;
+        if (startingLevel == SaveDataManager.i.save.xpTargets.Length - 1)
+        {
+            return 0;
+        }
+        return SaveDataManager.i.save.xpTargets[startingLevel + 1] - exp;
     }
 
     // returns the current level of the player
