@@ -13,7 +13,7 @@ public class ObjectPool : MonoBehaviour {
     protected GameObject containerObject;
 
     [Tooltip("Elements 0-3 are reserved for the PLAYER, and are dynamically filled on runtime. Element 4 is used for the Wingman missile Element 5 is the wingman prefab itself. ")]
-    public GameObject[] objectPrefabs = new GameObject[8];
+    public GameObject[] objectPrefabs = new GameObject[32];
 
     void Awake()
     {
