@@ -30,7 +30,7 @@ public class PlaneSkins : MonoBehaviour
             {
                 _type = t_loadout.objectiveLoadout.type; //load in the objective forced type
             }
-            else if (t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01((float)PlayerManager.Instance.numTimesRespawned - 1)].type != PlaneType.NONE && PlayerManager.Instance.tagTeamActive == true)
+            else if (PlayerManager.Instance.tagTeamActive == true && t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01((float)PlayerManager.Instance.numTimesRespawned - 1)].type != PlaneType.NONE)
             {
                 _type = t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01((float)PlayerManager.Instance.numTimesRespawned - 1)].type; //load in the objective forced type
             }
