@@ -24,9 +24,9 @@ public class ClonePilotComponent : MonoBehaviour
     SpecialSkill special = new SpecialSkill();
     void Awake()
     {
+        SelectPilot();
         fullCharge = 100 - (level * 2.5f);
         specialCharge = fullCharge;
-        SelectPilot();
     }
 
     public void SelectPilot()

@@ -18,9 +18,9 @@ public class Pilot : MonoBehaviour
 
     private void Awake()
     {
+        SelectPilot();
         fullCharge = 100 - (level * 2.5f);
         specialCharge = 0;
-        SelectPilot();
     }
 
     public void SelectPilot()
@@ -34,7 +34,7 @@ public class Pilot : MonoBehaviour
             }
             else if (PlayerManager.Instance.tagTeamActive)
             {
-                if (pc.tagTeamPilots[((int)Mathf.Clamp01(PlayerManager.Instance.numTimesRespawned - 1))].tagTeamPilot != Characters.NONE) pilot = pc.tagTeamPilots[PlayerManager.Instance.numTimesRespawned - 1].tagTeamPilot;
+                if (pc.tagTeamPilots[((int)Mathf.Clamp01(PlayerManager.Instance.numTimesRespawned - 1))].tagTeamPilot != Characters.NONE) pilot = pc.tagTeamPilots[((int)Mathf.Clamp01(PlayerManager.Instance.numTimesRespawned - 1))].tagTeamPilot;
             }
             else
             {
@@ -178,7 +178,7 @@ public class Pilot : MonoBehaviour
             }
         }
         
-        if (specialCharge > fullCharge)
+        if (specialCharge >= fullCharge)
         {
             specialCharge = fullCharge;
             PlayerManager.Instance.hud.specialPlane.gameObject.SetActive(true);
