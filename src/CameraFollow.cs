@@ -68,7 +68,12 @@ public class CameraFollow : MonoBehaviour
                 originRotation.w + Random.Range(-shake_intensity, shake_intensity) * .2f);
             shake_intensity -= shake_decay;
         }else{
-            // Once intensity is used up, shaking ends and zoom is allowed again.
+            // Once intensity is used up, shaking ends, the camera goes back to its saved pose and
+            // zoom is allowed again.
+            if(isShaking){
+                Camera.main.transform.localPosition = originPosition;
+                Camera.main.transform.rotation = originRotation;
+            }
             isShaking = false;
             zooming = true;
         }
