@@ -989,7 +989,7 @@ public class Plane : MonoBehaviour
                 else if (isSpecialActive)
                 {
                     GetComponent<Plane>().isSpecialActive = false;
-                    EndSpecial();
+                    StartCoroutine(EndSpecial());
                 }
         }
 
@@ -1378,6 +1378,7 @@ public class Plane : MonoBehaviour
     {
         Debug.Log("Invis");
         isInvisible = true;
+        skin.planeMesh.GetComponent<SkinTransparency>().StopCoroutine("IncreaseTransparency");
         skin.planeMesh.GetComponent<SkinTransparency>().StartCoroutine("ReduceTransparency");
         skin.blackMesh.SetActive(false);
         StartCoroutine(BecomeVisibile());
@@ -2337,8 +2338,8 @@ public class Plane : MonoBehaviour
 
     public void AddHealth()
     {
-        Armor += 1000;
-        Tech += 100;
+        _health += 1000;
+        _healthRegen += 100;
         healthRegenDelay = 0;
         healthRegenRate += 100;
 
@@ -2348,9 +2349,9 @@ public class Plane : MonoBehaviour
     private IEnumerator RemoveExtraHealth()
     {
         yield return new WaitForSeconds(specialTime);
-        curHealth = Mathf.Clamp(curHealth, 0, Armor - 1000);
-        Armor -= 1000;
-        Tech -= 100;
+        _health -= 1000;
+        curHealth = Mathf.Clamp(curHealth, 0, Armor);
+        _healthRegen -= 100;
         healthRegenRate -= 100;
         healthRegenDelay = 1;
 
@@ -2671,13 +2672,13 @@ public class Plane : MonoBehaviour
 
         if (hasControl)
         {
-            Speed = Speed -
-                    ((Speed) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
-            Armor -= ((Armor) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
-            Damage -= ((Damage) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
-            Tech -= ((Tech) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
-            Special -= ((Special) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
-            Wings -= ((Wings) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _speed = _speed -
+                    ((_speed) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _health -= ((_health) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _damage -= ((_damage) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _healthRegen -= ((_healthRegen) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _specRegen -= ((_specRegen) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
+            _wings -= ((_wings) * ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats / 100f);
 
             Global.CreateStringPopup(transform, "-" + ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().percentToDecreaseStats +
                                                 "%");

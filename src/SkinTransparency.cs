@@ -109,12 +109,13 @@ public class SkinTransparency : MonoBehaviour {
             while (rend.material.color.a <= .99f)
             {
                 rend.material.color = Color.Lerp(rend.material.color, new Color(rend.material.color.r, rend.material.color.g, rend.material.color.b, 1f), Time.fixedDeltaTime);
-
+                yield return null;
             }
 
             rend.material = regularMat;
         }
-        glassRender.material = glassMat;
+        if (glassRender != null)
+            glassRender.material = glassMat;
 
         yield return new WaitForSeconds(1f); 
 
@@ -126,14 +127,16 @@ public class SkinTransparency : MonoBehaviour {
         foreach (Renderer rend in renders)
         {
             rend.material = transparentMat;
-            glassRender.material = transparentMat;
+            if (glassRender != null)
+                glassRender.material = transparentMat;
 
             while (rend.material.color.a >= .1f)
             {
 
                 rend.material.color = Color.Lerp(rend.material.color, new Color(rend.material.color.r, rend.material.color.g, rend.material.color.b, 0f), Time.fixedDeltaTime);
-                glassRender.material.color = Color.Lerp(glassRender.material.color, new Color(glassRender.material.color.r, glassRender.material.color.g, glassRender.material.color.b, 0f), Time.fixedDeltaTime);
-
+                if (glassRender != null)
+                    glassRender.material.color = Color.Lerp(glassRender.material.color, new Color(glassRender.material.color.r, glassRender.material.color.g, glassRender.material.color.b, 0f), Time.fixedDeltaTime);
+                yield return null;
             }
         }
         yield return new WaitForSeconds(1f);

@@ -25,6 +25,18 @@ public class GameplayTests
 		}), commands.Split("; "));
 	}
 
+	/// <summary>A first run writes the save; edit changes it as the hangar or earlier play would have.</summary>
+	static string Saved(Action<SaveData> edit)
+	{
+		string data = Play.NewData();
+		Play.Run(data, "seconds 3");
+		string file = Path.Combine(data, "..", "SaveData.kgs");
+		SaveData save = SaveLoad.Load(file);
+		edit(save);
+		SaveLoad.Save(file, save);
+		return data;
+	}
+
 	/// <summary>Objective n's plane dies at the first hit and the player has the given lives.</summary>
 	static void Fragile(Transform objectives, int n, int lives)
 	{
@@ -130,6 +142,73 @@ public class GameplayTests
 		Assert.True(throttle[0] < 0.8f && throttle[1] < throttle[0] - 0.3f && throttle[2] > throttle[1] + 0.1f);
 		Assert.Equal(0, Fill(s[0], "Canvas/HUD/Dizzy"));
 		Assert.True(Fill(s[3], "Canvas/HUD/Dizzy") > 0.3f);
+	}
+
+	// A level-10 pilot fills the special in 75 points, not 100: three hits of 25 (a special stat of 50) make it ready,
+	// and the ready sign comes when the charge meets the full mark exactly.
+	[Fact]
+	public void APilotsLevelShortensTheSpecialAndAChargeThatMeetsTheMarkShowsItReady()
+	{
+		string[] s = Screens(Run(Play.NewData(), (o, save) => { save.rob_exp = 100000; o.GetChild(0).GetComponent<LoadoutComponent>().objectiveLoadout.special = 50; },
+			QuickPlay + "; press Fire 900; " + Watch(15)));
+		Assert.Contains(s, x => Shown(x, "Canvas/HUD/Special") == "fill 0.667");
+		Assert.Contains(s, x => Shown(x, "Canvas/HUD/SpecialReady") != null);
+	}
+
+	// Eva's special lends the plane 1000 armour for its time; with her Iron Skin raising armour by a tenth, the plane ends
+	// with the armour it started with.
+	[Fact]
+	public void EvasArmourSpecialGivesTheArmourBackExactlyWhenItEnds()
+	{
+		Action<Transform, SaveData> eva = (o, save) =>
+		{
+			save.selectedPilot = (int)Characters.EVA;
+			save.eva_Skill3Points = 2;
+			o.GetChild(0).GetComponent<LoadoutComponent>().objectiveLoadout.special = 50;
+		};
+		const string Charge = QuickPlay + "; press Fire 600; seconds 10";
+		Run(Play.NewData(), eva, Charge);
+		float before = GameObject.Find("Player_0").GetComponent<Plane>().Armor;
+		string run = Run(Play.NewData(), eva, Charge + "; press UseSpecial 3; frames 5; screen; seconds 7");
+		Assert.Contains("Canvas/HUD/Special: fill 0\n", run);
+		Assert.Equal(before, GameObject.Find("Player_0").GetComponent<Plane>().Armor, 3);
+	}
+
+	// A custom game with decreasing stats (its percentage 0 here) leaves a plane whose Iron Skin raises its armour by a tenth
+	// as it was; the raised value is not written back into the base armour over and over.
+	[Fact]
+	public void DecreasingStatsNeverRaiseTheStatsOfAPlaneWithBonuses()
+	{
+		string data = Saved(save =>
+		{
+			save.selectedPilot = (int)Characters.EVA;
+			save.eva_Skill3Points = 2;
+			save.unlocks.isModifierUnlocked[8] = save.selectedEnemies.modifierOn[8] = true; // decreasing stats
+		});
+		Run(data, null, "seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Modifiers; click Canvas/CustomGames/Play; seconds 4");
+		Assert.Equal(66, GameObject.Find("Player_0").GetComponent<Plane>().Armor, 3); // the preset's 60 and a tenth
+	}
+
+	// Every hit shakes the camera for a few steps; after each shake it is back at its own angle, so shakes don't add up.
+	[Fact]
+	public void TheCameraShakesOnHitsAndComesBackToItsAngle()
+	{
+		string run = Run(Play.NewData(), null, QuickPlay + "; press Decellerate 1200; seconds 15");
+		Assert.Contains("PlaySFX Player_Hit", run);
+		Assert.True(Quaternion.Angle(Camera.main.transform.rotation, Quaternion.Euler(65, 0, 0)) < 0.01f);
+	}
+
+	// The stealth body fades the plane out over frames, not all at once, and fades it back in the same way.
+	[Fact]
+	public void StealthFadesThePlaneOutAndBackInOverTime()
+	{
+		string data = Saved(save => save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.STEALTHBODY);
+		Func<float> alpha = () => GameObject.Find("Player_0").GetComponentInChildren<SkinTransparency>().renders[0].material.color.a;
+		Run(data, null, QuickPlay + "; press UseUpg1 3; frames 30");
+		Assert.InRange(alpha(), 0.3f, 0.9f);
+		// used again as its cooldown ends, while it still fades back in, it fades out and back in once more
+		Run(data, null, QuickPlay + "; press UseUpg1 3; seconds 10.5; press UseUpg1 3; seconds 30");
+		Assert.Equal(1, alpha());
 	}
 
 	[Theory]
