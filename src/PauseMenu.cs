@@ -69,8 +69,8 @@ public class PauseMenu : Menu
         expBar.value = PlayerManager.Instance.players[0].GetComponent<Pilot>().experience.GetPercentInToLevel();
         levelText.text = PlayerManager.Instance.pilotsExp[0].GetCurrentLevel().ToString("0");
         // The target shown is xpTargets at level + 1, e.g. level 3 shows current XP over
-        // xpTargets[4]; the "0" format rounds to whole numbers.
-        expText.text = PlayerManager.Instance.pilotsExp[0].GetCurrentXp().ToString("0") + " / " + (SaveDataManager.i.save.xpTargets[PlayerManager.Instance.pilotsExp[0].GetCurrentLevel() + 1]).ToString("0");
+        // xpTargets[4], and the top level its own target; the "0" format rounds to whole numbers.
+        expText.text = PlayerManager.Instance.pilotsExp[0].GetCurrentXp().ToString("0") + " / " + (SaveDataManager.i.save.xpTargets[Mathf.Clamp(PlayerManager.Instance.pilotsExp[0].GetCurrentLevel() + 1, 0, 10)]).ToString("0");
 
         //Reload desc and favorite plane for Objective
         if (ObjectiveManager.i.activeObjectiveIndex != 0 && ObjectiveManager.i.activeObjectiveIndex != 63)

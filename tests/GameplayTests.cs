@@ -243,8 +243,9 @@ public class GameplayTests
 	[Fact]
 	public void CampaignPauseShowsTheLevelsOwnStatsAndSkillPointsThePlaneFliesWith()
 	{
-		string run = Run(Play.NewData(), (o, save) => save.rob_Skill1Points = 2, Level1 + "; " + Start + "; press Pause 2; frames 2; screen");
+		string run = Run(Play.NewData(), (o, save) => { save.rob_Skill1Points = 2; save.rob_exp = 100000; }, Level1 + "; " + Start + "; press Pause 2; frames 2; screen");
 		Assert.Equal("110", Shown(run, "Canvas/PauseMenu/Armor/Value"));
+		Assert.Equal("100000 / 100000", Shown(run, "Canvas/PauseMenu/ExpText")); // a pilot at the top level
 		Assert.Equal("0", Shown(run, "Canvas/PauseMenu/Skill1/Points"));
 		var player = GameObject.Find("Player_0");
 		Assert.Equal(110, player.GetComponent<Plane>().Armor);
