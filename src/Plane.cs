@@ -986,7 +986,7 @@ public class Plane : MonoBehaviour
                     GetComponent<Plane>().isSpecialActive = true;
                     break;
                 }
-                else if (isSpecialActive)
+                else if (isSpecialActive && System.Array.TrueForAll(myClones, c => c == null))
                 {
                     GetComponent<Plane>().isSpecialActive = false;
                     StartCoroutine(EndSpecial());
