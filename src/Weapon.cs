@@ -106,7 +106,7 @@ public class Weapon{
 			}
 			case WeaponType.MISSILE:{
 				missileUpgrade = level;
-				stats = WeaponInitializer.i.loadedData.missileWeapons[missileUpgrade];
+				stats = WeaponInitializer.i.loadedData.missileWeapons[missileUpgrade].Copy();
 				rof = stats.baseRateOfFire * (rofpercent / 100f);
 				ammoCount = (int)stats.overheatTime;
 				numMissiles = stats.baseNumProjectiles;

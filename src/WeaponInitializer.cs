@@ -28,6 +28,11 @@ public class WeaponStats  {
 	public float maxThrottleWhileOverheated = .5f;
 
 	public int missileClipSizeIncrease = 5;
+
+	// a weapon's own stats, so its level-ups leave the loaded ones as they are
+	public WeaponStats Copy() {
+		return (WeaponStats)MemberwiseClone();
+	}
 }
 
 
