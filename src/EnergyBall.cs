@@ -20,6 +20,7 @@ public class EnergyBall : Projectile {
     private float f_shrinkPerCycle;
 
     public float f_maxScale;
+    private float f_upgradeScale;
     public float f_maxChargeTime;
     private float baseDamage;
     public float stringDistance;
@@ -39,7 +40,8 @@ public class EnergyBall : Projectile {
         Vector3 scale = new Vector3(f_startingScale, f_startingScale, f_startingScale);
         transform.localScale = scale;
         GetComponent<Rigidbody>().isKinematic = true;
-        f_maxScale += upgrade;
+        f_maxScale += upgrade - f_upgradeScale;
+        f_upgradeScale = upgrade;
         base.Init(pIndex, damage, critPct, upgrade, type, speed, areaDmg, areaRng, exploDuration, lifespan, pos, spawnTrans);
         f_growthPerCycle = f_maxChargeTime / (f_maxScale - f_startingScale);
         f_shrinkPerCycle = lifeTime / 2 / (f_maxScale - f_startingScale);
@@ -48,7 +50,7 @@ public class EnergyBall : Projectile {
 
     public override void Launch () {
         base.Launch();
-        b_fire = PlayerManager.Instance.players[0].GetComponent<Plane>().fire;
+        b_fire = playerIndex < PlayerManager.Instance.numPlayers && playerIndex >= 0 && PlayerManager.Instance.players[playerIndex].GetComponent<Plane>().fire;
 
         if (b_fire) {
             StartCoroutine(ChargeUp());
@@ -87,7 +89,7 @@ public class EnergyBall : Projectile {
     public void Update() {
 
         if (!launched) {
-            b_fire = PlayerManager.Instance.players[0].GetComponent<Plane>().fire;
+            b_fire = playerIndex < PlayerManager.Instance.numPlayers && playerIndex >= 0 && PlayerManager.Instance.players[playerIndex].GetComponent<Plane>().fire;
             // if there is no beam and bullet still exists
             for (int i = 0; i < laserBeams.Count; i++) {
                 if (laserBeams[i].GetComponent<ElectricalLaser>().target == null) {
@@ -105,11 +107,11 @@ public class EnergyBall : Projectile {
 
             GameObject[] enemies = Global.FindEnemiesSortedByDistance(this.gameObject);
 
-            for (int i = 0; i < enemies.Length - 1; i++) {
+            for (int i = 0; i < enemies.Length; i++) {
                 if (laserBeams.Count >= enemies.Length) {
                     break;
                 }
-                if (enemies[i] != null && Global.DetectIfEnemyIsInRange(gameObject, enemies[i], stringDistance)) {
+                if (i >= laserBeams.Count && enemies[i] != null && Global.DetectIfEnemyIsInRange(gameObject, enemies[i], stringDistance)) {
                     laser = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + "_ElectricalLaser_EBall", false, transform.position, Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0)));
                     laserBeams.Add(laser);
 
@@ -182,7 +184,7 @@ public class EnergyBall : Projectile {
             if (f_timeSpentCharging >= f_maxChargeTime) {
                 transform.localScale = new Vector3(1, 1, 1);
                 DealDamage();
-                break;
+                yield break;
             }
             if (!b_fire) {
                 break;
