@@ -38,7 +38,7 @@ public class PlayerBullet : Projectile {
     {
         if (playerIndex < PlayerManager.Instance.numPlayers && playerIndex >= 0)
         {
-            PlayerManager.Instance.players[0].GetComponent<Plane>().ForceAtPos(planeRecoilForce, transform);
+            PlayerManager.Instance.players[playerIndex].GetComponent<Plane>().ForceAtPos(planeRecoilForce, transform);
         }
 		transform.RotateAround (transform.position, new Vector3(0, 1, 0), Random.Range(-driftAngle, driftAngle));
 
@@ -146,7 +146,7 @@ public class PlayerBullet : Projectile {
             }
 
         }
-        if (count >= 2)
+        if (count >= (equippedUpgrade == 3 ? 3 : 2))
         {
             allowDamage = false;
         }
@@ -170,17 +170,20 @@ public class PlayerBullet : Projectile {
     {
         damageDealt = true;
 
-        foreach (GameObject current in particlesToDisable)
+        if (equippedUpgrade != 3)
         {
-            current.GetComponent<ParticleSystem>().enableEmission = false;
-        }
-        foreach (MeshRenderer current in meshComponent)
-        {
-            current.enabled = false;
-        }
-        colliderComponent.enabled = false;
+            foreach (GameObject current in particlesToDisable)
+            {
+                current.GetComponent<ParticleSystem>().enableEmission = false;
+            }
+            foreach (MeshRenderer current in meshComponent)
+            {
+                current.enabled = false;
+            }
+            colliderComponent.enabled = false;
 
-        StopAllCoroutines();
+            StopAllCoroutines();
+        }
 
 
         GameObject exploder = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, transform.rotation);
@@ -252,6 +255,7 @@ public class PlayerBullet : Projectile {
                         col = null;
 
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
+                        damageDealt = false;
                         return;
                     }
 
@@ -275,6 +279,7 @@ public class PlayerBullet : Projectile {
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
 
                         col = null;
+                        damageDealt = false;
                         return;
                     }
                     
@@ -442,6 +447,7 @@ public class PlayerBullet : Projectile {
 						col = null;
 
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
+                        damageDealt = false;
                         return;
 					}
 
@@ -463,6 +469,7 @@ public class PlayerBullet : Projectile {
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
 
                         col = null;
+						damageDealt = false;
 						return;
 					}
 					
