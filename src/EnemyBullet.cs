@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class EnemyBullet : Projectile {
 	/// <summary>
-	/// Velocity of the firing enemy, added once at launch and zeroed before the bullet is pooled.
+	/// Velocity of the firing enemy, added at launch and every frame after, and zeroed before the bullet is pooled.
 	/// </summary>
 	private Vector3 parentsVelocity;
 
@@ -77,6 +77,6 @@ public class EnemyBullet : Projectile {
     {
 			// Reapplied every frame, so a change to the global speed percentage takes effect
 			// mid-flight.
-			GetComponent<Rigidbody>().velocity = transform.forward * _speed * (GameController.bulletSpeedReductionPct/100f);
+			GetComponent<Rigidbody>().velocity = parentsVelocity + (transform.forward * _speed * (GameController.bulletSpeedReductionPct/100f));
     }
 }
