@@ -108,13 +108,13 @@ public class ElectricalLaser : LaserBeam
     }
     public override void DealDamage(GameObject colliderHit)
     {
-        if (PlayerManager.Instance.players[0].GetComponent<Plane>().selectedWeapon == 10 && playerIndex == 0)
+        if (playerIndex == 0 && PlayerManager.Instance.players[0].GetComponent<Plane>().selectedWeapon == 10)
         {
             PlayerManager.Instance.players[0].GetComponent<Plane>().myWeapons[1].overheatTimer += Time.deltaTime; 
 
         }
 
-        if (PlayerManager.Instance.players[0].GetComponent<Plane>().secondarySelectedWeapon == 10 && playerIndex == 0)
+        if (playerIndex == 0 && PlayerManager.Instance.players[0].GetComponent<Plane>().secondarySelectedWeapon == 10)
         {
                 PlayerManager.Instance.players[0].GetComponent<Plane>().myWeapons[2].overheatTimer += Time.deltaTime; 
         }

@@ -81,12 +81,16 @@ public class EnemyWeapon {
             if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                 // A skipped shot pushes the next attempt five seconds past the normal interval.
                 nextFire += 5f;
-                virusParticles.SetActive(true);
+                if (virusParticles != null) {
+                    virusParticles.SetActive(true);
+                }
                 return;
             }
             else {
-                virusParticles.GetComponent<ParticleSystem>().Clear();
-                virusParticles.SetActive(false);
+                if (virusParticles != null) {
+                    virusParticles.GetComponent<ParticleSystem>().Clear();
+                    virusParticles.SetActive(false);
+                }
             }
 
             GameObject mine = ObjectPool.instance.GetObjectForType(projectilePrefab, false, spawnPoint.position, spawnPoint.rotation);
@@ -182,11 +186,15 @@ public class EnemyWeapon {
                         skipped = Random.Range(0, 100);
                         if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                             nextFire += 5f;
-                            virusParticles.SetActive(true);
+                            if (virusParticles != null) {
+                                virusParticles.SetActive(true);
+                            }
                             return;
                         }
                         else {
-                            virusParticles.SetActive(false);
+                            if (virusParticles != null) {
+                                virusParticles.SetActive(false);
+                            }
                         }
                         
                         laserBeam = ObjectPool.instance.GetObjectForType(projectilePrefab, false, spawnPoint.position, spawnPoint.rotation);

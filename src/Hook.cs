@@ -30,7 +30,7 @@ public class Hook : Projectile {
             }
 
         //Destroy if off screen
-        if (!Global.DetectIfObjectIsOnScreen(gameObject, 0)) {
+        if (!damageDealt && !Global.DetectIfObjectIsOnScreen(gameObject, 0)) {
             DealDamage();
         }
     }

@@ -281,7 +281,7 @@ public class PlayerMissile : Projectile {
 		gameObject.GetComponentInChildren<MeshRenderer>().enabled = true;
 		yield return new WaitForSeconds (launchTime);
 		if (GameController.gravitationalPilot) {
-			GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * PlayerManager.Instance.players[playerIndex].GetComponent<Plane>().forwardThrust * Time.deltaTime * _speed);
+			GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * PlayerManager.Instance.players[0].GetComponent<Plane>().forwardThrust * Time.deltaTime * _speed);
 		} else {
 			GetComponent<Rigidbody> ().velocity = transform.forward * _speed * GameController.bulletSpeedReductionPct / 100;
 		}
@@ -305,7 +305,7 @@ public class PlayerMissile : Projectile {
 		}
 		if (launched) {
 			if (GameController.gravitationalPilot) {
-				GetComponent<Rigidbody> ().AddRelativeForce (Vector3.forward * PlayerManager.Instance.players [playerIndex].GetComponent<Plane> ().forwardThrust * Time.deltaTime * _speed);
+				GetComponent<Rigidbody> ().AddRelativeForce (Vector3.forward * PlayerManager.Instance.players [0].GetComponent<Plane> ().forwardThrust * Time.deltaTime * _speed);
 			} else {
 				GetComponent<Rigidbody> ().velocity = transform.forward * _speed * GameController.bulletSpeedReductionPct / 100;
 			}
