@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Issue 8: the player's weapons, upgrades in play, pilot specials and XP, in quick play.</summary>
@@ -71,7 +72,8 @@ public class WeaponTests
 	public void MissilesSpendTwoAVolleyRegainTheClipAfterTheCooldownAndAPickupRaisesTheirLevel()
 	{
 		string[] run = Fly(NewSave(s => Preset(s).selectedWeapon = 4), "press Fire 300;frames 300;screen;seconds 2.5;screen;seconds 3;screen;"
-			+ "call Player_0 Plane.RecievePowerUp WEAPON_UPG;call Player_0 Plane.RecievePowerUp WEAPON_UPG;press Fire 3;frames 10;screen;tree").Split("scene: ");
+			+ "call Player_0 Plane.RecievePowerUp WEAPON_UPG;call Player_0 Plane.RecievePowerUp WEAPON_UPG;press Fire 3;frames 10;screen;tree;"
+			+ "press Pause 3;frames 5;click Canvas/PauseMenu/Quit;seconds 4;screen;call Canvas/MainMenu MainMenu.PlayButton;seconds 5;press Fire 300;frames 300;screen").Split("scene: ");
 		Assert.Equal(5, Count(run[0], "M.Launch 1"));
 		Assert.Contains("Weapon1/Overheat: fill 0\n", run[1]);
 		Assert.Equal(0, Count(run[1], "M.Launch"));
@@ -80,6 +82,49 @@ public class WeaponTests
 		Assert.Contains("Popup0/Text: Weapon Upgrade!", run[4]);
 		Assert.Contains("Weapon1/Overheat: fill 0.467", run[4]);
 		Assert.Equal(3, Count(run[4], "PAPER_MissilesDefault ["));
+		Assert.Equal(5, Count(run[5], "M.Launch 1")); // the next game starts with the clip of level 1
+		Assert.Contains("Weapon1/Overheat: fill 0\n", run[6]);
+	}
+
+	static Vector3[] At(string run, string name)
+	{
+		return Regex.Matches(run, "^" + Regex.Escape(name) + @" \[.*\] \((.*), (.*), (.*)\)$", RegexOptions.Multiline).Select(m => new Vector3(
+			float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), 0, float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture))).ToArray();
+	}
+
+	const string Level = "call ObjectiveManager ObjectiveManager.SetActiveIndex {0};call Canvas/LevelSelect LevelSelectMenu.PlayButton;seconds 1;"
+		+ "click Canvas/Dialogue/Skip;frames 2;click Canvas/ObjectivePreGame/Start";
+
+	[Fact]
+	public void HighImpactBulletsFlyOnAfterAHitAndStillGoBackToThePool()
+	{
+		string[] own = Fly(3, "press Fire 300;frames 300;tree;seconds 10;tree").Split("PlaneCollection [");
+		Assert.Contains("PAPER_BulletHit [Explosion]", own[1]);
+		Assert.DoesNotContain("PAPER_BulletHigh Impact [", own[2]);
+		string clone = Fly(NewSave(), "seconds 11;tree", string.Format(Level, 60)); // the clone fires them at the player
+		Vector3 at = At(clone, "Clone_-20").Last();
+		Assert.NotEmpty(At(clone, "PAPER_BulletHigh Impact"));
+		Assert.All(At(clone, "PAPER_BulletHigh Impact"), b => Assert.True(Vector3.Distance(b, at) < 1000, b + " far from " + at));
+	}
+
+	[Fact]
+	public void AChargeBallHeldPastItsFullChargeBurstsAtTheNoseAndIsNotLaunchedAgain()
+	{
+		string run = Fly(11, "press Fire 200;frames 122;tree;frames 4;tree");
+		Assert.Contains("PAPER_LaserHitEffect [Explosion]", run);
+		Assert.DoesNotContain("\nPAPER_ChargeLaser [", run);
+	}
+
+	[Fact]
+	public void EnemyBulletsKeepTheirShootersVelocity()
+	{
+		string[] trees = Fly(NewSave(), "press Decellerate 480" + string.Concat(Enumerable.Repeat(";frames 6;tree", 30)), string.Format(Level, 15))
+			.Split("PlaneCollection [").Skip(1).ToArray();
+		// each bullet of a tree from the nearest of the tree before, over six frames (0.1 s): its own speed is 80 a second
+		float[] speeds = trees.Skip(1).Zip(trees, (b, a) => At(b, "PAPER_Bullet_Enemy").Select(p => At(a, "PAPER_Bullet_Enemy")
+			.Select(q => Vector3.Distance(p, q) * 10).DefaultIfEmpty(1000).Min())).SelectMany(v => v).Where(v => v < 200).ToArray();
+		Assert.NotEmpty(speeds);
+		Assert.DoesNotContain(speeds, v => Math.Abs(v - 80) < 1); // not their own speed alone, after the first frame too
 	}
 
 	static float Health(string run) { return float.Parse(Regex.Match(Play.LastScreen(run), @"HUD/Health: fill ([\d.]+)").Groups[1].Value); }
@@ -180,11 +225,11 @@ public class WeaponTests
 	[Fact]
 	public void CustomGameKillsChargeTheSpecialAndTheHotBulletBurnsTheirEnemies()
 	{
-		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 4;tree;seconds 11;screen",
+		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 4;tree;seconds 3;screen;seconds 8;screen",
 			"click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play");
 		Assert.Contains("PlaySFX Enemy Explosion", run);
 		Assert.DoesNotContain("Exception", run);
 		Assert.Contains("PAPER_HotShot_Burn [Explosion]", run); // a hit lit a burn
-		Assert.DoesNotContain("HUD/Special: fill 0\n", Play.LastScreen(run));
+		Assert.DoesNotContain("HUD/Special: fill 0\n", run.Split("scene: ")[1]); // before the foes' shots down the plane, whose new one starts at 0
 	}
 }
