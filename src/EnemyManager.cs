@@ -155,8 +155,8 @@ public class EnemyManager : MonoBehaviour
         clone.name = "Clone_" + allyCount.ToString();
         clones.Add(clone);
         lewisClones.Add(clone);
-        allyCount--;
         clone.GetComponent<EnemyPilotClone>().Initialize(allyCount, 0);
+        allyCount--;
         enemies.Add(clone);
     }
 

@@ -98,6 +98,7 @@ public class EnemyTests
 		string professor = Level(data, 40, "seconds 8; tree");
 		Assert.Contains("Enemy using special", professor);
 		Assert.Contains("Clone_-2", professor.Substring(professor.IndexOf("Enemy using special")).Replace("Clone_-20", ""));
+		Assert.DoesNotContain("OutOfRange", professor); // each decoy's shots find its own clone
 
 		string shield = Level(data, 50, "seconds 2; tree Clone_-20; seconds 1; tree Clone_-20; seconds 2; tree Clone_-20");
 		string[] at = shield.Split("Clone_-20 [EnemyPilotClone");
