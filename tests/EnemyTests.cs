@@ -8,15 +8,6 @@ public class EnemyTests
 {
 	static string SavePath(string data) { return Path.Combine(data, "..", "SaveData.kgs"); }
 
-	/// <summary>A first run writes the save; edit changes it as earlier play would have.</summary>
-	static string NewSave(Action<SaveData> edit = null)
-	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		if (edit != null) { SaveData s = SaveLoad.Load(SavePath(data)); edit(s); SaveLoad.Save(SavePath(data), s); }
-		return data;
-	}
-
 	/// <summary>Boots, starts level n through its briefing (0 quick play), then runs the commands (separated by ';').</summary>
 	static string Level(string data, int n, string commands)
 	{
@@ -37,7 +28,7 @@ public class EnemyTests
 	[Fact]
 	public void WingmenFromTheObjectiveKeepFormationFireWithThePlayerAndShieldItAndTheAllyUsesItsSpecial()
 	{
-		string run = Level(NewSave(), 18, "seconds 2; screen; tree Player_0; tree Wingman_1; tree Wingman_2; press Fire 30; frames 30; tree; seconds 3; tree");
+		string run = Level(Play.NewSave(), 18, "seconds 2; screen; tree Player_0; tree Wingman_1; tree Wingman_2; press Fire 30; frames 30; tree; seconds 3; tree");
 		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite COMBAT", run);
 		Assert.Contains("Canvas/HUD/Wingman1/Icon: sprite COMBAT", run);
 		Assert.Contains("Canvas/HUD/Wingman1/Health: fill 0.8", run); // each wingman keeps its own HUD bar
@@ -50,7 +41,7 @@ public class EnemyTests
 		Assert.Contains("Wingman_150 [WingmanSuperClone", run);
 		Assert.Contains("Wingman_151 [WingmanSuperClone", run);
 
-		string[] shield = Level(NewSave(), 11, "seconds 2; screen; tree Wingman_1; seconds 8; screen").Split("scene: ");
+		string[] shield = Level(Play.NewSave(), 11, "seconds 2; screen; tree Wingman_1; seconds 8; screen").Split("scene: ");
 		Assert.Contains("Canvas/HUD/Wingman0/Icon: sprite SHIELD", shield[1]);
 		Assert.Contains("Canvas/HUD/Shield: fill 0.8\n", shield[1]);
 		Assert.Contains("\n  Shield []", shield[1]);
@@ -61,7 +52,7 @@ public class EnemyTests
 	[Fact]
 	public void TheAllysSuperClonesFireFromTheirOwnGunsWhileThePlayerFires()
 	{
-		string run = Level(NewSave(), 18, "seconds 2; press Fire 600; seconds 6; tree");
+		string run = Level(Play.NewSave(), 18, "seconds 2; press Fire 600; seconds 6; tree");
 		Assert.Contains("Wingman_150 [WingmanSuperClone", run);
 		Assert.DoesNotContain("Exception", run);
 		Assert.Matches(@"\nPAPER_BulletDefault \[.*\] \((?!0, )", run); // the player's own shots fly along x = 0
@@ -70,7 +61,7 @@ public class EnemyTests
 	[Fact]
 	public void LevelWavesSpawnFightDieWithScoreAndTheNextWaveComes()
 	{
-		string run = Level(NewSave(), 12, "seconds 3; tree; seconds 9; screen; seconds 5; tree");
+		string run = Level(Play.NewSave(), 12, "seconds 3; tree; seconds 9; screen; seconds 5; tree");
 		string[] part = run.Split("Increasing Wave to: 1");
 		Assert.Equal(2, part.Length);
 		Assert.Equal(2, part[0].Split("Enemy_Hunter [HunterType").Length - 1);
@@ -84,7 +75,7 @@ public class EnemyTests
 	[Fact]
 	public void PilotClonesBringTheirWeaponHealthDialogueSpecialsDecoysBarrageAndShield()
 	{
-		string data = NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
+		string data = Play.NewSave(s => { foreach (var p in s.unlocks.isPilotUnlocked) p.isUnlocked = true; });
 		string eva = Level(data, 20, "seconds 5; screen; seconds 1; tree; seconds 3; screen; seconds 17; screen");
 		Assert.Contains("Canvas/HUD/Enemy/Face: sprite EVA", eva);
 		Assert.Contains("Canvas/HUD/Enemy/Plane: sprite ELEGANCE", eva);
@@ -112,7 +103,7 @@ public class EnemyTests
 	[Fact]
 	public void CustomGameModifiersAndScreenLasersBringHazardsThatHurtThePlayer()
 	{
-		string data = NewSave(s => { foreach (int m in new[] { 0, 1, 10, 11, 14 }) s.unlocks.isModifierUnlocked[m] = s.selectedEnemies.modifierOn[m] = true; });
+		string data = Play.NewSave(s => { foreach (int m in new[] { 0, 1, 10, 11, 14 }) s.unlocks.isModifierUnlocked[m] = s.selectedEnemies.modifierOn[m] = true; });
 		string off = string.Concat(Enumerable.Range(0, 6).Select(i => "click Canvas/CustomGames/EnemiesPanel/Enemy" + i + "; "));
 		string run = Play.Run(data, ("seconds 3; click Canvas/MainMenu/CustomGames; frames 2; click Canvas/CustomGames/Modifiers; click Canvas/CustomGames/Enemies; "
 			+ off + "click Canvas/CustomGames/Play; seconds 10; screen; tree; seconds 30; tree").Split("; "));
@@ -125,7 +116,7 @@ public class EnemyTests
 		string last = run.Substring(run.LastIndexOf("\nPlayerManager ["));
 		Assert.InRange(last.Split("IonLaser_0 [").Length - 1, 1, 2); // spent ion lasers go back to the pool
 
-		string lasers = Level(NewSave(), 13, "seconds 3; screen; tree");
+		string lasers = Level(Play.NewSave(), 13, "seconds 3; screen; tree");
 		Assert.DoesNotContain("Canvas/HUD/Health: fill 0.8\n", lasers);
 		Assert.Contains("LaserCross [LaserCrossManager]", lasers);
 	}
@@ -133,12 +124,12 @@ public class EnemyTests
 	[Fact]
 	public void ArmedEnemiesShootThePlayerBeforeAnyRamsItAndTeleportersWrapRacersAcrossTheField()
 	{
-		string run = Level(NewSave(), 15, "press Decellerate 480; seconds 6; tree; seconds 2");
+		string run = Level(Play.NewSave(), 15, "press Decellerate 480; seconds 6; tree; seconds 2");
 		int ram = run.IndexOf("Enemy Explosion");
 		Assert.True(run.Substring(0, ram < 0 ? run.Length : ram).Split("Player_Hit").Length > 3);
 		Assert.Contains("PAPER_Bullet_Enemy [Rigidbody, SphereCollider, EnemyBullet]", run);
 
-		string race = Level(NewSave(), 4, "seconds 13; " + string.Join("; ", Enumerable.Repeat("seconds 1; tree", 4)));
+		string race = Level(Play.NewSave(), 4, "seconds 13; " + string.Join("; ", Enumerable.Repeat("seconds 1; tree", 4)));
 		var z = race.Split("Teleporters [").Skip(1).Select(t => t.Split('\n').Where(l => l.StartsWith("Enemy_Racer [")).Select(l => At(l, "Enemy_Racer").z).ToArray()).ToArray();
 		Assert.Contains(Enumerable.Range(1, z.Length - 1), i => z[i].Length == 2 && z[i - 1].Length == 2 && z[i].Zip(z[i - 1], (a, b) => Math.Abs(a - b)).Max() > 150);
 	}
@@ -146,7 +137,7 @@ public class EnemyTests
 	[Fact]
 	public void WavesMoveOnWhenEmptiedOrAfterTheirKillsAndCustomGamesSpawnOnlyToggledKinds()
 	{
-		string data = NewSave();
+		string data = Play.NewSave();
 		foreach (var (level, next) in new[] { (12, "Enemy_Gunner ["), (15, "Enemy_MineLayer [") })
 		{
 			string[] part = Level(data, level, "seconds 8; tree; seconds 6; tree").Split("Increasing Wave to: 1");
@@ -165,11 +156,11 @@ public class EnemyTests
 	[Fact]
 	public void EnemyLasersHitAsEnergyAndUnderDotOnlyRamsHurtOnlyThePlayer()
 	{
-		string plain = Level(NewSave(), 13, "seconds 2; screen");
+		string plain = Level(Play.NewSave(), 13, "seconds 2; screen");
 		Func<string, float> health = r => float.Parse(r.Split("Canvas/HUD/Health: fill ")[1].Split('\n')[0]);
 		Assert.True(health(plain) < 0.8f);
 
-		string dot = Level(NewSave(), 14, "seconds 12; tree");
+		string dot = Level(Play.NewSave(), 14, "seconds 12; tree");
 		Assert.Contains("Player_Hit", dot);
 		Assert.DoesNotContain("Enemy Explosion", dot);
 		Assert.DoesNotContain("Increasing Wave", dot);

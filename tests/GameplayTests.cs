@@ -25,18 +25,6 @@ public class GameplayTests
 		}), commands.Split("; "));
 	}
 
-	/// <summary>A first run writes the save; edit changes it as the hangar or earlier play would have.</summary>
-	static string Saved(Action<SaveData> edit)
-	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		string file = Path.Combine(data, "..", "SaveData.kgs");
-		SaveData save = SaveLoad.Load(file);
-		edit(save);
-		SaveLoad.Save(file, save);
-		return data;
-	}
-
 	/// <summary>Objective n's plane dies at the first hit and the player has the given lives.</summary>
 	static void Fragile(Transform objectives, int n, int lives)
 	{
@@ -179,7 +167,7 @@ public class GameplayTests
 	[Fact]
 	public void DecreasingStatsNeverRaiseTheStatsOfAPlaneWithBonuses()
 	{
-		string data = Saved(save =>
+		string data = Play.NewSave(save =>
 		{
 			save.selectedPilot = (int)Characters.EVA;
 			save.eva_Skill3Points = 2;
@@ -202,7 +190,7 @@ public class GameplayTests
 	[Fact]
 	public void StealthFadesThePlaneOutAndBackInOverTime()
 	{
-		string data = Saved(save => save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.STEALTHBODY);
+		string data = Play.NewSave(save => save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.STEALTHBODY);
 		Func<float> alpha = () => GameObject.Find("Player_0").GetComponentInChildren<SkinTransparency>().renders[0].material.color.a;
 		Run(data, null, QuickPlay + "; press UseUpg1 3; frames 30");
 		Assert.InRange(alpha(), 0.3f, 0.9f);

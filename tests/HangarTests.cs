@@ -4,15 +4,6 @@ using Xunit;
 
 public class HangarTests
 {
-	/// <summary>A first run writes the save; edit changes it as gameplay would have.</summary>
-	static string NewSave(Action<SaveData> edit = null)
-	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		if (edit != null) { SaveData s = Saved(data); edit(s); SaveLoad.Save(SavePath(data), s); }
-		return data;
-	}
-
 	static string SavePath(string data) { return Path.Combine(data, "..", "SaveData.kgs"); }
 	static SaveData Saved(string data) { return SaveLoad.Load(SavePath(data)); }
 
@@ -31,7 +22,7 @@ public class HangarTests
 	[Fact]
 	public void HangarShowsPilotAndPlaneLoadoutPicksPilotModalAnswersAndCancelGoesBack()
 	{
-		string data = NewSave(s => s.planeStats[1].hunterUpgrade1 = 42);
+		string data = Play.NewSave(s => s.planeStats[1].hunterUpgrade1 = 42);
 		string[] run = InHangar(data, "screen; tree Canvas/Hangar/ModelPos; click Canvas/Hangar/Loadout; frames 2; screen; "
 			+ "click Canvas/Loadout/EVA; click Canvas/Loadout/Preset1; click Canvas/Loadout/Go; seconds 2; screen; "
 			+ "call Canvas/ModalController HangarModalController.TestC; screen; click Canvas/ModalPanel/Panel/Button1; frames 1; screen; "
@@ -55,7 +46,7 @@ public class HangarTests
 	[Fact]
 	public void PilotsSpendExtraPointsAndTheNextRunShowsThem()
 	{
-		string data = NewSave(s => { s.rob_level = 3; s.rob_ExtraPoints = 2; });
+		string data = Play.NewSave(s => { s.rob_level = 3; s.rob_ExtraPoints = 2; });
 		string run = InHangar(data, "click Canvas/Hangar/Pilots; frames 2; screen; call Canvas/Pilots PilotsMenu.IncreaseStat 0; "
 			+ "call Canvas/Pilots PilotsMenu.IncreaseStat 2; screen; press UICancel; frames 2");
 		Assert.Contains("Pilots/Level: 3", run);
@@ -75,7 +66,7 @@ public class HangarTests
 	[Fact]
 	public void PlanesBrowseOwnedPlanesPageBlueprintsAndEquipSavesThePreset()
 	{
-		string data = NewSave(s => { s.planeStats[2].level = 3; s.planeStats[7].level = 7; });
+		string data = Play.NewSave(s => { s.planeStats[2].level = 3; s.planeStats[7].level = 7; });
 		string[] run = InHangar(data, "click Canvas/Hangar/Planes; frames 2; screen; press PrevItem; frames 2; screen; "
 			+ "press PrevItem; frames 2; screen; click Canvas/Planes/Blueprint; frames 2; screen; "
 			+ "click Canvas/Planes/BlueprintPage/Prev; click Canvas/Planes/BlueprintPage/Prev; click Canvas/Planes/BlueprintPage/Prev; "
@@ -101,7 +92,7 @@ public class HangarTests
 	[Fact]
 	public void WeaponsPageEquipsAWeaponAndEquipSavesIt()
 	{
-		string data = NewSave();
+		string data = Play.NewSave();
 		string run = InHangar(data, "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Weapons; frames 2; "
 			+ "click Canvas/Planes/WeaponsPage/MissilesDefault; frames 1; screen; click Canvas/Planes/WeaponsPage/Back; "
 			+ "click Canvas/Planes/Equip; frames 1; screen");
@@ -113,7 +104,7 @@ public class HangarTests
 	[Fact]
 	public void UpgradesPageFillsBothSlotsAndEquipSavesThem()
 	{
-		string data = NewSave(Unlocks);
+		string data = Play.NewSave(Unlocks);
 		string run = InHangar(data, "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Upgrades; frames 2; "
 			+ "click Canvas/Planes/UpgradesPage/AFTERBURNERS/Slots/SlotOne; click Canvas/Planes/UpgradesPage/DUALWEAPONRY/Slots/SlotTwo; "
 			+ "frames 1; screen; click Canvas/Planes/UpgradesPage/Back; click Canvas/Planes/Equip");
@@ -126,7 +117,7 @@ public class HangarTests
 	[Fact]
 	public void WingmenPageEquipsHunterAndShieldAndEquipSavesThem()
 	{
-		string data = NewSave(Unlocks);
+		string data = Play.NewSave(Unlocks);
 		string run = InHangar(data, "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Wingmen; frames 2; "
 			+ "click Canvas/Planes/WingmenPage/KNIGHT; click Canvas/Planes/WingmenPage/BULLETSHIELDWINGMAN; frames 1; screen; "
 			+ "click Canvas/Planes/WingmenPage/Back; click Canvas/Planes/Equip");
@@ -139,7 +130,7 @@ public class HangarTests
 	[Fact]
 	public void WorkshopCountsBlueprintsSwapsViewsOpensPanelsAndAppliesADecal()
 	{
-		string data = NewSave();
+		string data = Play.NewSave();
 		string[] run = InHangar(data, "call PlaneCollection PlaneCollection.AddDecal Decal_Stripes; call PlaneCollection PlaneCollection.AddDecal Decal_Squares; "
 			+ "click Canvas/Hangar/Workshop; frames 2; "
 			+ "screen; click Canvas/Workshop/Blueprints/View; tree Canvas/Workshop/Blueprints; screen; "
@@ -163,7 +154,7 @@ public class HangarTests
 	[Fact]
 	public void WorkshopCancelClosesTheOpenViewAndThePartsPanelOpensWithNoParts()
 	{
-		string[] run = InHangar(NewSave(), "click Canvas/Hangar/Workshop; frames 2; click Canvas/Workshop/Blueprints/View; press UICancel; frames 2; "
+		string[] run = InHangar(Play.NewSave(), "click Canvas/Hangar/Workshop; frames 2; click Canvas/Workshop/Blueprints/View; press UICancel; frames 2; "
 			+ "tree Canvas/Workshop/Blueprints; press NextItem; frames 2; click Canvas/Workshop/Planes/Upgrade; frames 2; screen; "
 			+ "press UICancel; frames 2; screen").Split("scene: ");
 		Assert.DoesNotContain("LargeView [", run[0]);
@@ -177,7 +168,7 @@ public class HangarTests
 	[Fact]
 	public void WalletShowsCoinsAndTheNextRunKeepsThem()
 	{
-		string data = NewSave();
+		string data = Play.NewSave();
 		string run = InHangar(data, "call CurrencyManager CurrencyManager.AddSilverCoins 150; frames 1; screen; "
 			+ "click Canvas/Hangar/Pilots; frames 2; click Canvas/Pilots/Back; frames 2");
 		Assert.Contains("Canvas/Wallet: Coins: 150", run);
@@ -187,7 +178,7 @@ public class HangarTests
 	[Fact]
 	public void SkillPointsStayWithinThePilotsLevel()
 	{
-		string data = NewSave(s => { s.rob_level = 3; s.rob_Skill2Points = 3; });
+		string data = Play.NewSave(s => { s.rob_level = 3; s.rob_Skill2Points = 3; });
 		string r = "click Canvas/Pilots/ResetWindow/Skill";
 		string run = InHangar(data, "click Canvas/Hangar/Pilots; frames 2; call Canvas/Pilots PilotsMenu.IncreaseStat 0; screen; "
 			+ "click Canvas/Pilots/Reset; frames 2; screen; " + r + "1/Down; " + r + "1/Up; " + r + "1/Down; " + r + "1/Down; "
@@ -212,7 +203,7 @@ public class HangarTests
 	[Fact]
 	public void PilotsCycleOverUnlockedPilotsOnlyAndTheChoiceIsSaved()
 	{
-		string data = NewSave(s => s.unlocks.isPilotUnlocked[3].isUnlocked = true);
+		string data = Play.NewSave(s => s.unlocks.isPilotUnlocked[3].isUnlocked = true);
 		string[] run = InHangar(data, "click Canvas/Hangar/Pilots; frames 2; press NextItem; seconds 1; screen; press NextItem; seconds 1; "
 			+ "screen; press NextItem; seconds 1; screen; press PrevItem; seconds 1; screen; press UICancel; frames 2").Split("scene: ");
 		Assert.Contains("Pilots/Name: sprite SIL", run[1]);
@@ -229,7 +220,7 @@ public class HangarTests
 	[InlineData("click Canvas/Planes/Wingmen", "Canvas/Planes/WingmenPage/VETERAN", "not active")]
 	public void LockedPlanesWeaponsAndUpgradesCannotBeChosen(string page, string item, string error)
 	{
-		string run = InHangar(NewSave(Unlocks), "click Canvas/Hangar/Planes; frames 2; " + page + "; frames 2; click " + item);
+		string run = InHangar(Play.NewSave(Unlocks), "click Canvas/Hangar/Planes; frames 2; " + page + "; frames 2; click " + item);
 		Assert.Contains("error: " + error + ": " + item, run);
 	}
 
@@ -237,7 +228,7 @@ public class HangarTests
 	public void TwoSlotUpgradeTakesBothSlotsAndOneUpgradeCannotFillBoth()
 	{
 		string u = "click Canvas/Planes/UpgradesPage/";
-		string[] run = InHangar(NewSave(Unlocks), "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Upgrades; frames 2; "
+		string[] run = InHangar(Play.NewSave(Unlocks), "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/Upgrades; frames 2; "
 			+ u + "MULTIDIRECTIONALGUN/Slots/SlotOne; frames 1; screen; " + u + "DUALWEAPONRY/Slots/SlotTwo; frames 1; screen; "
 			+ u + "AFTERBURNERS/Slots/SlotTwo; " + u + "AFTERBURNERS/Slots/SlotOne; frames 1; screen").Split("scene: ");
 		Assert.Contains("UpgradesPage/Loadout/Upgrade1: sprite MULTIDIRECTIONALGUN", run[1]);
@@ -253,7 +244,7 @@ public class HangarTests
 	[InlineData("NEXTGENWINGMAN", "Wingmen", "KNIGHT", "Hunter2: sprite KNIGHT", "hunterUpgrade2", 42)]
 	public void SecondSlotOpensOnlyWithItsUpgrade(string upgrade, string page, string item, string shown, string field, int saved)
 	{
-		string data = NewSave(Unlocks);
+		string data = Play.NewSave(Unlocks);
 		string two = "click Canvas/Planes/" + page + "Page/" + item + "/SlotTwo";
 		string run = InHangar(data, "click Canvas/Hangar/Planes; frames 2; click Canvas/Planes/" + page + "; frames 2; " + two + "; "
 			+ "click Canvas/Planes/" + page + "Page/Back; click Canvas/Planes/Upgrades; frames 2; "

@@ -49,11 +49,7 @@ public class MenuTests
 	[Fact]
 	public void LevelsOpenUpToTheOneAfterTheHighestReachedAndALockedOneCannotBeChosen()
 	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		SaveData save = SaveLoad.Load(Save(data));
-		save.highestReachedLevel = 10;
-		SaveLoad.Save(Save(data), save);
+		string data = Play.NewSave(save => save.highestReachedLevel = 10);
 		string run = Play.Run(data, "seconds 3", "click Canvas/MainMenu/Campaign", "frames 2", "select " + Levels + "Level11",
 			"frames 1", "screen", "select " + Levels + "Level12", "click " + Levels + "Level12", "frames 1", "screen");
 		string open = run.Substring(0, run.LastIndexOf("scene:")), after = Play.LastScreen(run);
@@ -190,12 +186,11 @@ public class MenuTests
 	[Fact]
 	public void AShotDownEnemysArrowAndHealthBarLeaveTheHud()
 	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		SaveData save = SaveLoad.Load(Save(data));
-		save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.SCANNER;
-		save.planeStats[save.selectedPreset].upgradeSlot2 = (int)UpgradeType.EXTENDEDRADAR;
-		SaveLoad.Save(Save(data), save);
+		string data = Play.NewSave(save =>
+		{
+			save.planeStats[save.selectedPreset].upgradeSlot1 = (int)UpgradeType.SCANNER;
+			save.planeStats[save.selectedPreset].upgradeSlot2 = (int)UpgradeType.EXTENDEDRADAR;
+		});
 		string run = Play.Run(data, "seconds 3", "call Canvas/MainMenu MainMenu.PlayButton", "seconds 2", "press Fire 600", "axis Accelerate 1 30",
 			"seconds 5", "screen", "tree Canvas");
 		Assert.Contains("Canvas/HUD/Score: 000200", run);
@@ -208,12 +203,11 @@ public class MenuTests
 	[Fact]
 	public void ALevelUpWithEveryWingmanUpgradeUnlockedOffersAnotherUnlock()
 	{
-		string data = Play.NewData();
-		Play.Run(data, "seconds 3");
-		SaveData save = SaveLoad.Load(Save(data));
-		save.rob_exp = 40;
-		for (int i = 0; i < 6; i++) save.unlocks.isWingmanUpgradeUnlocked[i].isUnlocked = true;
-		SaveLoad.Save(Save(data), save);
+		string data = Play.NewSave(save =>
+		{
+			save.rob_exp = 40;
+			for (int i = 0; i < 6; i++) save.unlocks.isWingmanUpgradeUnlocked[i].isUnlocked = true;
+		});
 		string run = Play.Run(data, () => SceneManager.RegisterScene("Boot", () =>
 		{
 			BootScene.Build(); // quick play's plane dies at the first hit and it has one life

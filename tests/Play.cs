@@ -13,6 +13,15 @@ static class Play
 
 	public static string Run(string data, params string[] commands) { return Run(data, null, commands); }
 
+	/// <summary>A fresh data folder after a first run wrote the save; edit changes the save as earlier play would have.</summary>
+	public static string NewSave(Action<SaveData> edit = null)
+	{
+		string data = NewData(), file = Path.Combine(data, "..", "SaveData.kgs");
+		Run(data, "seconds 3");
+		if (edit != null) { SaveData s = SaveLoad.Load(file); edit(s); SaveLoad.Save(file, s); }
+		return data;
+	}
+
 	/// <summary>Starts the game on data, runs before (after the engine is up), then the commands.</summary>
 	public static string Run(string data, Action before, params string[] commands)
 	{

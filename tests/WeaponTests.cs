@@ -9,17 +9,6 @@ using Xunit;
 /// <summary>Issue 8: the player's weapons, upgrades in play, pilot specials and XP, in quick play.</summary>
 public class WeaponTests
 {
-	/// <summary>A first run writes the save; edit sets in it what the hangar or an earlier game would have.</summary>
-	static string NewSave(Action<SaveData> edit = null)
-	{
-		string data = Play.NewData(), path = Path.Combine(data, "..", "SaveData.kgs");
-		Play.Run(data, "seconds 3");
-		SaveData s = SaveLoad.Load(path);
-		edit?.Invoke(s);
-		SaveLoad.Save(path, s);
-		return data;
-	}
-
 	static PlaneStats Preset(SaveData s) { return s.planeStats[s.selectedPreset]; }
 
 	/// <summary>Boots to the main menu, starts quick play (or start), then runs the commands (separated by ';').</summary>
@@ -28,14 +17,14 @@ public class WeaponTests
 		return Play.Run(data, ("seconds 3;" + start + ";seconds 5;" + commands).Split(';'));
 	}
 
-	static string Fly(int weapon, string commands) { return Fly(NewSave(s => Preset(s).selectedWeapon = weapon), commands); }
+	static string Fly(int weapon, string commands) { return Fly(Play.NewSave(s => Preset(s).selectedWeapon = weapon), commands); }
 
 	static int Count(string s, string what) { return Regex.Matches(s, Regex.Escape(what)).Count; }
 
 	[Fact]
 	public void HoldingFireShootsPooledBulletsThatHitAndKillAnEnemy()
 	{
-		string run = Fly(NewSave(), "press Fire 120;frames 20;tree;frames 100;screen");
+		string run = Fly(Play.NewSave(), "press Fire 120;frames 20;tree;frames 100;screen");
 		Assert.Contains("PAPER_BulletDefault [Rigidbody, SphereCollider, PlayerBullet]", run);
 		Assert.Contains("PlaySFX Enemy Explosion", run);
 		Assert.DoesNotContain("Score: 000000", Play.LastScreen(run));
@@ -60,7 +49,7 @@ public class WeaponTests
 	[Fact]
 	public void BulletsOverheatAfterTenSecondsOfFireAndCoolDownBeforeFiringAgain()
 	{
-		string[] run = Fly(NewSave(), "press Fire 1080;seconds 10.2;screen;seconds 4;screen;seconds 3.8;screen").Split("scene: ");
+		string[] run = Fly(Play.NewSave(), "press Fire 1080;seconds 10.2;screen;seconds 4;screen;seconds 3.8;screen").Split("scene: ");
 		Assert.Contains("Popup5/Text: Overheated!", run[1]);
 		Assert.Contains("Weapon0/Cooldown: fill 0.9", run[1]);
 		Assert.Equal(0, Count(run[1], "B.Shot"));
@@ -71,7 +60,7 @@ public class WeaponTests
 	[Fact]
 	public void MissilesSpendTwoAVolleyRegainTheClipAfterTheCooldownAndAPickupRaisesTheirLevel()
 	{
-		string[] run = Fly(NewSave(s => Preset(s).selectedWeapon = 4), "press Fire 300;frames 300;screen;seconds 2.5;screen;seconds 3;screen;"
+		string[] run = Fly(Play.NewSave(s => Preset(s).selectedWeapon = 4), "press Fire 300;frames 300;screen;seconds 2.5;screen;seconds 3;screen;"
 			+ "call Player_0 Plane.RecievePowerUp WEAPON_UPG;call Player_0 Plane.RecievePowerUp WEAPON_UPG;press Fire 3;frames 10;screen;tree;"
 			+ "press Pause 3;frames 5;click Canvas/PauseMenu/Quit;seconds 4;screen;call Canvas/MainMenu MainMenu.PlayButton;seconds 5;press Fire 300;frames 300;screen").Split("scene: ");
 		Assert.Equal(5, Count(run[0], "M.Launch 1"));
@@ -101,7 +90,7 @@ public class WeaponTests
 		string[] own = Fly(3, "press Fire 300;frames 300;tree;seconds 10;tree").Split("PlaneCollection [");
 		Assert.Contains("PAPER_BulletHit [Explosion]", own[1]);
 		Assert.DoesNotContain("PAPER_BulletHigh Impact [", own[2]);
-		string clone = Fly(NewSave(), "seconds 11;tree", string.Format(Level, 60)); // the clone fires them at the player
+		string clone = Fly(Play.NewSave(), "seconds 11;tree", string.Format(Level, 60)); // the clone fires them at the player
 		Vector3 at = At(clone, "Clone_-20").Last();
 		Assert.NotEmpty(At(clone, "PAPER_BulletHigh Impact"));
 		Assert.All(At(clone, "PAPER_BulletHigh Impact"), b => Assert.True(Vector3.Distance(b, at) < 1000, b + " far from " + at));
@@ -118,7 +107,7 @@ public class WeaponTests
 	[Fact]
 	public void EnemyBulletsKeepTheirShootersVelocity()
 	{
-		string[] trees = Fly(NewSave(), "press Decellerate 480" + string.Concat(Enumerable.Repeat(";frames 6;tree", 30)), string.Format(Level, 15))
+		string[] trees = Fly(Play.NewSave(), "press Decellerate 480" + string.Concat(Enumerable.Repeat(";frames 6;tree", 30)), string.Format(Level, 15))
 			.Split("PlaneCollection [").Skip(1).ToArray();
 		// each bullet of a tree from the nearest of the tree before, over six frames (0.1 s): its own speed is 80 a second
 		float[] speeds = trees.Skip(1).Zip(trees, (b, a) => At(b, "PAPER_Bullet_Enemy").Select(p => At(a, "PAPER_Bullet_Enemy")
@@ -132,20 +121,20 @@ public class WeaponTests
 	[Fact]
 	public void CritsHitFiveFoldWithAirSupremacyAndImpactPlatingCutsBulletDamage()
 	{
-		string crit = Fly(NewSave(s => { s.rob_Skill2Points = 10; Preset(s).selectedWeapon = 9; }), "press Fire 120;frames 105;screen",
+		string crit = Fly(Play.NewSave(s => { s.rob_Skill2Points = 10; Preset(s).selectedWeapon = 9; }), "press Fire 120;frames 105;screen",
 			"call Canvas/MainMenu MainMenu.PlayHardcoreButton");
 		Assert.Contains("CritPopup(Clone)/Text: 21", crit);
 		Assert.Contains("DamagePopup(Clone)/Text: 4", crit);
 		string custom = "click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play";
-		float bare = Health(Fly(NewSave(), "seconds 3;screen", custom));
-		float plated = Health(Fly(NewSave(s => Preset(s).upgradeSlot1 = (int)UpgradeType.IMPACTPLATING), "seconds 3;screen", custom));
+		float bare = Health(Fly(Play.NewSave(), "seconds 3;screen", custom));
+		float plated = Health(Fly(Play.NewSave(s => Preset(s).upgradeSlot1 = (int)UpgradeType.IMPACTPLATING), "seconds 3;screen", custom));
 		Assert.True(plated > bare, plated + " > " + bare);
 	}
 
 	[Fact]
 	public void UpgradeButtonsRunTheEquippedActivesWithTheirCooldownOnTheHud()
 	{
-		string[] run = Fly(NewSave(s => { Preset(s).upgradeSlot1 = 3; Preset(s).upgradeSlot2 = 7; Preset(s).secondaryWeapon = 4; }),
+		string[] run = Fly(Play.NewSave(s => { Preset(s).upgradeSlot1 = 3; Preset(s).upgradeSlot2 = 7; Preset(s).secondaryWeapon = 4; }),
 			"press UseUpg1 3;frames 30;screen;press UseUpg1 3;frames 10;press UseUpg2 120;frames 120;screen;seconds 5;screen").Split("scene: ");
 		Assert.Equal(1, Count(string.Concat(run), "PlaySFX Afterburners"));
 		Assert.Contains("Upgrade1: fill 0.08", run[1]);
@@ -165,7 +154,7 @@ public class WeaponTests
 	[InlineData(UpgradeType.SCANNER, "Upgrade1: sprite SCANNER", "  Scanner [] ")]
 	public void EachSlottedUpgradeDoesItsPart(UpgradeType upgrade, string hud, string effect)
 	{
-		string run = Fly(NewSave(s => Preset(s).upgradeSlot1 = (int)upgrade), "press UseUpg1 3;frames 60;tree;screen");
+		string run = Fly(Play.NewSave(s => Preset(s).upgradeSlot1 = (int)upgrade), "press UseUpg1 3;frames 60;tree;screen");
 		Assert.Contains(hud, run);
 		Assert.Matches(effect.StartsWith("Player_0") ? effect : Regex.Escape(effect), run);
 	}
@@ -185,7 +174,7 @@ public class WeaponTests
 	[InlineData(Characters.HAYDE, null, 0)] // slows everything
 	public void DamageChargesTheSpecialAndUseSpecialRunsThePilotsOwn(Characters pilot, string effect, int times)
 	{
-		string[] run = Fly(NewSave(s => s.selectedPilot = (int)pilot),
+		string[] run = Fly(Play.NewSave(s => s.selectedPilot = (int)pilot),
 			"press Fire 480;seconds 8;screen;press UseSpecial 3;press Fire 40;frames 5;screen;tree;frames 30;screen;tree").Split("scene: ");
 		Assert.Contains("HUD/SpecialReady:", run[1]);
 		Assert.DoesNotContain("HUD/Special: fill", run[1]);
@@ -203,7 +192,7 @@ public class WeaponTests
 	[Fact]
 	public void KillsGiveXpAndTheLevelUpIsKeptAfterTheLevel()
 	{
-		string run = Fly(NewSave(), "press Fire 600;seconds 10;press Pause 3;frames 5;screen;click Canvas/PauseMenu/Quit;seconds 4;screen");
+		string run = Fly(Play.NewSave(), "press Fire 600;seconds 10;press Pause 3;frames 5;screen;click Canvas/PauseMenu/Quit;seconds 4;screen");
 		Assert.Contains("PauseMenu/Level: 1\n", run);
 		Assert.Contains("PauseMenu/ExpText: 60 / 1000", run);
 		Assert.Contains("MainMenu/Loadout/Level: 1\n", Play.LastScreen(run));
@@ -212,11 +201,11 @@ public class WeaponTests
 	[Fact]
 	public void TheSpecialWaitsForAFullBarAndHardcoreKillsGiveFiveTimesTheXp()
 	{
-		string[] run = Fly(NewSave(), "press UseSpecial 3;frames 5;screen;press Fire 120;frames 120;screen").Split("scene: ");
+		string[] run = Fly(Play.NewSave(), "press UseSpecial 3;frames 5;screen;press Fire 120;frames 120;screen").Split("scene: ");
 		Assert.Contains("HUD/Special: fill 0\n", run[1]);
 		Assert.DoesNotContain("B.Shot 4", run[1]);
 		Assert.Contains("HUD/Special: fill 0.36\n", run[2]);
-		string hard = Fly(NewSave(s => Preset(s).selectedWeapon = 7), "press Fire 720;seconds 12;screen;press Pause 3;frames 5;screen",
+		string hard = Fly(Play.NewSave(s => Preset(s).selectedWeapon = 7), "press Fire 720;seconds 12;screen;press Pause 3;frames 5;screen",
 			"call Canvas/MainMenu MainMenu.PlayHardcoreButton");
 		Assert.Contains("HUD/Score: 000500", hard);
 		Assert.Contains("PauseMenu/ExpText: 100 / 1000", hard);
@@ -225,7 +214,7 @@ public class WeaponTests
 	[Fact]
 	public void CustomGameKillsChargeTheSpecialAndTheHotBulletBurnsTheirEnemies()
 	{
-		string run = Fly(NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 4;tree;seconds 3;screen;seconds 8;screen",
+		string run = Fly(Play.NewSave(s => Preset(s).selectedWeapon = 2), "press Fire 900;seconds 4;tree;seconds 3;screen;seconds 8;screen",
 			"click Canvas/MainMenu/CustomGames;frames 2;click Canvas/CustomGames/Play");
 		Assert.Contains("PlaySFX Enemy Explosion", run);
 		Assert.DoesNotContain("Exception", run);
