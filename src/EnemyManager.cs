@@ -401,7 +401,6 @@ public class EnemyManager : MonoBehaviour
                     if (campaignWaves[currentWave].enemyPrefabs[rand].numberToSpawn > 0)
                     {
                         int totalAllowedAtOnce = 0;
-                        int count = 0;
                         foreach (GameObject i in enemies)
                         {
                             if (i != null)
@@ -414,7 +413,6 @@ public class EnemyManager : MonoBehaviour
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                count++;
                             }
                         }
                         if (totalAllowedAtOnce < campaignWaves[currentWave].enemyPrefabs[rand].maxAllowedAtATime)
@@ -486,7 +484,6 @@ public class EnemyManager : MonoBehaviour
                     if (random <= probabilityWaves[currentWave].probabilities[i] + pct && random >= pct)
                     {
                         int totalAllowedAtOnce = 0;
-                        int count = 0;
                         foreach (GameObject j in enemies)
                         {
                             if (j != null)
@@ -495,11 +492,10 @@ public class EnemyManager : MonoBehaviour
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                if (j.name == "Clone_" + (-20 - count).ToString())
+                                if (j.name.StartsWith("Clone_") && probabilityWaves[currentWave].prefabs[i].GetComponent<EnemyPilotClone>())
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                count++;
                             }
                         }
                         if (totalAllowedAtOnce < probabilityWaves[currentWave].maxAllowedAtATime[i])
@@ -530,7 +526,6 @@ public class EnemyManager : MonoBehaviour
                     if (random <= probabilityWaves[currentWave].probabilities[i] + pct && random >= pct)
                     {
                         int totalAllowedAtOnce = 0;
-                        int count = 0;
                         foreach (GameObject j in enemies)
                         {
                             if (j != null)
@@ -539,11 +534,10 @@ public class EnemyManager : MonoBehaviour
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                if (j.name == "Clone_" + (-20 - count).ToString())
+                                if (j.name.StartsWith("Clone_") && probabilityWaves[currentWave].prefabs[i].GetComponent<EnemyPilotClone>())
                                 {
                                     totalAllowedAtOnce++;
                                 }
-                                count++;
                             }
                         }
                         if (totalAllowedAtOnce < probabilityWaves[currentWave].maxAllowedAtATime[i] && SaveDataManager.i.save.selectedEnemies.toggledEnemies[i])
