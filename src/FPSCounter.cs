@@ -4,10 +4,6 @@ public class FPSCounter : MonoBehaviour
 {
 	private float deltaTime;
 
-	public FPSCounter()
-	{
-	}
-
 	private void Update()
 	{
 		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
