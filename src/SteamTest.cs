@@ -139,30 +139,30 @@ public class SteamTest : MonoBehaviour {
     List<Scores> hsList = new List<Scores>();
     int i = 1;
     for (; i <= leaderboardLength && PlayerPrefs.HasKey("HighScore" + i + "score"); i++) {
-      Scores temp = new Scores();
-      temp.score = PlayerPrefs.GetInt("HighScore" + i + "score");
-      temp.name = PlayerPrefs.GetString("HighScore" + i + "name");
-      hsList.Add(temp);
+      Scores savedEntry = new Scores();
+      savedEntry.score = PlayerPrefs.GetInt("HighScore" + i + "score");
+      savedEntry.name = PlayerPrefs.GetString("HighScore" + i + "name");
+      hsList.Add(savedEntry);
     }
     if (hsList.Count == 0) {
-      Scores temp2 = new Scores();
-      temp2.name = name;
-      temp2.score = score;
-      hsList.Add(temp2);
+      Scores newEntry = new Scores();
+      newEntry.name = name;
+      newEntry.score = score;
+      hsList.Add(newEntry);
     } else {
       i = 1;
       for (; i <= hsList.Count && i <= leaderboardLength; i++) {
         if (score > hsList[i - 1].score) {
-          Scores temp3 = new Scores();
-          temp3.name = name;
-          temp3.score = score;
-          hsList.Insert(i - 1, temp3);
+          Scores newEntry = new Scores();
+          newEntry.name = name;
+          newEntry.score = score;
+          hsList.Insert(i - 1, newEntry);
           break;
         } else if (i == hsList.Count && i < leaderboardLength) {
-          Scores temp4 = new Scores();
-          temp4.name = name;
-          temp4.score = score;
-          hsList.Add(temp4);
+          Scores newEntry = new Scores();
+          newEntry.name = name;
+          newEntry.score = score;
+          hsList.Add(newEntry);
           break;
         }
       }
@@ -181,10 +181,10 @@ public class SteamTest : MonoBehaviour {
   public List<Scores> GetHighscore() {
     List<Scores> hsList = new List<Scores>();
     for (int i = 1; i <= leaderboardLength && PlayerPrefs.HasKey("HighScore" + i + "score"); i++) {
-      Scores temp = new Scores();
-      temp.score = PlayerPrefs.GetInt("HighScore" + i + "score");
-      temp.name = PlayerPrefs.GetString("HighScore" + i + "name");
-      hsList.Add(temp);
+      Scores savedEntry = new Scores();
+      savedEntry.score = PlayerPrefs.GetInt("HighScore" + i + "score");
+      savedEntry.name = PlayerPrefs.GetString("HighScore" + i + "name");
+      hsList.Add(savedEntry);
     }
     return hsList;
   }
