@@ -43,8 +43,8 @@ public class AudioManager : MonoBehaviour
         SoundManager.PlaySFX(name,false,0,vol, float.MaxValue, new Vector3(),null, SoundDuckingSetting.DoNotDuck);        
     }
 
-    public static void LoopClip(AudioSource gO, string name, bool tillDestroy = true){
-        SoundManager.PlaySFXLoop(gO.gameObject, name, tillDestroy);
+    public static void LoopClip(AudioSource source, string name, bool tillDestroy = true){
+        SoundManager.PlaySFXLoop(source.gameObject, name, tillDestroy);
     }
 
     /// <summary>
