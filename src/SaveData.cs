@@ -53,7 +53,7 @@ using Rewired;
 
 	public SaveData(){}//constructor
 
-	public SaveData(SerializationInfo info, StreamingContext txt){//deserialization constructor
+	public SaveData(SerializationInfo info, StreamingContext context){//deserialization constructor
 		//make sure each one is set to the proper value
 		highestReachedLevel = (int)info.GetValue("highestReachedLevel", typeof(int));
 		selectedTheme = (int)info.GetValue ("selectedTheme", typeof(int));
@@ -131,7 +131,7 @@ using Rewired;
 		selectedEnemies = (CustomData)info.GetValue("selectedEnemies", typeof(CustomData));
 	}
 
-	public void GetObjectData(SerializationInfo info, StreamingContext txt){//serialization function
+	public void GetObjectData(SerializationInfo info, StreamingContext context){//serialization function
 		//make sure to add each value to be saved to the info...use something simple
 		info.AddValue("highestReachedLevel", highestReachedLevel);
 		info.AddValue("selectedTheme", selectedTheme);
