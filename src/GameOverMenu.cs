@@ -519,14 +519,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int1 = UnityEngine.Random.Range(1, 35);
+            int upgrade = UnityEngine.Random.Range(1, 35);
 
-            while (ContentManager.i.loadedData.isUpgradeUnlocked[int1].isUnlocked) int1 = UnityEngine.Random.Range(1, 35);
+            while (ContentManager.i.loadedData.isUpgradeUnlocked[upgrade].isUnlocked) upgrade = UnityEngine.Random.Range(1, 35);
 
-            Names[0].text = Upgrades[int1].Name;
-            Descriptions[0].text = Upgrades[int1].Description;
-            Sprites[0].sprite = SpriteManager.i.upgradeIcons[int1];
-            firstSelection = int1;
+            Names[0].text = Upgrades[upgrade].Name;
+            Descriptions[0].text = Upgrades[upgrade].Description;
+            Sprites[0].sprite = SpriteManager.i.upgradeIcons[upgrade];
+            firstSelection = upgrade;
             return;
         }
 
@@ -539,14 +539,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(0, 12);
+            int weapon = UnityEngine.Random.Range(0, 12);
 
-            while (ContentManager.i.loadedData.isWeaponUnlocked[int2].isUnlocked) int2 = UnityEngine.Random.Range(0, 12);
+            while (ContentManager.i.loadedData.isWeaponUnlocked[weapon].isUnlocked) weapon = UnityEngine.Random.Range(0, 12);
 
-            Names[0].text = Weapons[int2].Name;
-            Descriptions[0].text = Weapons[int2].Description;
-            Sprites[0].sprite = SpriteManager.i.weaponIcons[int2];
-            firstSelection = -int2;
+            Names[0].text = Weapons[weapon].Name;
+            Descriptions[0].text = Weapons[weapon].Description;
+            Sprites[0].sprite = SpriteManager.i.weaponIcons[weapon];
+            firstSelection = -weapon;
             return;
         }
 
@@ -559,14 +559,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(38, 44);
+            int wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[int2 - 38].isUnlocked) int2 = UnityEngine.Random.Range(38, 44);
+            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[wingmanUpgrade - 38].isUnlocked) wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            Names[0].text = WingmanUpgrades[int2 - 38].Name;
-            Descriptions[0].text = WingmanUpgrades[int2 - 38].Description;
-            Sprites[0].sprite = SpriteManager.i.wingmanIcons[int2 - 38];
-            firstSelection = int2;
+            Names[0].text = WingmanUpgrades[wingmanUpgrade - 38].Name;
+            Descriptions[0].text = WingmanUpgrades[wingmanUpgrade - 38].Description;
+            Sprites[0].sprite = SpriteManager.i.wingmanIcons[wingmanUpgrade - 38];
+            firstSelection = wingmanUpgrade;
             return;
         }
 
@@ -587,14 +587,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(0, 12);
+            int weapon = UnityEngine.Random.Range(0, 12);
 
-            while (ContentManager.i.loadedData.isWeaponUnlocked[int2].isUnlocked) int2 = UnityEngine.Random.Range(0, 12);
+            while (ContentManager.i.loadedData.isWeaponUnlocked[weapon].isUnlocked) weapon = UnityEngine.Random.Range(0, 12);
 
-            Names[1].text = Weapons[int2].Name;
-            Descriptions[1].text = Weapons[int2].Description;
-            Sprites[1].sprite = SpriteManager.i.weaponIcons[int2];
-            secondSelection = -int2;
+            Names[1].text = Weapons[weapon].Name;
+            Descriptions[1].text = Weapons[weapon].Description;
+            Sprites[1].sprite = SpriteManager.i.weaponIcons[weapon];
+            secondSelection = -weapon;
             return;
         }
 
@@ -607,14 +607,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int1 = UnityEngine.Random.Range(1, 35);
+            int upgrade = UnityEngine.Random.Range(1, 35);
 
-            while (ContentManager.i.loadedData.isUpgradeUnlocked[int1].isUnlocked) int1 = UnityEngine.Random.Range(1, 35);
+            while (ContentManager.i.loadedData.isUpgradeUnlocked[upgrade].isUnlocked) upgrade = UnityEngine.Random.Range(1, 35);
 
-            Names[1].text = Upgrades[int1].Name;
-            Descriptions[1].text = Upgrades[int1].Description;
-            Sprites[1].sprite = SpriteManager.i.upgradeIcons[int1];
-            secondSelection = int1;
+            Names[1].text = Upgrades[upgrade].Name;
+            Descriptions[1].text = Upgrades[upgrade].Description;
+            Sprites[1].sprite = SpriteManager.i.upgradeIcons[upgrade];
+            secondSelection = upgrade;
             return;
         }
 
@@ -627,14 +627,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(38, 44);
+            int wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[int2-38].isUnlocked) int2 = UnityEngine.Random.Range(38, 44);
+            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[wingmanUpgrade-38].isUnlocked) wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            Names[1].text = WingmanUpgrades[int2 - 38].Name;
-            Descriptions[1].text = WingmanUpgrades[int2 - 38].Description;
-            Sprites[1].sprite = SpriteManager.i.wingmanIcons[int2 - 38];
-            secondSelection = int2;
+            Names[1].text = WingmanUpgrades[wingmanUpgrade - 38].Name;
+            Descriptions[1].text = WingmanUpgrades[wingmanUpgrade - 38].Description;
+            Sprites[1].sprite = SpriteManager.i.wingmanIcons[wingmanUpgrade - 38];
+            secondSelection = wingmanUpgrade;
             return;
         }
 
@@ -655,14 +655,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(38, 44);
+            int wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[int2 - 38].isUnlocked) int2 = UnityEngine.Random.Range(38, 44);
+            while (ContentManager.i.loadedData.isWingmanUpgradeUnlocked[wingmanUpgrade - 38].isUnlocked) wingmanUpgrade = UnityEngine.Random.Range(38, 44);
 
-            Names[2].text = WingmanUpgrades[int2 - 38].Name;
-            Descriptions[2].text = WingmanUpgrades[int2 - 38].Description;
-            Sprites[2].sprite = SpriteManager.i.wingmanIcons[int2 - 38];
-            thirdSelection = int2;
+            Names[2].text = WingmanUpgrades[wingmanUpgrade - 38].Name;
+            Descriptions[2].text = WingmanUpgrades[wingmanUpgrade - 38].Description;
+            Sprites[2].sprite = SpriteManager.i.wingmanIcons[wingmanUpgrade - 38];
+            thirdSelection = wingmanUpgrade;
             return;
         }
 
@@ -675,14 +675,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int1 = UnityEngine.Random.Range(1, 35);
+            int upgrade = UnityEngine.Random.Range(1, 35);
 
-            while (ContentManager.i.loadedData.isUpgradeUnlocked[int1].isUnlocked) int1 = UnityEngine.Random.Range(1, 35);
+            while (ContentManager.i.loadedData.isUpgradeUnlocked[upgrade].isUnlocked) upgrade = UnityEngine.Random.Range(1, 35);
 
-            Names[2].text = Upgrades[int1].Name;
-            Descriptions[2].text = Upgrades[int1].Description;
-            Sprites[2].sprite = SpriteManager.i.upgradeIcons[int1];
-            thirdSelection = int1;
+            Names[2].text = Upgrades[upgrade].Name;
+            Descriptions[2].text = Upgrades[upgrade].Description;
+            Sprites[2].sprite = SpriteManager.i.upgradeIcons[upgrade];
+            thirdSelection = upgrade;
             return;
         }
 
@@ -695,14 +695,14 @@ public class GameOverMenu : Menu {
 
         if (allUpgradesUnlocked)
         {
-            int int2 = UnityEngine.Random.Range(0, 12);
+            int weapon = UnityEngine.Random.Range(0, 12);
 
-            while (ContentManager.i.loadedData.isWeaponUnlocked[int2].isUnlocked) int2 = UnityEngine.Random.Range(0, 12);
+            while (ContentManager.i.loadedData.isWeaponUnlocked[weapon].isUnlocked) weapon = UnityEngine.Random.Range(0, 12);
 
-            Names[2].text = Weapons[int2].Name;
-            Descriptions[2].text = Weapons[int2].Description;
-            Sprites[2].sprite = SpriteManager.i.weaponIcons[int2];
-            thirdSelection = -int2;
+            Names[2].text = Weapons[weapon].Name;
+            Descriptions[2].text = Weapons[weapon].Description;
+            Sprites[2].sprite = SpriteManager.i.weaponIcons[weapon];
+            thirdSelection = -weapon;
             return;
         }
 
