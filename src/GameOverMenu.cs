@@ -488,8 +488,8 @@ public class GameOverMenu : Menu {
 	}
 
 	public void OpenUpgradeWindow(){
-		foreach(Selectable buttons in upgradebuttons){
-			buttons.interactable = true;
+		foreach(Selectable upgradeButton in upgradebuttons){
+			upgradeButton.interactable = true;
 		}
 		upgradeConfirmbutton.interactable = false;
 
