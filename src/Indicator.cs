@@ -22,10 +22,10 @@ public class Indicator : MonoBehaviour {
 	public void Start () {
 		screenCenter = new Vector3(Screen.width, Screen.height, 0) * .5f;
 		if (OnScreenSprite != null) {
-			onSprite = Instantiate (OnScreenSprite, offScreen, Quaternion.Euler (new Vector3 (0f, 0f, 0f))) as Image;
+			onSprite = Instantiate (OnScreenSprite, offScreen, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
 			onSprite.rectTransform.SetParent(canvas.transform);
 		}
-		offSprite = Instantiate (OffScreenSprite, offScreen, Quaternion.Euler (new Vector3 (0f, 0f, 0f))) as Image;
+		offSprite = Instantiate (OffScreenSprite, offScreen, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
 		offSprite.rectTransform.SetParent(canvas.transform);
 
 
