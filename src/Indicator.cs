@@ -131,8 +131,7 @@ public class Indicator : MonoBehaviour {
 
 
 
-		Vector3 vector = new Vector3(placedX, placedY, 0);
-		offSprite.rectTransform.position = vector;
+		offSprite.rectTransform.position = new Vector3(placedX, placedY, 0);
 		offSprite.rectTransform.rotation = Quaternion.Euler (new Vector3 (0f, 0f, arrowRotationZ));
 		offSprite.color = color;
 
