@@ -19,10 +19,6 @@ public class EnemyHealthBar : MonoBehaviour
 
 	private Vector3 offScreen = new Vector3(-100f, -100f, 0f);
 
-	public EnemyHealthBar()
-	{
-	}
-
 	public void Start()
 	{
 		screenCenter = new Vector3(Screen.width, Screen.height, 0f) * 0.5f;
