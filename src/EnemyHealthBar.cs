@@ -51,18 +51,18 @@ public class EnemyHealthBar : MonoBehaviour
 
 	private void PlaceIndicator()
 	{
-		Vector3 vector = Camera.main.WorldToScreenPoint(base.transform.position);
-		if (vector.z < -0.8f && onSprite != null)
+		Vector3 screenPos = Camera.main.WorldToScreenPoint(base.transform.position);
+		if (screenPos.z < -0.8f && onSprite != null)
 		{
 			onSprite.rectTransform.position = offScreen;
 		}
-		else if (vector.z > 0f && vector.x < (float)Screen.width && vector.x > 0f && vector.y < (float)Screen.height && vector.y > 0f)
+		else if (screenPos.z > 0f && screenPos.x < (float)Screen.width && screenPos.x > 0f && screenPos.y < (float)Screen.height && screenPos.y > 0f)
 		{
 			if (displayOnScreen)
 			{
 				if (onSprite != null)
 				{
-					onSprite.rectTransform.position = vector;
+					onSprite.rectTransform.position = screenPos;
 				}
 			}
 			else if (onSprite != null)
