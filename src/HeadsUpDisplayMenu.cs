@@ -186,7 +186,7 @@ public class HeadsUpDisplayMenu : Menu {
 		currentEarned = i;
 		Characters character;
 		if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot != Characters.NONE) {
-			character = (Characters)ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot;
+			character = ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot;
 		}else {
 			character = (Characters)SaveDataManager.i.save.selectedPilot;
 		}
