@@ -101,14 +101,14 @@ public class HeadsUpDisplayMenu : Menu {
 
 
 
-		int p;
+		int pilot;
 		if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot != Characters.NONE) {
-			p = (int)ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot;
+			pilot = (int)ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot;
 		}else {
-			p = (int)SaveDataManager.i.save.selectedPilot;
+			pilot = (int)SaveDataManager.i.save.selectedPilot;
 		}
-		img1.sprite = specialImages[p];
-		img2.sprite = specialImages[p];
+		img1.sprite = specialImages[pilot];
+		img2.sprite = specialImages[pilot];
 		bronzeMedal.fillAmount = goldMedal.fillAmount = silverMedal.fillAmount = 0;
 	}
 
@@ -194,30 +194,30 @@ public class HeadsUpDisplayMenu : Menu {
 			Destroy (model);
 		}
 
-		GameObject PoolModel = null;
+		GameObject medalPrefab = null;
 
 		switch(character) {
 			case(Characters.ANDREA):
-			PoolModel = andreaMedals[i];
+			medalPrefab = andreaMedals[i];
 			break;
 			case(Characters.EVA):
-			PoolModel = evaMedals[i];
+			medalPrefab = evaMedals[i];
 			break;
 			case(Characters.HAYDE):
-			PoolModel = haydeMedals[i];
+			medalPrefab = haydeMedals[i];
 			break;
 			case(Characters.HINA):
-			PoolModel = hinaMedals[i];
+			medalPrefab = hinaMedals[i];
 			break;
 			case(Characters.ROB):
-			PoolModel = robMedals[i];
+			medalPrefab = robMedals[i];
 			break;
 			case(Characters.SIL):
-			PoolModel = silMedals[i];
+			medalPrefab = silMedals[i];
 			break;
 		}
 
-		model = Instantiate(PoolModel, Vector3.zero, Quaternion.identity);
+		model = Instantiate(medalPrefab, Vector3.zero, Quaternion.identity);
 		model.name = "Medal";
 		Vector3 originalScale = model.transform.localScale;
 		model.transform.SetParent(modelPos);
