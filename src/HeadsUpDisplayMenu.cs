@@ -105,7 +105,7 @@ public class HeadsUpDisplayMenu : Menu {
 		if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot != Characters.NONE) {
 			pilot = (int)ObjectiveManager.i.GetActiveObjective().GetComponent<PilotComponent>().pilot;
 		}else {
-			pilot = (int)SaveDataManager.i.save.selectedPilot;
+			pilot = SaveDataManager.i.save.selectedPilot;
 		}
 		img1.sprite = specialImages[pilot];
 		img2.sprite = specialImages[pilot];
