@@ -37,7 +37,7 @@ public class LanguageMenu : Menu {
 	public void OnEnable() {
 		currentLanguage = (Localization) SettingsManager.i.loadedData.language;
 		for (int i = 0; i < langToggles.Length; i++) {
-			if (i == (int)SettingsManager.i.loadedData.language) {
+			if (i == SettingsManager.i.loadedData.language) {
 				langToggles[i].isOn = true;
 			} else {
 				langToggles[i].isOn = false;
