@@ -194,7 +194,7 @@ public class PauseMenu : Menu
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentPreset].selectedWeapon];
 
         //determine if we have a second weapon
-        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 7)
+        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             // Reached when either upgrade slot holds 7; the else hides this icon and leaves its
             // old sprite.
@@ -227,7 +227,7 @@ public class PauseMenu : Menu
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
         }
 
-        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             // Reached when either upgrade slot holds 24, which shows a second hunter and shield
             // pair; otherwise both extra icons are hidden.
@@ -293,7 +293,7 @@ public class PauseMenu : Menu
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[loadout.selectedWeapon];
 
         //determine if we have a second weapon
-        if (loadout.upgradeSlot1 == 7 || loadout.upgradeSlot2 == 7)
+        if (loadout.upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || loadout.upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             // Shown only when either loadout slot holds 7.
             weaponUpgrades[1].transform.gameObject.SetActive(true);
@@ -324,7 +324,7 @@ public class PauseMenu : Menu
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
         }
 
-        if (loadout.upgradeSlot1 == 24 || loadout.upgradeSlot2 == 24)
+        if (loadout.upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || loadout.upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             // Shown only when either loadout slot holds 24.
             wingmanUpgrades[2].transform.gameObject.SetActive(true);
