@@ -247,14 +247,14 @@ public class TutorialManager : Menu {
 	void ShowGlyphs() {
 
 		Player player = ReInput.players.GetPlayer(0);
-		Controller tempController = player.controllers.GetLastActiveController();
-		if (tempController == null || tempController.type == ControllerType.Mouse) {
-			if (tempController != null && tempController.type == ControllerType.Mouse) {
-				tempController = player.controllers.Keyboard;
+		Controller controller = player.controllers.GetLastActiveController();
+		if (controller == null || controller.type == ControllerType.Mouse) {
+			if (controller != null && controller.type == ControllerType.Mouse) {
+				controller = player.controllers.Keyboard;
 			} else if (player.controllers.joystickCount > 0) {
-				tempController = player.controllers.Joysticks[0];
+				controller = player.controllers.Joysticks[0];
 			} else {
-				tempController = player.controllers.Keyboard;
+				controller = player.controllers.Keyboard;
 			}
 		}
 
@@ -264,7 +264,7 @@ public class TutorialManager : Menu {
 			topGlyphObject.SetActive(true);
 
 			if (action != null) {
-				ShowGlyphHelp(player, tempController, action, 0);
+				ShowGlyphHelp(player, controller, action, 0);
 			}
 		} else {
 			// turn off glyphs
@@ -279,7 +279,7 @@ public class TutorialManager : Menu {
 			bottomGlyphObject.SetActive(true);
 
 			if (action != null) {
-				ShowGlyphHelp(player, tempController, action, 1);
+				ShowGlyphHelp(player, controller, action, 1);
 			}
 		} else {
 			// turn off glyphs
