@@ -47,14 +47,14 @@ public class InGameDialogue : Menu
         }
     }
 
-    public void LoadMessages(List<IGDialogueMessage> message)
+    public void LoadMessages(List<IGDialogueMessage> messages)
     {
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>() && ObjectiveManager.i.GetActiveObjective().GetComponent<PilotDialogueComponent>().shouldStopSpawner)
         {
             EnemyManager.Instance.canSpawn = false;
         }
 
-        if (message.Count == 0)
+        if (messages.Count == 0)
         {
             FinishedDialogue();
             return;
@@ -65,31 +65,31 @@ public class InGameDialogue : Menu
 
         if (InGameTextTyper.Instance.typed)
         {
-            InGameTextTyper.Instance.Type(message[messageIndex]);
+            InGameTextTyper.Instance.Type(messages[messageIndex]);
         }
         // Type runs TypeText up to its first yield at once, so for a non-empty message typed is
         // already false here and the first NextMessage pass only waits.
-        StartCoroutine(NextMessage(message));
+        StartCoroutine(NextMessage(messages));
     }
 
-    public IEnumerator NextMessage(List<IGDialogueMessage> message)
+    public IEnumerator NextMessage(List<IGDialogueMessage> messages)
     {
         if (InGameTextTyper.Instance.typed)
         {
             messageIndex++;
-            if (messageIndex >= message.Count)
+            if (messageIndex >= messages.Count)
             {
                 FinishedDialogue();
                 yield break;
             }
             else
             {
-                InGameTextTyper.Instance.Type(message[messageIndex]);
+                InGameTextTyper.Instance.Type(messages[messageIndex]);
             }
         }
 
         yield return new WaitForSeconds(waitTime);
-        StartCoroutine(NextMessage(message));
+        StartCoroutine(NextMessage(messages));
     }
 
     public void FinishedDialogue()

@@ -72,8 +72,8 @@ public class TutorialManager : Menu {
         }
     }
 
-	public void LoadMessages(List<TutorialMessage> message) {
-		if (message.Count == 0) {
+	public void LoadMessages(List<TutorialMessage> messages) {
+		if (messages.Count == 0) {
 			FinishedDialogue();
 			return;
 		}
@@ -86,30 +86,30 @@ public class TutorialManager : Menu {
 		StartCoroutine(NextMessage(tutorial));
 	}
 
-	public IEnumerator NextMessage(List<TutorialMessage> message) {
+	public IEnumerator NextMessage(List<TutorialMessage> messages) {
 		CheckDisabledElements();
 		
 		if (TutorialTextTyper.Instance.typed == true) {
-			if (messageIndex >= message.Count) {
+			if (messageIndex >= messages.Count) {
 				FinishedDialogue();
 				yield break;
 			}
-			TutorialTextTyper.Instance.Type(message[messageIndex]);
+			TutorialTextTyper.Instance.Type(messages[messageIndex]);
 		}
 
-		yield return new WaitForSeconds(message[messageIndex].timeforTimeout);
+		yield return new WaitForSeconds(messages[messageIndex].timeforTimeout);
 
 		messageIndex++;
 
-		if (messageIndex >= message.Count) {
+		if (messageIndex >= messages.Count) {
 			FinishedDialogue();
 			yield break;
 		}
 
-		if (message[messageIndex].startingTrigger == TutorialStartTriggers.TIMEOUT) {
-			StartCoroutine(NextMessage(message));
+		if (messages[messageIndex].startingTrigger == TutorialStartTriggers.TIMEOUT) {
+			StartCoroutine(NextMessage(messages));
 		} else {
-			if (message[messageIndex-1].shouldReturnToHudAfter) {
+			if (messages[messageIndex-1].shouldReturnToHudAfter) {
 				FinishedDialogue();
 			}
 		}
