@@ -927,7 +927,7 @@ public class Plane : MonoBehaviour
                 float[] arry = new float[3];
                 arry[0] = playerIndex;
                 arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec, transform, 0, true);
-                arry[2] = 5;
+                arry[2] = (int) WeaponType.DAMAGEOVERTIME;
 
                 ReceiveDamage(arry);
 
@@ -1741,9 +1741,9 @@ public class Plane : MonoBehaviour
 
         if (wingmanShield > 0)
         {
-            if ((int) arry[2] == 1 && GameController.bulletShieldWingman || ((int) arry[2] == 2 &&
+            if ((int) arry[2] == (int) WeaponType.BULLET && GameController.bulletShieldWingman || ((int) arry[2] == (int) WeaponType.MISSILE &&
                                                                              GameController.missileShieldWingman ||
-                                                                             (int) arry[2] == 3 &&
+                                                                             (int) arry[2] == (int) WeaponType.ENERGY &&
                                                                              GameController.energyShieldWingman))
                 DamageShield(Mathf.Abs((int) arry[1]) / 2);
             else
@@ -1752,9 +1752,9 @@ public class Plane : MonoBehaviour
         }
 
         // if gameController & weapontype
-        if (GameController.energyPlating && (int) arry[2] == 3 ||
-            GameController.impactPlating && (int) arry[2] == 1 ||
-            GameController.explosionPlating && (int) arry[2] == 2)
+        if (GameController.energyPlating && (int) arry[2] == (int) WeaponType.ENERGY ||
+            GameController.impactPlating && (int) arry[2] == (int) WeaponType.BULLET ||
+            GameController.explosionPlating && (int) arry[2] == (int) WeaponType.MISSILE)
             arry[1] -= arry[1] * 0.2f;
 
         for (int i = 0; i < myWingmen.Length; i++)
@@ -1766,7 +1766,7 @@ public class Plane : MonoBehaviour
             }
 
 
-        if ((int) arry[2] == 5)
+        if ((int) arry[2] == (int) WeaponType.DAMAGEOVERTIME)
             RemoveHealth((int) arry[1], false);
         else
             RemoveHealth((int) arry[1], true);
@@ -2053,7 +2053,7 @@ public class Plane : MonoBehaviour
             arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec,
                 transform,
                 0, true);
-            arry[2] = 5;
+            arry[2] = (int) WeaponType.DAMAGEOVERTIME;
 
             ReceiveDamage(arry);
         }
