@@ -924,12 +924,12 @@ public class Plane : MonoBehaviour
         {
             if (timeLastDamaged + 1 < Time.time)
             {
-                float[] arry = new float[3];
-                arry[0] = playerIndex;
-                arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec, transform, 0, true);
-                arry[2] = (int) WeaponType.DAMAGEOVERTIME;
+                float[] hitData = new float[3];
+                hitData[0] = playerIndex;
+                hitData[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec, transform, 0, true);
+                hitData[2] = (int) WeaponType.DAMAGEOVERTIME;
 
-                ReceiveDamage(arry);
+                ReceiveDamage(hitData);
 
                 Debug.Log("dmg");
             }
@@ -1715,10 +1715,10 @@ public class Plane : MonoBehaviour
         if (wingmanShield >= 0) wingmanShield -= damageRecieved;
     }
 
-    //arry[0] being index of player (int)
-    //arry[1] being damage (int)
-    //arry[2] being the type of weapon (1,2,3)
-    public void ReceiveDamage(float[] arry)
+    //hitData[0] being index of player (int)
+    //hitData[1] being damage (int)
+    //hitData[2] being the type of weapon (1,2,3)
+    public void ReceiveDamage(float[] hitData)
     {
         if (isSpecialActive && myPilot.pilot == Characters.EVA)
             return;
@@ -1741,35 +1741,35 @@ public class Plane : MonoBehaviour
 
         if (wingmanShield > 0)
         {
-            if ((int) arry[2] == (int) WeaponType.BULLET && GameController.bulletShieldWingman || ((int) arry[2] == (int) WeaponType.MISSILE &&
+            if ((int) hitData[2] == (int) WeaponType.BULLET && GameController.bulletShieldWingman || ((int) hitData[2] == (int) WeaponType.MISSILE &&
                                                                              GameController.missileShieldWingman ||
-                                                                             (int) arry[2] == (int) WeaponType.ENERGY &&
+                                                                             (int) hitData[2] == (int) WeaponType.ENERGY &&
                                                                              GameController.energyShieldWingman))
-                DamageShield(Mathf.Abs((int) arry[1]) / 2);
+                DamageShield(Mathf.Abs((int) hitData[1]) / 2);
             else
-                DamageShield(Mathf.Abs((int) arry[1]));
+                DamageShield(Mathf.Abs((int) hitData[1]));
             return;
         }
 
         // if gameController & weapontype
-        if (GameController.energyPlating && (int) arry[2] == (int) WeaponType.ENERGY ||
-            GameController.impactPlating && (int) arry[2] == (int) WeaponType.BULLET ||
-            GameController.explosionPlating && (int) arry[2] == (int) WeaponType.MISSILE)
-            arry[1] -= arry[1] * 0.2f;
+        if (GameController.energyPlating && (int) hitData[2] == (int) WeaponType.ENERGY ||
+            GameController.impactPlating && (int) hitData[2] == (int) WeaponType.BULLET ||
+            GameController.explosionPlating && (int) hitData[2] == (int) WeaponType.MISSILE)
+            hitData[1] -= hitData[1] * 0.2f;
 
         for (int i = 0; i < myWingmen.Length; i++)
             if (myWingmen[i] != null)
             {
-                arry[1] *= wingmanDamagePercent;
+                hitData[1] *= wingmanDamagePercent;
 
-                myWingmen[i].TakeDamage(arry);
+                myWingmen[i].TakeDamage(hitData);
             }
 
 
-        if ((int) arry[2] == (int) WeaponType.DAMAGEOVERTIME)
-            RemoveHealth((int) arry[1], false);
+        if ((int) hitData[2] == (int) WeaponType.DAMAGEOVERTIME)
+            RemoveHealth((int) hitData[1], false);
         else
-            RemoveHealth((int) arry[1], true);
+            RemoveHealth((int) hitData[1], true);
         PlayerManager.Instance.combo = 1;
         PlayerManager.Instance.hud.SetCombo(PlayerManager.Instance.combo);
 
@@ -2048,14 +2048,14 @@ public class Plane : MonoBehaviour
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers
             .TAKE_DAMAGE_WHILE_SHOOTING))
         {
-            float[] arry = new float[3];
-            arry[0] = playerIndex;
-            arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec,
+            float[] hitData = new float[3];
+            hitData[0] = playerIndex;
+            hitData[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec,
                 transform,
                 0, true);
-            arry[2] = (int) WeaponType.DAMAGEOVERTIME;
+            hitData[2] = (int) WeaponType.DAMAGEOVERTIME;
 
-            ReceiveDamage(arry);
+            ReceiveDamage(hitData);
         }
 
         if(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers
