@@ -276,8 +276,8 @@ public class Plane : MonoBehaviour
         set => _wings = value;
     }
 
-    private bool triggered;
-    private bool triggered1;
+    private bool primaryMissilesRegenerating;
+    private bool secondaryMissilesRegenerating;
     private bool fireWhileOverheated;
     private bool secondFire;
     public float laserSpeedDecreasePct = 50;
@@ -1056,8 +1056,8 @@ public class Plane : MonoBehaviour
 
     private IEnumerator RegenerateMissiles(int i)
     {
-        if (i == 1) triggered = true;
-        else if (i == 2) triggered1 = true;
+        if (i == 1) primaryMissilesRegenerating = true;
+        else if (i == 2) secondaryMissilesRegenerating = true;
 
         var counter = 0f;
         while (counter < myWeapons[i].stats.cooldownTime)
@@ -1080,8 +1080,8 @@ public class Plane : MonoBehaviour
         if (myWeapons[i].ammoCount < myWeapons[i].stats.overheatTime)
             myWeapons[i].ammoCount = (int) myWeapons[i].stats.overheatTime;
 
-        if (i == 1) triggered = false;
-        else if (i == 2) triggered1 = false;
+        if (i == 1) primaryMissilesRegenerating = false;
+        else if (i == 2) secondaryMissilesRegenerating = false;
     }
 
     private void UpdateWingmanStats()
@@ -3005,7 +3005,7 @@ public class Plane : MonoBehaviour
             for (var i = 0; i < robsWeapons.Length; i++) robsWeapons[i].DeleteLasers();
 
             if (myWeapons[1].type == WeaponType.MISSILE)
-                if (myWeapons[1].ammoCount <= 0 && !triggered && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
+                if (myWeapons[1].ammoCount <= 0 && !primaryMissilesRegenerating && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
                     hasGameplayModifier(Conditions.GameplayModifiers
                         .AMMO_LIMIT)) StartCoroutine(RegenerateMissiles(1));
 
@@ -3111,7 +3111,7 @@ public class Plane : MonoBehaviour
             for (var i = 0; i < robsWeapons.Length; i++) robsWeapons[i].DeleteLasers();
 
             if (myWeapons[2].type == WeaponType.MISSILE)
-                if (myWeapons[2].ammoCount <= 0 && !triggered1 && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
+                if (myWeapons[2].ammoCount <= 0 && !secondaryMissilesRegenerating && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
                     hasGameplayModifier(Conditions.GameplayModifiers
                         .AMMO_LIMIT)) StartCoroutine(RegenerateMissiles(2));
 
