@@ -1833,13 +1833,13 @@ public class Plane : MonoBehaviour
             }
         }
 
-        foreach (var test in myWingmen)
-            if (test != null)
-                Destroy(test.gameObject);
+        foreach (var wingman in myWingmen)
+            if (wingman != null)
+                Destroy(wingman.gameObject);
 
-        foreach (var test in myClones)
-            if (test != null)
-                Destroy(test.gameObject);
+        foreach (var clone in myClones)
+            if (clone != null)
+                Destroy(clone.gameObject);
 
 
         Destroy(gameObject);
@@ -1850,7 +1850,7 @@ public class Plane : MonoBehaviour
         lastStandEffect.SetActive(true);
 
         var score = manager.playerScores[playerIndex];
-        int num = 0;
+        int secondsWaited = 0;
 
         frozen = true;
         while (!gotKill)
@@ -1865,8 +1865,8 @@ public class Plane : MonoBehaviour
 
             yield return new WaitForSeconds(1f);
 
-            num++;
-            if (num >= 5) break;
+            secondsWaited++;
+            if (secondsWaited >= 5) break;
         }
 
         if (!gotKill)
@@ -2456,8 +2456,8 @@ public class Plane : MonoBehaviour
 
             if (target != null)
             {
-                var test = hook.transform.position - target.transform.position;
-                hook.transform.rotation = Quaternion.LookRotation(-test);
+                var fromTarget = hook.transform.position - target.transform.position;
+                hook.transform.rotation = Quaternion.LookRotation(-fromTarget);
             }
 
             hook.GetComponent<Hook>()
