@@ -3543,7 +3543,6 @@ public class Plane : MonoBehaviour
 
                 strafeMovement = strafeVal * -transform.right;
 
-                var handler = 1.1f - throttle;
                 var target = (transform.forward + mouseDir);
                 if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>()
                         .hasGameplayModifier(Conditions.GameplayModifiers.INVERT_CONTROLS))
@@ -3591,9 +3590,7 @@ public class Plane : MonoBehaviour
                         moveVector.x = Mathf.Clamp(moveVector.x, -1, 0);
                 }
                 
-                var direction = new Vector3(moveVector.x, 0, 0);
-
-                strafeVal = -direction.x * throttle;
+                strafeVal = -moveVector.x * throttle;
 
                 movement = (throttle + movementBonus) * transform.forward;
 
@@ -3602,8 +3599,6 @@ public class Plane : MonoBehaviour
                 strafeVal = Mathf.Clamp(strafeVal, -1, 1);
 
                 strafeMovement = strafeVal * -transform.right;
-
-                var handler = 1f - throttle;
 
                 pivotAroundY = moveVector.x;
                 if (fire && myWeapons[1].type != WeaponType.MISSILE)
@@ -3648,9 +3643,7 @@ public class Plane : MonoBehaviour
                     moveVector.x = Mathf.Clamp(moveVector.x, -1, 0);
             }
             
-            var direction = new Vector3(moveVector.x, 0, 0);
-
-            strafeVal = -direction.x * throttle;
+            strafeVal = -moveVector.x * throttle;
 
             movement = (throttle + movementBonus) * transform.forward;
 
@@ -3659,8 +3652,6 @@ public class Plane : MonoBehaviour
             strafeVal = Mathf.Clamp(strafeVal, -1, 1);
 
             strafeMovement = strafeVal * -transform.right;
-
-            var handler = 1f - throttle;
 
             pivotAroundY = moveVector.x;
             if (fire && myWeapons[1].type != WeaponType.MISSILE)
