@@ -1784,7 +1784,7 @@ public class Plane : MonoBehaviour
         }
         else if (curHealth / Armor < ContentManager.i.loadedData.evaLastResortHealthPercent)
         {
-            var willSpawn = Random.Range(0f, 100f) < shieldChance ? true : false;
+            var willSpawn = Random.Range(0f, 100f) < shieldChance;
 
             if (willSpawn)
                 EnableShield();
