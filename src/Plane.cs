@@ -1913,7 +1913,7 @@ public class Plane : MonoBehaviour
 
     public void RecievePowerUp(DroppedType type)
     {
-        if ((int) type == 0)
+        if (type == DroppedType.WEAPON_UPG)
         {
             PlayerManager.Instance.hud.EnableIngamePopup((int) type);
             UpgradeWeapon();
