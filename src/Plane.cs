@@ -1143,14 +1143,11 @@ public class Plane : MonoBehaviour
 
     public string TimerText(float time)
     {
-        var n = time;
-        var minutes = n % 60;
-        var seconds = n * 1000;
-        seconds %= 1000;
+        var seconds = time % 60;
+        var milliseconds = time * 1000;
+        milliseconds %= 1000;
 
-        var timeText = $"{minutes:00}:{seconds:00}";
-
-        return timeText;
+        return $"{seconds:00}:{milliseconds:00}";
     }
 
     public IEnumerator InvertControls()
