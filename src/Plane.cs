@@ -742,8 +742,7 @@ public class Plane : MonoBehaviour
 
         if (myWeapons[1].ammoCount <= 0)
         {
-            var ammoWeapon = 0;
-            PlayerManager.Instance.hud.ammoCounter.text = ammoWeapon.ToString();
+            PlayerManager.Instance.hud.ammoCounter.text = "0";
         }
         else
             PlayerManager.Instance.hud.ammoCounter.text = myWeapons[1].ammoCount.ToString();
@@ -1041,8 +1040,7 @@ public class Plane : MonoBehaviour
 
         if (myWeapons[1].ammoCount <= 0)
         {
-            var ammoWeapon = 0;
-            PlayerManager.Instance.hud.ammoCounter.text = ammoWeapon.ToString();
+            PlayerManager.Instance.hud.ammoCounter.text = "0";
         }
         else
             PlayerManager.Instance.hud.ammoCounter.text = myWeapons[1].ammoCount.ToString();
