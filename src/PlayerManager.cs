@@ -409,15 +409,15 @@ public class PlayerManager : MonoBehaviour
     
     public bool checkGameOver()
     {
-        bool playersDead = false ;
+        bool anyPlayerAlive = false ;
         for (int i = 0; i < players.Length; i++)
         {
             if (playerLives[i] > 0)
             {
-                playersDead = true;
+                anyPlayerAlive = true;
             }
         }
-        return playersDead;
+        return anyPlayerAlive;
     }
 
     public void PauseGame(bool val)
