@@ -257,8 +257,7 @@ public class PlayerManager : MonoBehaviour
             {
                 hud.enemiesLeft.gameObject.SetActive(true);
             }
-            int tmp = (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().numKillsNeeded - kills);
-            hud.enemiesLeft.text = tmp.ToString();
+            hud.enemiesLeft.text = (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().numKillsNeeded - kills).ToString();
         }
     }
 
