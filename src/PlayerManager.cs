@@ -373,16 +373,16 @@ public class PlayerManager : MonoBehaviour
 
     public void SpawnPlayer(int index)
     {
-        GameObject p = Instantiate(playerPrefab, new Vector3(transform.position.x, GameController.yValue, transform.position.z - 50), Quaternion.identity);
-        p.name = "Player_" + index.ToString();
-        p.GetComponent<Plane>().playerIndex = index;
-        p.GetComponent<Plane>().manager = this;
-        p.GetComponent<Plane>().reticle = GetComponent<ReticleFollow>();
+        GameObject player = Instantiate(playerPrefab, new Vector3(transform.position.x, GameController.yValue, transform.position.z - 50), Quaternion.identity);
+        player.name = "Player_" + index.ToString();
+        player.GetComponent<Plane>().playerIndex = index;
+        player.GetComponent<Plane>().manager = this;
+        player.GetComponent<Plane>().reticle = GetComponent<ReticleFollow>();
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.RACE))
         {
-            p.GetComponent<Laps>().checkPointArray = checkpoints.checkPointArray;
+            player.GetComponent<Laps>().checkPointArray = checkpoints.checkPointArray;
         }
-        players[index] = p;
+        players[index] = player;
     }
 
     public void SpawnAlly()
