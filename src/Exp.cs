@@ -86,9 +86,7 @@ public class Exp {
         decimal a = (decimal)currentXp - SaveDataManager.i.save.xpTargets[level];
         decimal b = (SaveDataManager.i.save.xpTargets[level + 1]) - (decimal)SaveDataManager.i.save.xpTargets[level];
 
-        float returned = (float)a / (float)b;
-
-        return returned;
+        return (float)a / (float)b;
     }
 
     public float GetPercentInToLevel(int mXp)
@@ -104,9 +102,7 @@ public class Exp {
         decimal a = (decimal)mXp - SaveDataManager.i.save.xpTargets[level];
         decimal b = (SaveDataManager.i.save.xpTargets[level + 1]) - (decimal)SaveDataManager.i.save.xpTargets[level];
 
-        float returned = (float)a / (float)b;
-
-        return returned;
+        return (float)a / (float)b;
     }
 
     /// <summary>
