@@ -89,9 +89,9 @@ public class Exp {
         return (float)a / (float)b;
     }
 
-    public float GetPercentInToLevel(int mXp)
+    public float GetPercentInToLevel(int xp)
     {
-        int level = GetCurrentLevel(mXp);
+        int level = GetCurrentLevel(xp);
 
         if (level == SaveDataManager.i.save.xpTargets.Length - 1)
         {
@@ -99,7 +99,7 @@ public class Exp {
         }
 
         // percent in is the (curr xp - level xp) / ( (level + 1 xp) - (level xp))
-        decimal a = (decimal)mXp - SaveDataManager.i.save.xpTargets[level];
+        decimal a = (decimal)xp - SaveDataManager.i.save.xpTargets[level];
         decimal b = (SaveDataManager.i.save.xpTargets[level + 1]) - (decimal)SaveDataManager.i.save.xpTargets[level];
 
         return (float)a / (float)b;
