@@ -30,9 +30,9 @@ public class PlaneSkins : MonoBehaviour
             {
                 _type = t_loadout.objectiveLoadout.type; //load in the objective forced type
             }
-            else if (PlayerManager.Instance.tagTeamActive == true && t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01((float)PlayerManager.Instance.numTimesRespawned - 1)].type != PlaneType.NONE)
+            else if (PlayerManager.Instance.tagTeamActive == true && t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01(PlayerManager.Instance.numTimesRespawned - 1)].type != PlaneType.NONE)
             {
-                _type = t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01((float)PlayerManager.Instance.numTimesRespawned - 1)].type; //load in the objective forced type
+                _type = t_loadout.tagTeamObjectiveLoadout[(int)Mathf.Clamp01(PlayerManager.Instance.numTimesRespawned - 1)].type; //load in the objective forced type
             }
             else
             {
