@@ -134,10 +134,10 @@ public class CameraZoom : MonoBehaviour
                        gravity = Mathf.Abs(zoomFactor); 
                    }
                }
-               // With throttle 0.5 while accelerating, checking is 0.5 × -20 = -10, so the target
+               // With throttle 0.5 while accelerating, zShift is 0.5 × -20 = -10, so the target
                // z is 10 units lower than the current z.
-               float checking =  PlayerManager.Instance.players[0].GetComponent<Plane>().throttle * gravity;             
-               Vector3 fakeGravityTransform = transform.localPosition + new Vector3(0, 0, checking);   
+               float zShift =  PlayerManager.Instance.players[0].GetComponent<Plane>().throttle * gravity;             
+               Vector3 fakeGravityTransform = transform.localPosition + new Vector3(0, 0, zShift);   
                 // The clamp treats zoomedOutPos.z as the lower bound and zoomedInPos.z as the
                 // upper one. With no input, min and max are both midZoom, so the target becomes
                 // the midpoint.
