@@ -45,8 +45,8 @@ public class CameraFacingBillboard : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 vector = base.transform.position + referenceCamera.transform.rotation * ((!reverseFace) ? Vector3.back : Vector3.forward);
+		Vector3 lookPoint = base.transform.position + referenceCamera.transform.rotation * ((!reverseFace) ? Vector3.back : Vector3.forward);
 		Vector3 refAxis = referenceCamera.transform.rotation * GetAxis(axis);
-		base.transform.LookAt(vector, refAxis);
+		base.transform.LookAt(lookPoint, refAxis);
 	}
 }
