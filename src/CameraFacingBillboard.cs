@@ -18,10 +18,6 @@ public class CameraFacingBillboard : MonoBehaviour
 
 	public Axis axis;
 
-	public CameraFacingBillboard()
-	{
-	}
-
 	public Vector3 GetAxis(Axis refAxis)
 	{
 		return refAxis switch

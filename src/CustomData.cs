@@ -18,8 +18,4 @@ public class CustomData
 	public int numModifiers;
 
 	public bool[] modifierOn;
-
-	public CustomData()
-	{
-	}
 }

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class DisplayPlane : MonoBehaviour
 {
-	public DisplayPlane()
-	{
-	}
-
 	private void Start()
 	{
 	}
