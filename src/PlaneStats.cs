@@ -225,8 +225,7 @@ public class PlaneCollection : MonoBehaviour
 
     public void AddDecal(DecalType decal)
     {
-        DecalType newDecal = decal;
-        unusedDecals.Add(newDecal);
+        unusedDecals.Add(decal);
     }
 
 
