@@ -85,8 +85,8 @@ public class SpecialSkill
 	/// Use the Enemy Clone Special ability for a pilot
 	/// </summary>
 	/// <param name="pilot">Pilot that is in use</param>
-	/// <param name="player">EnemyPilotClone that is flying</param>
-    public void UseEnemyCloneSpecial(Characters pilot, GameObject player)
+	/// <param name="enemy">EnemyPilotClone that is flying</param>
+    public void UseEnemyCloneSpecial(Characters pilot, GameObject enemy)
     {
         switch (pilot)
         {
@@ -95,26 +95,26 @@ public class SpecialSkill
                 break;
 
             case (Characters.EVA):
-                player.GetComponent<EnemyPilotClone>().AddHealth();
+                enemy.GetComponent<EnemyPilotClone>().AddHealth();
                 break;
 
             case (Characters.HAYDE):
-                player.GetComponent<EnemyPilotClone>().SlowEverything(5f);
+                enemy.GetComponent<EnemyPilotClone>().SlowEverything(5f);
                 break;
             case (Characters.HINA):
-                player.GetComponent<EnemyPilotClone>().SpawnClones();
+                enemy.GetComponent<EnemyPilotClone>().SpawnClones();
                 break;
             case (Characters.ROB):
-                player.GetComponent<EnemyPilotClone>().StartCoroutine("ShootRobSpecial");
+                enemy.GetComponent<EnemyPilotClone>().StartCoroutine("ShootRobSpecial");
                 break;
             case (Characters.SIL):
-                player.GetComponent<EnemyPilotClone>().TripleDamage();
+                enemy.GetComponent<EnemyPilotClone>().TripleDamage();
                 break;
             case (Characters.PROFESSOR):
-                player.GetComponent<EnemyPilotClone>().SpawnProfessorClones();
+                enemy.GetComponent<EnemyPilotClone>().SpawnProfessorClones();
                 break;
             case (Characters.SEBASTIAN):
-                player.GetComponent<EnemyPilotClone>().SebastianSpecial();
+                enemy.GetComponent<EnemyPilotClone>().SebastianSpecial();
                 break;
         }
                
