@@ -3389,32 +3389,32 @@ public class Plane : MonoBehaviour
                 }
             }
 
-        var count = 0;
+        var wingmanIndex = 0;
         foreach (var wingman in myWingmen)
         {
             if (wingman != null)
             {
-                wingman.targetPos = wingmanSpawns[count].transform;
+                wingman.targetPos = wingmanSpawns[wingmanIndex].transform;
                 wingman.targetRot = transform.rotation;
                 wingman.throttle = throttle;
                 wingman.modelRot = model.transform.localRotation;
             }
 
-            count++;
+            wingmanIndex++;
         }
 
-        var clones = 0;
+        var cloneIndex = 0;
         foreach (var clone in myClones)
         {
             if (clone != null)
             {
-                clone.targetPos = cloneSpawns[clones].transform;
+                clone.targetPos = cloneSpawns[cloneIndex].transform;
                 clone.targetRot = transform.rotation;
                 clone.throttle = throttle;
                 clone.modelRot = model.transform.localRotation;
             }
 
-            clones++;
+            cloneIndex++;
         }
     }
 
