@@ -100,10 +100,10 @@ public class SkinTransparency : MonoBehaviour {
     }
     public IEnumerator IncreaseTransparency()
     {
-        MeshRenderer[] renders;
-        renders = GetComponentsInChildren<MeshRenderer>();
+        MeshRenderer[] childRenderers;
+        childRenderers = GetComponentsInChildren<MeshRenderer>();
 
-        foreach (Renderer rend in renders)
+        foreach (Renderer rend in childRenderers)
         {
 
             while (rend.material.color.a <= .99f)
