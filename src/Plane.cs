@@ -22,8 +22,8 @@ public class Plane : MonoBehaviour
     private bool upgrade3;
     private Vector3 strafeVector;
     private bool item;
-    private bool LBroll;
-    private bool rBroll;
+    private bool rollLeft;
+    private bool rollRight;
     private bool accelerating;
     private bool decellerating;
     public ReticleFollow reticle;
@@ -405,8 +405,8 @@ public class Plane : MonoBehaviour
 
         strafeVector.x = player.GetAxis("Strafe");
 
-        LBroll = player.GetButton("Roll Left");
-        rBroll = player.GetButton("Roll Right");
+        rollLeft = player.GetButton("Roll Left");
+        rollRight = player.GetButton("Roll Right");
 
         if (TutorialManager.Instance.canThrottle)
         {
@@ -3430,7 +3430,7 @@ public class Plane : MonoBehaviour
         if (upgrade3) UseSlottedUpgrade(3);
         if (item) UsePowerUp();
 
-        if (LBroll && !inBarrelRoll && !isDizzy)
+        if (rollLeft && !inBarrelRoll && !isDizzy)
         {
             if (moveVector.x != 0 && TutorialManager.Instance.canSharpTurn)
             {
@@ -3458,7 +3458,7 @@ public class Plane : MonoBehaviour
             turnMod = 0;
         }
 
-        if (rBroll && !inBarrelRoll && !isDizzy)
+        if (rollRight && !inBarrelRoll && !isDizzy)
         {
             if (moveVector.x != 0 && TutorialManager.Instance.canSharpTurn)
             {
