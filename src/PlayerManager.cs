@@ -625,16 +625,16 @@ public class PlayerManager : MonoBehaviour
     {
         int index;
         int last = 0;
-        List<GameObject> temp = new List<GameObject>();
+        List<GameObject> picked = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
             index = Random.Range(0, targets.Count);
             while (index == last)
                 index = Random.Range(0, targets.Count);
             last = index;
-            temp.Add(targets[index]);
+            picked.Add(targets[index]);
         }
-        return temp;
+        return picked;
     }
 
     public void CreateField()
@@ -657,16 +657,16 @@ public class PlayerManager : MonoBehaviour
     {
         int index;
         int last = 0;
-        List<GameObject> temp = new List<GameObject>();
+        List<GameObject> picked = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
             index = Random.Range(0, stationaryTargets.Count);
             while (index == last)
                 index = Random.Range(0, stationaryTargets.Count);
             last = index;
-            temp.Add(stationaryTargets[index]);
+            picked.Add(stationaryTargets[index]);
         }
-        return temp;
+        return picked;
     }
 
     public void CreateStationaryField()
