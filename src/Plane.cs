@@ -1801,7 +1801,7 @@ public class Plane : MonoBehaviour
 
         Instantiate(deathParticles, transform.position, Quaternion.identity);
 
-        foreach (var obj in PlayerManager.Instance.hud.InGamePopups) obj.SetActive(false);
+        foreach (var popup in PlayerManager.Instance.hud.InGamePopups) popup.SetActive(false);
 
         if (isSpecialActive)
         {
