@@ -22,8 +22,8 @@ public class Plane : MonoBehaviour
     private bool upgrade3;
     private Vector3 strafeVector;
     private bool item;
-    private bool LBroll;
-    private bool rBroll;
+    private bool rollLeft;
+    private bool rollRight;
     private bool accelerating;
     private bool decellerating;
     public ReticleFollow reticle;
@@ -276,8 +276,8 @@ public class Plane : MonoBehaviour
         set => _wings = value;
     }
 
-    private bool triggered;
-    private bool triggered1;
+    private bool primaryMissilesRegenerating;
+    private bool secondaryMissilesRegenerating;
     private bool fireWhileOverheated;
     private bool secondFire;
     public float laserSpeedDecreasePct = 50;
@@ -405,8 +405,8 @@ public class Plane : MonoBehaviour
 
         strafeVector.x = player.GetAxis("Strafe");
 
-        LBroll = player.GetButton("Roll Left");
-        rBroll = player.GetButton("Roll Right");
+        rollLeft = player.GetButton("Roll Left");
+        rollRight = player.GetButton("Roll Right");
 
         if (TutorialManager.Instance.canThrottle)
         {
@@ -742,8 +742,7 @@ public class Plane : MonoBehaviour
 
         if (myWeapons[1].ammoCount <= 0)
         {
-            var ammoWeapon = 0;
-            PlayerManager.Instance.hud.ammoCounter.text = ammoWeapon.ToString();
+            PlayerManager.Instance.hud.ammoCounter.text = "0";
         }
         else
             PlayerManager.Instance.hud.ammoCounter.text = myWeapons[1].ammoCount.ToString();
@@ -924,12 +923,12 @@ public class Plane : MonoBehaviour
         {
             if (timeLastDamaged + 1 < Time.time)
             {
-                float[] arry = new float[3];
-                arry[0] = playerIndex;
-                arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec, transform, 0, true);
-                arry[2] = 5;
+                float[] hitData = new float[3];
+                hitData[0] = playerIndex;
+                hitData[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec, transform, 0, true);
+                hitData[2] = (int) WeaponType.DAMAGEOVERTIME;
 
-                ReceiveDamage(arry);
+                ReceiveDamage(hitData);
 
                 Debug.Log("dmg");
             }
@@ -1041,8 +1040,7 @@ public class Plane : MonoBehaviour
 
         if (myWeapons[1].ammoCount <= 0)
         {
-            var ammoWeapon = 0;
-            PlayerManager.Instance.hud.ammoCounter.text = ammoWeapon.ToString();
+            PlayerManager.Instance.hud.ammoCounter.text = "0";
         }
         else
             PlayerManager.Instance.hud.ammoCounter.text = myWeapons[1].ammoCount.ToString();
@@ -1056,8 +1054,8 @@ public class Plane : MonoBehaviour
 
     private IEnumerator RegenerateMissiles(int i)
     {
-        if (i == 1) triggered = true;
-        else if (i == 2) triggered1 = true;
+        if (i == 1) primaryMissilesRegenerating = true;
+        else if (i == 2) secondaryMissilesRegenerating = true;
 
         var counter = 0f;
         while (counter < myWeapons[i].stats.cooldownTime)
@@ -1080,8 +1078,8 @@ public class Plane : MonoBehaviour
         if (myWeapons[i].ammoCount < myWeapons[i].stats.overheatTime)
             myWeapons[i].ammoCount = (int) myWeapons[i].stats.overheatTime;
 
-        if (i == 1) triggered = false;
-        else if (i == 2) triggered1 = false;
+        if (i == 1) primaryMissilesRegenerating = false;
+        else if (i == 2) secondaryMissilesRegenerating = false;
     }
 
     private void UpdateWingmanStats()
@@ -1143,14 +1141,11 @@ public class Plane : MonoBehaviour
 
     public string TimerText(float time)
     {
-        var n = time;
-        var minutes = n % 60;
-        var seconds = n * 1000;
-        seconds %= 1000;
+        var seconds = time % 60;
+        var milliseconds = time * 1000;
+        milliseconds %= 1000;
 
-        var timeText = $"{minutes:00}:{seconds:00}";
-
-        return timeText;
+        return $"{seconds:00}:{milliseconds:00}";
     }
 
     public IEnumerator InvertControls()
@@ -1715,10 +1710,10 @@ public class Plane : MonoBehaviour
         if (wingmanShield >= 0) wingmanShield -= damageRecieved;
     }
 
-    //arry[0] being index of player (int)
-    //arry[1] being damage (int)
-    //arry[2] being the type of weapon (1,2,3)
-    public void ReceiveDamage(float[] arry)
+    //hitData[0] being index of player (int)
+    //hitData[1] being damage (int)
+    //hitData[2] being the type of weapon (1,2,3)
+    public void ReceiveDamage(float[] hitData)
     {
         if (isSpecialActive && myPilot.pilot == Characters.EVA)
             return;
@@ -1741,35 +1736,35 @@ public class Plane : MonoBehaviour
 
         if (wingmanShield > 0)
         {
-            if ((int) arry[2] == 1 && GameController.bulletShieldWingman || ((int) arry[2] == 2 &&
+            if ((int) hitData[2] == (int) WeaponType.BULLET && GameController.bulletShieldWingman || ((int) hitData[2] == (int) WeaponType.MISSILE &&
                                                                              GameController.missileShieldWingman ||
-                                                                             (int) arry[2] == 3 &&
+                                                                             (int) hitData[2] == (int) WeaponType.ENERGY &&
                                                                              GameController.energyShieldWingman))
-                DamageShield(Mathf.Abs((int) arry[1]) / 2);
+                DamageShield(Mathf.Abs((int) hitData[1]) / 2);
             else
-                DamageShield(Mathf.Abs((int) arry[1]));
+                DamageShield(Mathf.Abs((int) hitData[1]));
             return;
         }
 
         // if gameController & weapontype
-        if (GameController.energyPlating && (int) arry[2] == 3 ||
-            GameController.impactPlating && (int) arry[2] == 1 ||
-            GameController.explosionPlating && (int) arry[2] == 2)
-            arry[1] -= arry[1] * 0.2f;
+        if (GameController.energyPlating && (int) hitData[2] == (int) WeaponType.ENERGY ||
+            GameController.impactPlating && (int) hitData[2] == (int) WeaponType.BULLET ||
+            GameController.explosionPlating && (int) hitData[2] == (int) WeaponType.MISSILE)
+            hitData[1] -= hitData[1] * 0.2f;
 
         for (int i = 0; i < myWingmen.Length; i++)
             if (myWingmen[i] != null)
             {
-                arry[1] *= wingmanDamagePercent;
+                hitData[1] *= wingmanDamagePercent;
 
-                myWingmen[i].TakeDamage(arry);
+                myWingmen[i].TakeDamage(hitData);
             }
 
 
-        if ((int) arry[2] == 5)
-            RemoveHealth((int) arry[1], false);
+        if ((int) hitData[2] == (int) WeaponType.DAMAGEOVERTIME)
+            RemoveHealth((int) hitData[1], false);
         else
-            RemoveHealth((int) arry[1], true);
+            RemoveHealth((int) hitData[1], true);
         PlayerManager.Instance.combo = 1;
         PlayerManager.Instance.hud.SetCombo(PlayerManager.Instance.combo);
 
@@ -1784,7 +1779,7 @@ public class Plane : MonoBehaviour
         }
         else if (curHealth / Armor < ContentManager.i.loadedData.evaLastResortHealthPercent)
         {
-            var willSpawn = Random.Range(0f, 100f) < shieldChance ? true : false;
+            var willSpawn = Random.Range(0f, 100f) < shieldChance;
 
             if (willSpawn)
                 EnableShield();
@@ -1806,7 +1801,7 @@ public class Plane : MonoBehaviour
 
         Instantiate(deathParticles, transform.position, Quaternion.identity);
 
-        foreach (var obj in PlayerManager.Instance.hud.InGamePopups) obj.SetActive(false);
+        foreach (var popup in PlayerManager.Instance.hud.InGamePopups) popup.SetActive(false);
 
         if (isSpecialActive)
         {
@@ -1833,13 +1828,13 @@ public class Plane : MonoBehaviour
             }
         }
 
-        foreach (var test in myWingmen)
-            if (test != null)
-                Destroy(test.gameObject);
+        foreach (var wingman in myWingmen)
+            if (wingman != null)
+                Destroy(wingman.gameObject);
 
-        foreach (var test in myClones)
-            if (test != null)
-                Destroy(test.gameObject);
+        foreach (var clone in myClones)
+            if (clone != null)
+                Destroy(clone.gameObject);
 
 
         Destroy(gameObject);
@@ -1850,7 +1845,7 @@ public class Plane : MonoBehaviour
         lastStandEffect.SetActive(true);
 
         var score = manager.playerScores[playerIndex];
-        int num = 0;
+        int secondsWaited = 0;
 
         frozen = true;
         while (!gotKill)
@@ -1865,8 +1860,8 @@ public class Plane : MonoBehaviour
 
             yield return new WaitForSeconds(1f);
 
-            num++;
-            if (num >= 5) break;
+            secondsWaited++;
+            if (secondsWaited >= 5) break;
         }
 
         if (!gotKill)
@@ -1913,7 +1908,7 @@ public class Plane : MonoBehaviour
 
     public void RecievePowerUp(DroppedType type)
     {
-        if ((int) type == 0)
+        if (type == DroppedType.WEAPON_UPG)
         {
             PlayerManager.Instance.hud.EnableIngamePopup((int) type);
             UpgradeWeapon();
@@ -2048,14 +2043,14 @@ public class Plane : MonoBehaviour
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers
             .TAKE_DAMAGE_WHILE_SHOOTING))
         {
-            float[] arry = new float[3];
-            arry[0] = playerIndex;
-            arry[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec,
+            float[] hitData = new float[3];
+            hitData[0] = playerIndex;
+            hitData[1] = Global.CalculateDamage(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageInflictedPerSec,
                 transform,
                 0, true);
-            arry[2] = 5;
+            hitData[2] = (int) WeaponType.DAMAGEOVERTIME;
 
-            ReceiveDamage(arry);
+            ReceiveDamage(hitData);
         }
 
         if(ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers
@@ -2456,8 +2451,8 @@ public class Plane : MonoBehaviour
 
             if (target != null)
             {
-                var test = hook.transform.position - target.transform.position;
-                hook.transform.rotation = Quaternion.LookRotation(-test);
+                var fromTarget = hook.transform.position - target.transform.position;
+                hook.transform.rotation = Quaternion.LookRotation(-fromTarget);
             }
 
             hook.GetComponent<Hook>()
@@ -3005,7 +3000,7 @@ public class Plane : MonoBehaviour
             for (var i = 0; i < robsWeapons.Length; i++) robsWeapons[i].DeleteLasers();
 
             if (myWeapons[1].type == WeaponType.MISSILE)
-                if (myWeapons[1].ammoCount <= 0 && !triggered && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
+                if (myWeapons[1].ammoCount <= 0 && !primaryMissilesRegenerating && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
                     hasGameplayModifier(Conditions.GameplayModifiers
                         .AMMO_LIMIT)) StartCoroutine(RegenerateMissiles(1));
 
@@ -3111,7 +3106,7 @@ public class Plane : MonoBehaviour
             for (var i = 0; i < robsWeapons.Length; i++) robsWeapons[i].DeleteLasers();
 
             if (myWeapons[2].type == WeaponType.MISSILE)
-                if (myWeapons[2].ammoCount <= 0 && !triggered1 && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
+                if (myWeapons[2].ammoCount <= 0 && !secondaryMissilesRegenerating && !ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().
                     hasGameplayModifier(Conditions.GameplayModifiers
                         .AMMO_LIMIT)) StartCoroutine(RegenerateMissiles(2));
 
@@ -3394,32 +3389,32 @@ public class Plane : MonoBehaviour
                 }
             }
 
-        var count = 0;
+        var wingmanIndex = 0;
         foreach (var wingman in myWingmen)
         {
             if (wingman != null)
             {
-                wingman.targetPos = wingmanSpawns[count].transform;
+                wingman.targetPos = wingmanSpawns[wingmanIndex].transform;
                 wingman.targetRot = transform.rotation;
                 wingman.throttle = throttle;
                 wingman.modelRot = model.transform.localRotation;
             }
 
-            count++;
+            wingmanIndex++;
         }
 
-        var clones = 0;
+        var cloneIndex = 0;
         foreach (var clone in myClones)
         {
             if (clone != null)
             {
-                clone.targetPos = cloneSpawns[clones].transform;
+                clone.targetPos = cloneSpawns[cloneIndex].transform;
                 clone.targetRot = transform.rotation;
                 clone.throttle = throttle;
                 clone.modelRot = model.transform.localRotation;
             }
 
-            clones++;
+            cloneIndex++;
         }
     }
 
@@ -3435,7 +3430,7 @@ public class Plane : MonoBehaviour
         if (upgrade3) UseSlottedUpgrade(3);
         if (item) UsePowerUp();
 
-        if (LBroll && !inBarrelRoll && !isDizzy)
+        if (rollLeft && !inBarrelRoll && !isDizzy)
         {
             if (moveVector.x != 0 && TutorialManager.Instance.canSharpTurn)
             {
@@ -3463,7 +3458,7 @@ public class Plane : MonoBehaviour
             turnMod = 0;
         }
 
-        if (rBroll && !inBarrelRoll && !isDizzy)
+        if (rollRight && !inBarrelRoll && !isDizzy)
         {
             if (moveVector.x != 0 && TutorialManager.Instance.canSharpTurn)
             {
@@ -3543,7 +3538,6 @@ public class Plane : MonoBehaviour
 
                 strafeMovement = strafeVal * -transform.right;
 
-                var handler = 1.1f - throttle;
                 var target = (transform.forward + mouseDir);
                 if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>()
                         .hasGameplayModifier(Conditions.GameplayModifiers.INVERT_CONTROLS))
@@ -3591,9 +3585,7 @@ public class Plane : MonoBehaviour
                         moveVector.x = Mathf.Clamp(moveVector.x, -1, 0);
                 }
                 
-                var direction = new Vector3(moveVector.x, 0, 0);
-
-                strafeVal = -direction.x * throttle;
+                strafeVal = -moveVector.x * throttle;
 
                 movement = (throttle + movementBonus) * transform.forward;
 
@@ -3602,8 +3594,6 @@ public class Plane : MonoBehaviour
                 strafeVal = Mathf.Clamp(strafeVal, -1, 1);
 
                 strafeMovement = strafeVal * -transform.right;
-
-                var handler = 1f - throttle;
 
                 pivotAroundY = moveVector.x;
                 if (fire && myWeapons[1].type != WeaponType.MISSILE)
@@ -3648,9 +3638,7 @@ public class Plane : MonoBehaviour
                     moveVector.x = Mathf.Clamp(moveVector.x, -1, 0);
             }
             
-            var direction = new Vector3(moveVector.x, 0, 0);
-
-            strafeVal = -direction.x * throttle;
+            strafeVal = -moveVector.x * throttle;
 
             movement = (throttle + movementBonus) * transform.forward;
 
@@ -3659,8 +3647,6 @@ public class Plane : MonoBehaviour
             strafeVal = Mathf.Clamp(strafeVal, -1, 1);
 
             strafeMovement = strafeVal * -transform.right;
-
-            var handler = 1f - throttle;
 
             pivotAroundY = moveVector.x;
             if (fire && myWeapons[1].type != WeaponType.MISSILE)

@@ -257,8 +257,7 @@ public class PlayerManager : MonoBehaviour
             {
                 hud.enemiesLeft.gameObject.SetActive(true);
             }
-            int tmp = (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().numKillsNeeded - kills);
-            hud.enemiesLeft.text = tmp.ToString();
+            hud.enemiesLeft.text = (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().numKillsNeeded - kills).ToString();
         }
     }
 
@@ -374,16 +373,16 @@ public class PlayerManager : MonoBehaviour
 
     public void SpawnPlayer(int index)
     {
-        GameObject p = Instantiate(playerPrefab, new Vector3(transform.position.x, GameController.yValue, transform.position.z - 50), Quaternion.identity);
-        p.name = "Player_" + index.ToString();
-        p.GetComponent<Plane>().playerIndex = index;
-        p.GetComponent<Plane>().manager = this;
-        p.GetComponent<Plane>().reticle = GetComponent<ReticleFollow>();
+        GameObject player = Instantiate(playerPrefab, new Vector3(transform.position.x, GameController.yValue, transform.position.z - 50), Quaternion.identity);
+        player.name = "Player_" + index.ToString();
+        player.GetComponent<Plane>().playerIndex = index;
+        player.GetComponent<Plane>().manager = this;
+        player.GetComponent<Plane>().reticle = GetComponent<ReticleFollow>();
         if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.RACE))
         {
-            p.GetComponent<Laps>().checkPointArray = checkpoints.checkPointArray;
+            player.GetComponent<Laps>().checkPointArray = checkpoints.checkPointArray;
         }
-        players[index] = p;
+        players[index] = player;
     }
 
     public void SpawnAlly()
@@ -409,15 +408,15 @@ public class PlayerManager : MonoBehaviour
     
     public bool checkGameOver()
     {
-        bool playersDead = false ;
+        bool anyPlayerAlive = false ;
         for (int i = 0; i < players.Length; i++)
         {
             if (playerLives[i] > 0)
             {
-                playersDead = true;
+                anyPlayerAlive = true;
             }
         }
-        return playersDead;
+        return anyPlayerAlive;
     }
 
     public void PauseGame(bool val)
@@ -626,16 +625,16 @@ public class PlayerManager : MonoBehaviour
     {
         int index;
         int last = 0;
-        List<GameObject> temp = new List<GameObject>();
+        List<GameObject> picked = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
             index = Random.Range(0, targets.Count);
             while (index == last)
                 index = Random.Range(0, targets.Count);
             last = index;
-            temp.Add(targets[index]);
+            picked.Add(targets[index]);
         }
-        return temp;
+        return picked;
     }
 
     public void CreateField()
@@ -658,16 +657,16 @@ public class PlayerManager : MonoBehaviour
     {
         int index;
         int last = 0;
-        List<GameObject> temp = new List<GameObject>();
+        List<GameObject> picked = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
             index = Random.Range(0, stationaryTargets.Count);
             while (index == last)
                 index = Random.Range(0, stationaryTargets.Count);
             last = index;
-            temp.Add(stationaryTargets[index]);
+            picked.Add(stationaryTargets[index]);
         }
-        return temp;
+        return picked;
     }
 
     public void CreateStationaryField()
