@@ -487,7 +487,7 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<Plane>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
                 col.gameObject.SendMessage("ReceiveDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
@@ -501,14 +501,14 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<WingmanAlly>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
 
                 col.gameObject.SendMessage("TakeDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
                 selfCollisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 selfCollisionDamage[1] = Global.CalculateDamage(selfColDamage, col.transform, 0);
-                selfCollisionDamage[2] = 6;
+                selfCollisionDamage[2] = (int)DamageType.COLLISION;
                 TakeDamage(selfCollisionDamage);
 
 
@@ -519,14 +519,14 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
 
                 col.gameObject.SendMessage("TakeDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
                 selfCollisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 selfCollisionDamage[1] = Global.CalculateDamage(selfColDamage, col.transform, 0);
-                selfCollisionDamage[2] = 6;
+                selfCollisionDamage[2] = (int)DamageType.COLLISION;
                 TakeDamage(selfCollisionDamage);
             }
         }
@@ -708,7 +708,7 @@ public abstract class BaseAI : MonoBehaviour
             return;
         }
 
-        if ((int)arry[2] == 3)
+        if ((int)arry[2] == (int)DamageType.LASER)
         {
             isTargeted = true;
             timeLastDamagedByLaser = Time.time;
@@ -716,7 +716,7 @@ public abstract class BaseAI : MonoBehaviour
 
 
         // check if only can take damage from special
-        if ((int)arry[2] != 5 && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+        if ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
         {
             return;
         }
@@ -732,7 +732,7 @@ public abstract class BaseAI : MonoBehaviour
         // ignore the damage if the objective's modifiers forbid it
         if (tempPlayer.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
             || ((!(tempPlayer.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
-            || ((int)arry[2] != 5 && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+            || ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
             || (arry[0] < PlayerManager.Instance.numPlayers && (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY))))
 
         {
@@ -820,7 +820,7 @@ public abstract class BaseAI : MonoBehaviour
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)arry[2] == 6)
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)arry[2] == (int)DamageType.COLLISION)
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
