@@ -282,15 +282,15 @@ public abstract class BaseAI : MonoBehaviour
     {
         // checks the player's throttle %
         distanceFromPlayer = Vector3.Distance(transform.position, playerTransform.position);
-        float temp = player.GetComponent<Plane>().throttle;
+        float playerThrottle = player.GetComponent<Plane>().throttle;
 
         // clamps it to the min & max value of the enemy
-        temp = Mathf.Clamp(temp, minThrottle, maxThrottle);
+        playerThrottle = Mathf.Clamp(playerThrottle, minThrottle, maxThrottle);
 
         // if within distance + targeting player + not fleeing, match the player's throttle
         if (distanceFromPlayer <= throttleMatchDistance && currentTarget == player && !isFleeing)
         {
-            throttle = Mathf.Lerp(throttle, temp, throttleEaseRate * Time.deltaTime);
+            throttle = Mathf.Lerp(throttle, playerThrottle, throttleEaseRate * Time.deltaTime);
         }
             // if targeting player, not fleeing, and out of distance slow them down
         else if (currentTarget == player && !isFleeing)
@@ -317,13 +317,13 @@ public abstract class BaseAI : MonoBehaviour
         if (!PlayerManager.Instance.players[0].activeInHierarchy)
             return;
 
-        RaycastHit lha;
-        if (Physics.Linecast(transform.position, PlayerManager.Instance.players[0].transform.position, out lha))
+        RaycastHit hit;
+        if (Physics.Linecast(transform.position, PlayerManager.Instance.players[0].transform.position, out hit))
         {
-            if (lha.collider.tag == "Boundary")
+            if (hit.collider.tag == "Boundary")
             {
                 canTeleport = true;
-                lha.collider.GetComponent<EnemyTeleporter>().TeleportObject(GetComponent<CapsuleCollider>());
+                hit.collider.GetComponent<EnemyTeleporter>().TeleportObject(GetComponent<CapsuleCollider>());
                 Debug.Log("Trying to teleport");
             }
         }
@@ -394,9 +394,9 @@ public abstract class BaseAI : MonoBehaviour
 
 
         // rotation code
-        float temp = 1.1f - throttle;
+        float speedDifference = 1.1f - throttle;
         Vector3 targetMove = transform.forward + temporaryRot;
-        var maxMove = Wing * Mathf.Clamp(Mathf.Abs(temp), 0f, rotationMaxRate / 2) * (1.1f + Mathf.Abs(strafeVal)) * Time.deltaTime * multi;
+        var maxMove = Wing * Mathf.Clamp(Mathf.Abs(speedDifference), 0f, rotationMaxRate / 2) * (1.1f + Mathf.Abs(strafeVal)) * Time.deltaTime * multi;
         var smooth = Vector3.RotateTowards(transform.forward, targetMove, maxMove, 0f);
         transform.rotation = Quaternion.LookRotation(smooth);
         transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
@@ -423,23 +423,23 @@ public abstract class BaseAI : MonoBehaviour
 
     protected virtual void GetNextTarget()
     {
-        int index = 0;
+        int attempts = 0;
 
-        GameObject temp = targets[Random.Range(0, targets.Count)];
+        GameObject candidate = targets[Random.Range(0, targets.Count)];
         // if out of bounds, go for another target
-        while (temp == currentTarget || !temp.GetComponent<EnemyMarker>().IsInBounds())
+        while (candidate == currentTarget || !candidate.GetComponent<EnemyMarker>().IsInBounds())
         {
-            temp = targets[Random.Range(0, targets.Count)];
-            index++;
+            candidate = targets[Random.Range(0, targets.Count)];
+            attempts++;
 
             // fail safe
-            if (index >= targets.Count - 2)
+            if (attempts >= targets.Count - 2)
             {
-                temp = player;
+                candidate = player;
             }
         }
 
-        currentTarget = temp;
+        currentTarget = candidate;
     }
 
     protected virtual void GetNextCheckpoint()
@@ -768,8 +768,7 @@ public abstract class BaseAI : MonoBehaviour
             {
                 Global.CreateDamagePopup((int)arry[1], gameObject.transform);
             }
-            var rand = Random.value;
-            if (rand >= 0.5f && (health / Armor) <= .5f)
+            if (Random.value >= 0.5f && (health / Armor) <= .5f)
             {
                 int index = Random.Range(0, 3);
                 if (critExplosions[index] != null)
