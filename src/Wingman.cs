@@ -39,13 +39,13 @@ public class Wingman : BaseAI {
     /// set, as the subclasses' SetSkin methods do.
     /// </summary>
     public void SetMaterials() {
-        Material[] decory = new Material[2];
-        decory[0] = decal;
-        decory[1] = regularMat;
+        Material[] materials = new Material[2];
+        materials[0] = decal;
+        materials[1] = regularMat;
 
         foreach (var r in renders) {
             if (r.materials.Length >= 2) {
-                r.materials = decory;
+                r.materials = materials;
             }
             else {
                 r.material = decal;

@@ -100,14 +100,14 @@ public class WingmanCombat : Wingman {
     }
 
     protected override void GetNextTarget() {
-        int ces = 0;
+        int attempts = 0;
         GameObject tempTarg = targets[Random.Range(0, targets.Count)];
         while ((tempTarg == currentTarget || !tempTarg.GetComponent<EnemyMarker>().IsInBounds())) {
             tempTarg = targets[Random.Range(0, targets.Count)];
-            ces++;
+            attempts++;
             // With 10 targets, the candidate becomes the player after 8 rejected draws, and the
             // player is taken as it is.
-            if (ces >= targets.Count - 2) {
+            if (attempts >= targets.Count - 2) {
                 tempTarg = player;
                 break;
             }
