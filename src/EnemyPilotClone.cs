@@ -111,7 +111,6 @@ public class EnemyPilotClone : BaseAI
         baseSpeed = (PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)) * ((100 - GameController.enemySpeedMod) / 100) * ((100f + speedMod) / 100f);
         Tech = (PlaneCollection.i.defaultTech * (Tech / 100.0f));
         Wing = (PlaneCollection.i.defaultWings * (((Wing + UnityEngine.Random.Range(-(Tolerance), Tolerance)) / 100.0f)));
-        Power = Power;
 
         health = Armor;
         speed = baseSpeed;

@@ -72,7 +72,6 @@ public class WingmanAlly : Wingman {
         baseSpeed = PlaneCollection.i.defaultSpeed * ((speed + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f) * ((100.0f - GameController.enemySpeedMod) / 100f) * ((100f + speedMod) / 100f);
         Tech = PlaneCollection.i.defaultTech * (Tech / 100f);
         Wing = PlaneCollection.i.defaultWings * ((Wing + UnityEngine.Random.Range(-Tolerance, Tolerance)) / 100f);
-        Power = Power;
         health = Armor;
         speed = baseSpeed;
 
@@ -255,7 +254,7 @@ public class WingmanAlly : Wingman {
 
             if ((health / Armor) < 0.2f && !shieldEnabled)
             {
-                bool shouldEnableShield = UnityEngine.Random.Range(0.0f, 100.0f) < shieldChance ? true : false;
+                bool shouldEnableShield = UnityEngine.Random.Range(0.0f, 100.0f) < shieldChance;
 
                 if (shouldEnableShield)
                 {
