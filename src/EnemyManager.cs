@@ -180,9 +180,9 @@ public class EnemyManager : MonoBehaviour
         {
             enemy.name = "Enemy_" + prefab.name;
             enemies.Add(enemy);
-            BaseAI eTemp = enemy.GetComponent(typeof(BaseAI)) as BaseAI;
-            eTemp.Initialize();
-            eTemp.powerup = DropManager.Instance.AddItemToMinon();
+            BaseAI enemyAI = enemy.GetComponent(typeof(BaseAI)) as BaseAI;
+            enemyAI.Initialize();
+            enemyAI.powerup = DropManager.Instance.AddItemToMinon();
         }
         else if(enemy.GetComponent<EnemyPilotClone>())
         {
@@ -247,21 +247,21 @@ public class EnemyManager : MonoBehaviour
         targets = new List<GameObject>();
         for (int i = 0; i < numTargets; i++)
         {
-            GameObject temp;
+            GameObject target;
             if (debug)
             {
-                temp = Instantiate(enemyPoint);
-                temp.GetComponent<MeshRenderer>().enabled = true;
+                target = Instantiate(enemyPoint);
+                target.GetComponent<MeshRenderer>().enabled = true;
             }
             else
             {
-                temp = Instantiate(enemyPoint);
+                target = Instantiate(enemyPoint);
             }
-            temp.name = "EnemyTarget_" + i;
-            temp.transform.position = UnityEngine.Random.insideUnitSphere * fieldWidth;
-            temp.transform.position = new Vector3(temp.transform.position.x, 15, temp.transform.position.z);
-            targets.Add(temp);
-            temp.transform.parent = transform;
+            target.name = "EnemyTarget_" + i;
+            target.transform.position = UnityEngine.Random.insideUnitSphere * fieldWidth;
+            target.transform.position = new Vector3(target.transform.position.x, 15, target.transform.position.z);
+            targets.Add(target);
+            target.transform.parent = transform;
         }
     }
     //This simply determines if we should update the wave or not based off of the wave parameters and the enemies alive.
@@ -400,22 +400,22 @@ public class EnemyManager : MonoBehaviour
                     int rand = UnityEngine.Random.Range(0, campaignWaves[currentWave].enemyPrefabs.Length);
                     if (campaignWaves[currentWave].enemyPrefabs[rand].numberToSpawn > 0)
                     {
-                        int totalAllowedAtOnce = 0;
+                        int alreadyAlive = 0;
                         foreach (GameObject i in enemies)
                         {
                             if (i != null)
                             {
                                 if (i.name == "Enemy_" + campaignWaves[currentWave].enemyPrefabs[rand].prefab.name)
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                                 if (i.name.StartsWith("Clone_") && campaignWaves[currentWave].enemyPrefabs[rand].prefab.GetComponent<EnemyPilotClone>())
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                             }
                         }
-                        if (totalAllowedAtOnce < campaignWaves[currentWave].enemyPrefabs[rand].maxAllowedAtATime)
+                        if (alreadyAlive < campaignWaves[currentWave].enemyPrefabs[rand].maxAllowedAtATime)
                         {
                             CreateEnemies(campaignWaves[currentWave].enemyPrefabs[rand].prefab);
                             campaignWaves[currentWave].enemyPrefabs[rand].numberToSpawn--;
@@ -483,22 +483,22 @@ public class EnemyManager : MonoBehaviour
                 {
                     if (random <= probabilityWaves[currentWave].probabilities[i] + pct && random >= pct)
                     {
-                        int totalAllowedAtOnce = 0;
+                        int alreadyAlive = 0;
                         foreach (GameObject j in enemies)
                         {
                             if (j != null)
                             {
                                 if (j.name == "Enemy_" + probabilityWaves[currentWave].prefabs[i].name)
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                                 if (j.name.StartsWith("Clone_") && probabilityWaves[currentWave].prefabs[i].GetComponent<EnemyPilotClone>())
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                             }
                         }
-                        if (totalAllowedAtOnce < probabilityWaves[currentWave].maxAllowedAtATime[i])
+                        if (alreadyAlive < probabilityWaves[currentWave].maxAllowedAtATime[i])
                         {
                             CreateEnemies(probabilityWaves[currentWave].prefabs[i]);
                             break;
@@ -525,22 +525,22 @@ public class EnemyManager : MonoBehaviour
                 {
                     if (random <= probabilityWaves[currentWave].probabilities[i] + pct && random >= pct)
                     {
-                        int totalAllowedAtOnce = 0;
+                        int alreadyAlive = 0;
                         foreach (GameObject j in enemies)
                         {
                             if (j != null)
                             {
                                 if (j.name == "Enemy_" + probabilityWaves[currentWave].prefabs[i].name)
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                                 if (j.name.StartsWith("Clone_") && probabilityWaves[currentWave].prefabs[i].GetComponent<EnemyPilotClone>())
                                 {
-                                    totalAllowedAtOnce++;
+                                    alreadyAlive++;
                                 }
                             }
                         }
-                        if (totalAllowedAtOnce < probabilityWaves[currentWave].maxAllowedAtATime[i] && SaveDataManager.i.save.selectedEnemies.toggledEnemies[i])
+                        if (alreadyAlive < probabilityWaves[currentWave].maxAllowedAtATime[i] && SaveDataManager.i.save.selectedEnemies.toggledEnemies[i])
                         {
                             CreateEnemies(probabilityWaves[currentWave].prefabs[i]);
                             break;
