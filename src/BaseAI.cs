@@ -721,17 +721,17 @@ public abstract class BaseAI : MonoBehaviour
             return;
         }
 
-        GameObject tempPlayer = PlayerManager.Instance.players[((int)arry[0] % PlayerManager.Instance.numPlayers)];
-        if (tempPlayer == null)
+        GameObject opponent = PlayerManager.Instance.players[((int)arry[0] % PlayerManager.Instance.numPlayers)];
+        if (opponent == null)
         {
             return;
         }
-        float mod = (specialPoints * (tempPlayer.GetComponent<Plane>().Special / 100f));
-        tempPlayer.GetComponent<Pilot>().SpecialCooldown(mod);
+        float mod = (specialPoints * (opponent.GetComponent<Plane>().Special / 100f));
+        opponent.GetComponent<Pilot>().SpecialCooldown(mod);
 
         // ignore the damage if the objective's modifiers forbid it
-        if (tempPlayer.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
-            || ((!(tempPlayer.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
+        if (opponent.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
+            || ((!(opponent.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
             || ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
             || (arry[0] < PlayerManager.Instance.numPlayers && (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY))))
 
@@ -811,7 +811,7 @@ public abstract class BaseAI : MonoBehaviour
                 if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)arry[0] > PlayerManager.Instance.numPlayers)
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
-                } else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && (tempPlayer.GetComponent<Plane>().isSpecialActive))
+                } else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && (opponent.GetComponent<Plane>().isSpecialActive))
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
