@@ -166,21 +166,21 @@ public class DropManager : MonoBehaviour
                 {
                     if (i == (int)DropTypes.BLUEPRINT && !canSpawnBlueprint)
                         continue;
-                    float pct2 = 0;
+                    float itemPct = 0;
                     switch (i)
                     {
                         case (int)DropTypes.BLUEPRINT:
                             int randBlueprint = Random.Range(0, 100);
                             for(int j = 0; j < blueprints.minionProbabilities.Length; j++)
                             {
-                                if(randBlueprint < blueprints.minionProbabilities[j] + pct2 && randBlueprint >= pct2)
+                                if(randBlueprint < blueprints.minionProbabilities[j] + itemPct && randBlueprint >= itemPct)
                                 {
                                     StartCoroutine(BlueprintCooldown());
                                     return blueprints.prefabs[j];
                                 }
                                 else
                                 {
-                                    pct2 += blueprints.minionProbabilities[j];
+                                    itemPct += blueprints.minionProbabilities[j];
                                 }
                             }
                             break;
@@ -188,14 +188,14 @@ public class DropManager : MonoBehaviour
                             int randCurrency = Random.Range(0, 100);
                             for (int j = 0; j < currency.minionProbabilities.Length; j++)
                             {
-                                if (randCurrency < currency.minionProbabilities[j] + pct2 && randCurrency > pct2)
+                                if (randCurrency < currency.minionProbabilities[j] + itemPct && randCurrency > itemPct)
                                 {
                                     
                                     return currency.prefabs[j];
                                 }
                                 else
                                 {
-                                    pct2 += currency.minionProbabilities[j];
+                                    itemPct += currency.minionProbabilities[j];
                                 }
                             }
                             break;
@@ -203,43 +203,43 @@ public class DropManager : MonoBehaviour
                             int randSkin = Random.Range(0, 100);
                             for (int j = 0; j < skins.minionProbabilities.Length; j++)
                             {
-                                if (randSkin < skins.minionProbabilities[j] + pct2 && randSkin > pct2)
+                                if (randSkin < skins.minionProbabilities[j] + itemPct && randSkin > itemPct)
                                 {
                                     return skins.prefabs[j];
                                 }
                                 else
                                 {
-                                    pct2 += skins.minionProbabilities[j];
+                                    itemPct += skins.minionProbabilities[j];
                                 }
                             }
                             break;
                         case (int)DropTypes.DECAL:
-                            pct2 = 0;
+                            itemPct = 0;
                             int randDecal = Random.Range(0, 100);
                             for (int j = 0; j < decals.minionProbabilities.Length; j++)
                             {
-                                if (randDecal < decals.minionProbabilities[j] + pct2 && randDecal > pct2)
+                                if (randDecal < decals.minionProbabilities[j] + itemPct && randDecal > itemPct)
                                 {
                                     return decals.prefabs[j];
                                 }
                                 else
                                 {
-                                    pct2 += decals.minionProbabilities[j];
+                                    itemPct += decals.minionProbabilities[j];
                                 }
                             }
                             break;
                         case (int)DropTypes.USEABLEITEM:
-                            pct2 = 0;
+                            itemPct = 0;
                             int randItem = Random.Range(0, 100);
                             for (int j = 0; j < useableItems.minionProbabilities.Length; j++)
                             {
-                                if (randItem < useableItems.minionProbabilities[j] + pct2 && randItem > pct2)
+                                if (randItem < useableItems.minionProbabilities[j] + itemPct && randItem > itemPct)
                                 {
                                     return useableItems.prefabs[j];
                                 }
                                 else
                                 {
-                                    pct2 += useableItems.minionProbabilities[j];
+                                    itemPct += useableItems.minionProbabilities[j];
                                 }
                             }
                             break;
@@ -260,20 +260,20 @@ public class DropManager : MonoBehaviour
         {
             if (firstRand <= bossDropPercentages[i] + pct && firstRand > pct)
             {
-                float pct2 = 0;
+                float itemPct = 0;
                 switch (i)
                 {
                     case (int)DropTypes.BLUEPRINT:
                         int randBlueprint = Random.Range(0, 100);
                         for (int j = 0; j < blueprints.bossProbabilities.Length; j++)
                         {
-                            if (randBlueprint <= blueprints.bossProbabilities[j] + pct2 && randBlueprint >= pct2)
+                            if (randBlueprint <= blueprints.bossProbabilities[j] + itemPct && randBlueprint >= itemPct)
                             {
                                 return blueprints.prefabs[j];
                             }
                             else
                             {
-                                pct2 += blueprints.bossProbabilities[j];
+                                itemPct += blueprints.bossProbabilities[j];
                             }
                         }
                         break;
@@ -281,14 +281,14 @@ public class DropManager : MonoBehaviour
                         int randCurrency = Random.Range(0, 100);
                         for (int j = 0; j < currency.bossProbabilities.Length; j++)
                         {
-                            if (randCurrency <= currency.bossProbabilities[j] + pct2 && randCurrency >= pct2)
+                            if (randCurrency <= currency.bossProbabilities[j] + itemPct && randCurrency >= itemPct)
                             {
 
                                 return currency.prefabs[j];
                             }
                             else
                             {
-                                pct2 += currency.bossProbabilities[j];
+                                itemPct += currency.bossProbabilities[j];
                             }
                         }
                         break;
@@ -296,13 +296,13 @@ public class DropManager : MonoBehaviour
                         int randSkin = Random.Range(0, 100);
                         for (int j = 0; j < skins.bossProbabilities.Length; j++)
                         {
-                            if (randSkin <= skins.bossProbabilities[j] + pct2 && randSkin >= pct2)
+                            if (randSkin <= skins.bossProbabilities[j] + itemPct && randSkin >= itemPct)
                             {
                                 return skins.prefabs[j];
                             }
                             else
                             {
-                                pct2 += skins.bossProbabilities[j];
+                                itemPct += skins.bossProbabilities[j];
                             }
                         }
                         break;
@@ -310,13 +310,13 @@ public class DropManager : MonoBehaviour
                         int randDecal = Random.Range(0, 100);
                         for (int j = 0; j < decals.bossProbabilities.Length; j++)
                         {
-                            if (randDecal <= decals.bossProbabilities[j] + pct2 && randDecal >= pct2)
+                            if (randDecal <= decals.bossProbabilities[j] + itemPct && randDecal >= itemPct)
                             {
                                 return decals.prefabs[j];
                             }
                             else
                             {
-                                pct2 += decals.bossProbabilities[j];
+                                itemPct += decals.bossProbabilities[j];
                             }
                         }
                         break;
@@ -324,13 +324,13 @@ public class DropManager : MonoBehaviour
                         int randItem = Random.Range(0, 100);
                         for (int j = 0; j < useableItems.bossProbabilities.Length; j++)
                         {
-                            if (randItem <= useableItems.bossProbabilities[j] + pct2 && randItem >= pct2)
+                            if (randItem <= useableItems.bossProbabilities[j] + itemPct && randItem >= itemPct)
                             {
                                 return useableItems.prefabs[j];
                             }
                             else
                             {
-                                pct2 += useableItems.bossProbabilities[j];
+                                itemPct += useableItems.bossProbabilities[j];
                             }
                         }
                         break;
