@@ -221,14 +221,14 @@ public class WingmanAlly : Wingman {
         }
 
         int iC = 0;
-        foreach (WingmanSuperClone wm2 in myClones)
+        foreach (WingmanSuperClone clone in myClones)
         {
-            if (wm2 != null)
+            if (clone != null)
             {
-                wm2.targetPos = cloneSpawns[iC].transform;
-                wm2.targetRot = transform.rotation;
-                wm2.throttle = 1.0f;
-                wm2.modelRot = model.transform.localRotation;
+                clone.targetPos = cloneSpawns[iC].transform;
+                clone.targetRot = transform.rotation;
+                clone.throttle = 1.0f;
+                clone.modelRot = model.transform.localRotation;
             }
             iC++;
         }
