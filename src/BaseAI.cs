@@ -282,15 +282,15 @@ public abstract class BaseAI : MonoBehaviour
     {
         // checks the player's throttle %
         distanceFromPlayer = Vector3.Distance(transform.position, playerTransform.position);
-        float temp = player.GetComponent<Plane>().throttle;
+        float playerThrottle = player.GetComponent<Plane>().throttle;
 
         // clamps it to the min & max value of the enemy
-        temp = Mathf.Clamp(temp, minThrottle, maxThrottle);
+        playerThrottle = Mathf.Clamp(playerThrottle, minThrottle, maxThrottle);
 
         // if within distance + targeting player + not fleeing, match the player's throttle
         if (distanceFromPlayer <= throttleMatchDistance && currentTarget == player && !isFleeing)
         {
-            throttle = Mathf.Lerp(throttle, temp, throttleEaseRate * Time.deltaTime);
+            throttle = Mathf.Lerp(throttle, playerThrottle, throttleEaseRate * Time.deltaTime);
         }
             // if targeting player, not fleeing, and out of distance slow them down
         else if (currentTarget == player && !isFleeing)
@@ -317,13 +317,13 @@ public abstract class BaseAI : MonoBehaviour
         if (!PlayerManager.Instance.players[0].activeInHierarchy)
             return;
 
-        RaycastHit lha;
-        if (Physics.Linecast(transform.position, PlayerManager.Instance.players[0].transform.position, out lha))
+        RaycastHit hit;
+        if (Physics.Linecast(transform.position, PlayerManager.Instance.players[0].transform.position, out hit))
         {
-            if (lha.collider.tag == "Boundary")
+            if (hit.collider.tag == "Boundary")
             {
                 canTeleport = true;
-                lha.collider.GetComponent<EnemyTeleporter>().TeleportObject(GetComponent<CapsuleCollider>());
+                hit.collider.GetComponent<EnemyTeleporter>().TeleportObject(GetComponent<CapsuleCollider>());
                 Debug.Log("Trying to teleport");
             }
         }
@@ -394,9 +394,9 @@ public abstract class BaseAI : MonoBehaviour
 
 
         // rotation code
-        float temp = 1.1f - throttle;
+        float speedDifference = 1.1f - throttle;
         Vector3 targetMove = transform.forward + temporaryRot;
-        var maxMove = Wing * Mathf.Clamp(Mathf.Abs(temp), 0f, rotationMaxRate / 2) * (1.1f + Mathf.Abs(strafeVal)) * Time.deltaTime * multi;
+        var maxMove = Wing * Mathf.Clamp(Mathf.Abs(speedDifference), 0f, rotationMaxRate / 2) * (1.1f + Mathf.Abs(strafeVal)) * Time.deltaTime * multi;
         var smooth = Vector3.RotateTowards(transform.forward, targetMove, maxMove, 0f);
         transform.rotation = Quaternion.LookRotation(smooth);
         transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
@@ -423,23 +423,23 @@ public abstract class BaseAI : MonoBehaviour
 
     protected virtual void GetNextTarget()
     {
-        int index = 0;
+        int attempts = 0;
 
-        GameObject temp = targets[Random.Range(0, targets.Count)];
+        GameObject candidate = targets[Random.Range(0, targets.Count)];
         // if out of bounds, go for another target
-        while (temp == currentTarget || !temp.GetComponent<EnemyMarker>().IsInBounds())
+        while (candidate == currentTarget || !candidate.GetComponent<EnemyMarker>().IsInBounds())
         {
-            temp = targets[Random.Range(0, targets.Count)];
-            index++;
+            candidate = targets[Random.Range(0, targets.Count)];
+            attempts++;
 
             // fail safe
-            if (index >= targets.Count - 2)
+            if (attempts >= targets.Count - 2)
             {
-                temp = player;
+                candidate = player;
             }
         }
 
-        currentTarget = temp;
+        currentTarget = candidate;
     }
 
     protected virtual void GetNextCheckpoint()
@@ -487,7 +487,7 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<Plane>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
                 col.gameObject.SendMessage("ReceiveDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
@@ -501,14 +501,14 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<WingmanAlly>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
 
                 col.gameObject.SendMessage("TakeDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
                 selfCollisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 selfCollisionDamage[1] = Global.CalculateDamage(selfColDamage, col.transform, 0);
-                selfCollisionDamage[2] = 6;
+                selfCollisionDamage[2] = (int)DamageType.COLLISION;
                 TakeDamage(selfCollisionDamage);
 
 
@@ -519,14 +519,14 @@ public abstract class BaseAI : MonoBehaviour
                 float[] collisionDamage = new float[3];
                 collisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 collisionDamage[1] = Global.CalculateDamage(colDamage, col.transform, 0);
-                collisionDamage[2] = 6;
+                collisionDamage[2] = (int)DamageType.COLLISION;
 
                 col.gameObject.SendMessage("TakeDamage", collisionDamage, SendMessageOptions.DontRequireReceiver);
 
                 float[] selfCollisionDamage = new float[3];
                 selfCollisionDamage[0] = col.GetComponent<Wingman>().playerIndex;
                 selfCollisionDamage[1] = Global.CalculateDamage(selfColDamage, col.transform, 0);
-                selfCollisionDamage[2] = 6;
+                selfCollisionDamage[2] = (int)DamageType.COLLISION;
                 TakeDamage(selfCollisionDamage);
             }
         }
@@ -708,7 +708,7 @@ public abstract class BaseAI : MonoBehaviour
             return;
         }
 
-        if ((int)arry[2] == 3)
+        if ((int)arry[2] == (int)DamageType.LASER)
         {
             isTargeted = true;
             timeLastDamagedByLaser = Time.time;
@@ -716,23 +716,23 @@ public abstract class BaseAI : MonoBehaviour
 
 
         // check if only can take damage from special
-        if ((int)arry[2] != 5 && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+        if ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
         {
             return;
         }
 
-        GameObject tempPlayer = PlayerManager.Instance.players[((int)arry[0] % PlayerManager.Instance.numPlayers)];
-        if (tempPlayer == null)
+        GameObject opponent = PlayerManager.Instance.players[((int)arry[0] % PlayerManager.Instance.numPlayers)];
+        if (opponent == null)
         {
             return;
         }
-        float mod = (specialPoints * (tempPlayer.GetComponent<Plane>().Special / 100f));
-        tempPlayer.GetComponent<Pilot>().SpecialCooldown(mod);
+        float mod = (specialPoints * (opponent.GetComponent<Plane>().Special / 100f));
+        opponent.GetComponent<Pilot>().SpecialCooldown(mod);
 
         // ignore the damage if the objective's modifiers forbid it
-        if (tempPlayer.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
-            || ((!(tempPlayer.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
-            || ((int)arry[2] != 5 && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+        if (opponent.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
+            || ((!(opponent.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
+            || ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
             || (arry[0] < PlayerManager.Instance.numPlayers && (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY))))
 
         {
@@ -768,8 +768,7 @@ public abstract class BaseAI : MonoBehaviour
             {
                 Global.CreateDamagePopup((int)arry[1], gameObject.transform);
             }
-            var rand = Random.value;
-            if (rand >= 0.5f && (health / Armor) <= .5f)
+            if (Random.value >= 0.5f && (health / Armor) <= .5f)
             {
                 int index = Random.Range(0, 3);
                 if (critExplosions[index] != null)
@@ -812,7 +811,7 @@ public abstract class BaseAI : MonoBehaviour
                 if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)arry[0] > PlayerManager.Instance.numPlayers)
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
-                } else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && (tempPlayer.GetComponent<Plane>().isSpecialActive))
+                } else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && (opponent.GetComponent<Plane>().isSpecialActive))
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
@@ -820,7 +819,7 @@ public abstract class BaseAI : MonoBehaviour
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)arry[2] == 6)
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)arry[2] == (int)DamageType.COLLISION)
                 {
                     playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
