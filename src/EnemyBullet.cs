@@ -36,12 +36,12 @@ public class EnemyBullet : Projectile {
             DealDamage();
         }
         else if (c.CompareTag("Wingman")) {
-            // Payload holds player index, computed damage and shooter id; wingmen get it as
+            // Payload holds player index, computed damage and hit kind; wingmen get it as
             // TakeDamage, players as ReceiveDamage.
             float[] incomingDamage = new float[3];
             incomingDamage[0] = c.GetComponent<Wingman>().playerIndex; // player index
             incomingDamage[1] = Global.CalculateDamage(_damage, c.transform, 0, true); // damage
-            incomingDamage[2] = 1; // id of me
+            incomingDamage[2] = (int)WeaponType.BULLET;
             c.gameObject.SendMessage("TakeDamage", incomingDamage, SendMessageOptions.DontRequireReceiver);
             
             GameObject explode = ObjectPool.instance.GetObjectForType(Global.theme.ToString() + explosion, false, transform.position, Quaternion.identity);
@@ -60,7 +60,7 @@ public class EnemyBullet : Projectile {
             float[] incomingDamage = new float[3];
             incomingDamage[0] = playerIndex;
             incomingDamage[1] = Global.CalculateDamage(_damage, col.transform, 0, true);
-            incomingDamage[2] = 1;
+            incomingDamage[2] = (int)WeaponType.BULLET;
             col.gameObject.SendMessage("ReceiveDamage", incomingDamage, SendMessageOptions.DontRequireReceiver);
         }
 

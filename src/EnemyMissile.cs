@@ -63,8 +63,8 @@ public class EnemyMissile : Projectile {
             float[] incomingDamage = new float[3];
             incomingDamage[0] = playerIndex;
             incomingDamage[1] = Global.CalculateDamage(_damage, col.transform, 0, true);
-            // Shooter id 2 marks missile damage; bullets send 1.
-            incomingDamage[2] = 2;
+            // Kind 2 marks missile damage; bullets send 1.
+            incomingDamage[2] = (int)WeaponType.MISSILE;
             col.gameObject.SendMessage("ReceiveDamage", incomingDamage, SendMessageOptions.DontRequireReceiver);
         }
         explode.GetComponent<Explosion>().Init(-1, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration);

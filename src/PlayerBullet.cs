@@ -207,7 +207,7 @@ public class PlayerBullet : Projectile {
                     float[] listOfVars = new float[3];
                     listOfVars[0] = (float)playerIndex;
                     listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                    listOfVars[2] = 1f;
+                    listOfVars[2] = (int)WeaponType.BULLET;
 
                     col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
                 }
@@ -248,7 +248,7 @@ public class PlayerBullet : Projectile {
                         float[] listOfVars = new float[3];
                         listOfVars[0] = (float)playerIndex;
                         listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = 1f;
+                        listOfVars[2] = (int)WeaponType.BULLET;
 
                         col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
 
@@ -272,7 +272,7 @@ public class PlayerBullet : Projectile {
                         float[] listOfVars = new float[3];
                         listOfVars[0] = (float)playerIndex;
                         listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = 1f;
+                        listOfVars[2] = (int)WeaponType.BULLET;
 
                         col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
 
@@ -291,7 +291,7 @@ public class PlayerBullet : Projectile {
                         float[] listOfVars = new float[3];
                         listOfVars[0] = (float)playerIndex;
                         listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = 1f;
+                        listOfVars[2] = (int)WeaponType.BULLET;
 
                         col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
@@ -394,7 +394,7 @@ public class PlayerBullet : Projectile {
                     float[] listOfVars = new float[3];
                     listOfVars[0] = (float)playerIndex;
                     listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                    listOfVars[2] = 1f;
+                    listOfVars[2] = (int)WeaponType.BULLET;
 
                     col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
                 }
@@ -440,7 +440,7 @@ public class PlayerBullet : Projectile {
 						float[] listOfVars = new float[3];
 						listOfVars[0] = (float)playerIndex;
 						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = 1f;
+						listOfVars[2] = (int)WeaponType.BULLET;
 
 						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
 
@@ -462,7 +462,7 @@ public class PlayerBullet : Projectile {
 						float[] listOfVars = new float[3];
 						listOfVars[0] = (float)playerIndex;
 						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = 1f;
+						listOfVars[2] = (int)WeaponType.BULLET;
 
 						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
 
@@ -479,7 +479,7 @@ public class PlayerBullet : Projectile {
 						float[] listOfVars = new float[3];
 						listOfVars[0] = (float)playerIndex;
 						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = 1f;
+						listOfVars[2] = (int)WeaponType.BULLET;
 
 						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);

@@ -138,7 +138,7 @@ public class PlayerMissile : Projectile {
 				float[] spawnID = new float[3];
 				spawnID [0] = playerIndex;
 				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = 2;
+				spawnID [2] = (int)WeaponType.MISSILE;
 				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
@@ -149,7 +149,7 @@ public class PlayerMissile : Projectile {
 				float[] spawnID = new float[3];
 				spawnID [0] = playerIndex;
 				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = 2;
+				spawnID [2] = (int)WeaponType.MISSILE;
 				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
@@ -160,7 +160,7 @@ public class PlayerMissile : Projectile {
 				float[] spawnID = new float[3];
 				spawnID [0] = playerIndex;
 				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = 2;
+				spawnID [2] = (int)WeaponType.MISSILE;
 				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, false, ExplosionDuration, null);
@@ -172,7 +172,7 @@ public class PlayerMissile : Projectile {
 				float[] spawnID = new float[3];
 				spawnID [0] = playerIndex;
 				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = 2;
+				spawnID [2] = (int)WeaponType.MISSILE;
 				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
@@ -208,7 +208,7 @@ public class PlayerMissile : Projectile {
 					float[] spawnID = new float[3];
 					spawnID [0] = playerIndex;
 					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = 2;
+					spawnID [2] = (int)WeaponType.MISSILE;
 					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
@@ -220,7 +220,7 @@ public class PlayerMissile : Projectile {
 					float[] spawnID = new float[3];
 					spawnID [0] = playerIndex;
 					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = 2;
+					spawnID [2] = (int)WeaponType.MISSILE;
 					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage , WeaponType.MISSILE, true, ExplosionDuration, null);
@@ -232,7 +232,7 @@ public class PlayerMissile : Projectile {
 					float[] spawnID = new float[3];
 					spawnID [0] = playerIndex;
 					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = 2;
+					spawnID [2] = (int)WeaponType.MISSILE;
 					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, false, ExplosionDuration, null);
@@ -245,7 +245,7 @@ public class PlayerMissile : Projectile {
 					float[] spawnID = new float[3];
 					spawnID [0] = playerIndex;
 					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = 2;
+					spawnID [2] = (int)WeaponType.MISSILE;
 					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);

@@ -73,7 +73,7 @@ public class PrismProjectile : Projectile {
 			float[] spawnID = new float[3];
 			spawnID [0] = playerIndex;
 			spawnID [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
-			spawnID [2] = 3;
+			spawnID [2] = (int)WeaponType.ENERGY;
 			col.gameObject.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 		}
 		AudioManager.PlayClipByName ("Laser Explosion", SoundManager.GetVolumeSFX());
@@ -92,7 +92,7 @@ public class PrismProjectile : Projectile {
 			float[] spawnID = new float[3];
 			spawnID [0] = playerIndex;
 			spawnID [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
-			spawnID [2] = 3;
+			spawnID [2] = (int)WeaponType.ENERGY;
 			col.gameObject.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
 		}
 		AudioManager.PlayClipByName ("Laser Explosion", SoundManager.GetVolumeSFX());

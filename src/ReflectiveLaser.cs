@@ -101,7 +101,7 @@ public class ReflectiveLaser : LaserBeam
         {
             idAndDam[1] = Global.CalculateDamage(secondaryDmg, colliderHit.transform);
         }
-        idAndDam[2] = 3f;
+        idAndDam[2] = (int)WeaponType.ENERGY;
 
         // Damage whatever thing the beam hit.
         if (colliderHit.CompareTag("Enemy"))

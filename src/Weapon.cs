@@ -368,7 +368,7 @@ public class Weapon{
 			float[] damage = new float[3];
 			damage[0] = playerIndex; //player index
 			damage[1] = Global.CalculateDamage(bombDamage,enemy.transform); //damage / dmg
-			damage[2] = 0; //damage / dmg
+			damage[2] = (int)WeaponType.BOMB;
 
 			enemy.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver);
 		}
