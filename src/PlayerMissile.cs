@@ -135,33 +135,33 @@ public class PlayerMissile : Projectile {
 		case 0:
 			AudioManager.PlayClipByName ("Missile Explosion", SoundManager.GetVolumeSFX());
 			if (col != null) {
-				float[] spawnID = new float[3];
-				spawnID [0] = playerIndex;
-				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = (int)WeaponType.MISSILE;
-				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+				float[] hitData = new float[3];
+				hitData [0] = playerIndex;
+				hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+				hitData [2] = (int)WeaponType.MISSILE;
+				col.SendMessage ("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
 			break;
 		case 1:
 			AudioManager.PlayClipByName ("Weak Explosion", SoundManager.GetVolumeSFX());
 			if (col != null) {
-				float[] spawnID = new float[3];
-				spawnID [0] = playerIndex;
-				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = (int)WeaponType.MISSILE;
-				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+				float[] hitData = new float[3];
+				hitData [0] = playerIndex;
+				hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+				hitData [2] = (int)WeaponType.MISSILE;
+				col.SendMessage ("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
 			break;
 		case 2:
 			AudioManager.PlayClipByName ("Fire Explosion", SoundManager.GetVolumeSFX());
 			if (col != null) {
-				float[] spawnID = new float[3];
-				spawnID [0] = playerIndex;
-				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = (int)WeaponType.MISSILE;
-				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+				float[] hitData = new float[3];
+				hitData [0] = playerIndex;
+				hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+				hitData [2] = (int)WeaponType.MISSILE;
+				col.SendMessage ("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, false, ExplosionDuration, null);
 			obj.transform.rotation = Quaternion.Euler (new Vector3(obj.transform.rotation.x,transform.rotation.y,obj.transform.rotation.z));
@@ -169,11 +169,11 @@ public class PlayerMissile : Projectile {
 		case 3:
 			AudioManager.PlayClipByName ("Missile Explosion", SoundManager.GetVolumeSFX());
 			if (col != null) {
-				float[] spawnID = new float[3];
-				spawnID [0] = playerIndex;
-				spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-				spawnID [2] = (int)WeaponType.MISSILE;
-				col.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+				float[] hitData = new float[3];
+				hitData [0] = playerIndex;
+				hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+				hitData [2] = (int)WeaponType.MISSILE;
+				col.SendMessage ("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 			}
 			obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
 			break;
@@ -205,11 +205,11 @@ public class PlayerMissile : Projectile {
 				AudioManager.PlayClipByName ("Missile Explosion", SoundManager.GetVolumeSFX());
 			
 				if (col != null) {
-					float[] spawnID = new float[3];
-					spawnID [0] = playerIndex;
-					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = (int)WeaponType.MISSILE;
-					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+					float[] hitData = new float[3];
+					hitData [0] = playerIndex;
+					hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+					hitData [2] = (int)WeaponType.MISSILE;
+					col.SendMessage ("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
 				break;
@@ -217,11 +217,11 @@ public class PlayerMissile : Projectile {
 				AudioManager.PlayClipByName ("Weak Explosion", SoundManager.GetVolumeSFX());
 				
 				if (col != null) {
-					float[] spawnID = new float[3];
-					spawnID [0] = playerIndex;
-					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = (int)WeaponType.MISSILE;
-					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+					float[] hitData = new float[3];
+					hitData [0] = playerIndex;
+					hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+					hitData [2] = (int)WeaponType.MISSILE;
+					col.SendMessage ("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage , WeaponType.MISSILE, true, ExplosionDuration, null);
 				break;
@@ -229,11 +229,11 @@ public class PlayerMissile : Projectile {
 				AudioManager.PlayClipByName ("Fire Explosion", SoundManager.GetVolumeSFX());
 				
 				if (col != null) {
-					float[] spawnID = new float[3];
-					spawnID [0] = playerIndex;
-					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = (int)WeaponType.MISSILE;
-					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+					float[] hitData = new float[3];
+					hitData [0] = playerIndex;
+					hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+					hitData [2] = (int)WeaponType.MISSILE;
+					col.SendMessage ("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, false, ExplosionDuration, null);
 				obj.transform.rotation = Quaternion.Euler (new Vector3(0,transform.rotation.eulerAngles.y,0));
@@ -242,11 +242,11 @@ public class PlayerMissile : Projectile {
 				AudioManager.PlayClipByName ("Missile Explosion", SoundManager.GetVolumeSFX());
 				
 				if (col != null) {
-					float[] spawnID = new float[3];
-					spawnID [0] = playerIndex;
-					spawnID [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
-					spawnID [2] = (int)WeaponType.MISSILE;
-					col.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+					float[] hitData = new float[3];
+					hitData [0] = playerIndex;
+					hitData [1] = Global.CalculateDamage (_damage, col.transform, _critChance,true);
+					hitData [2] = (int)WeaponType.MISSILE;
+					col.SendMessage ("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 				}
 				obj.GetComponent <Explosion> ().Init (playerIndex, areaRange, areaDamage, WeaponType.MISSILE, true, ExplosionDuration, null);
 				break;

@@ -70,11 +70,11 @@ public class PrismProjectile : Projectile {
 		base.DealDamage ();
 		GameObject center = (GameObject)Instantiate (centerEffect, transform.position, Quaternion.identity);
 		if (col != null) {
-			float[] spawnID = new float[3];
-			spawnID [0] = playerIndex;
-			spawnID [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
-			spawnID [2] = (int)WeaponType.ENERGY;
-			col.gameObject.SendMessage ("TakeDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+			float[] hitData = new float[3];
+			hitData [0] = playerIndex;
+			hitData [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
+			hitData [2] = (int)WeaponType.ENERGY;
+			col.gameObject.SendMessage ("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 		}
 		AudioManager.PlayClipByName ("Laser Explosion", SoundManager.GetVolumeSFX());
 		for (int i = 0; i < 3; i++) {
@@ -89,11 +89,11 @@ public class PrismProjectile : Projectile {
 		damageDealt = true;
 		GameObject center = (GameObject)Instantiate (centerEffect, transform.position, Quaternion.identity);
 		if (col != null) {
-			float[] spawnID = new float[3];
-			spawnID [0] = playerIndex;
-			spawnID [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
-			spawnID [2] = (int)WeaponType.ENERGY;
-			col.gameObject.SendMessage ("ReceiveDamage", spawnID, SendMessageOptions.DontRequireReceiver);
+			float[] hitData = new float[3];
+			hitData [0] = playerIndex;
+			hitData [1] = Global.CalculateDamage (_damage, col.transform, 0, true);
+			hitData [2] = (int)WeaponType.ENERGY;
+			col.gameObject.SendMessage ("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 		}
 		AudioManager.PlayClipByName ("Laser Explosion", SoundManager.GetVolumeSFX());
 		for (int i = 0; i < 3; i++) {
