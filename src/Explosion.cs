@@ -75,14 +75,14 @@ public class Explosion : MonoBehaviour {
     private void OnTriggerEnter(Collider c) {
         if (c.CompareTag("Enemy") && addDOT && playerIndex >= 0) {
             if (prefab != null) {
-                GameObject dotClone = (GameObject)Instantiate(prefab, c.transform.position, transform.rotation);
+                GameObject dotClone = Instantiate(prefab, c.transform.position, transform.rotation);
                 dotClone.GetComponent<Explosion>().Init(playerIndex, 1, damage, WeaponType.DAMAGEOVERTIME, false, 5, c);
                 dotClone.transform.SetParent(c.gameObject.GetComponent<BaseAI>().model.transform);
                 
             }
         } else if (c.CompareTag("Player") && addDOT && playerIndex < 0) {
             if (prefab != null) {
-                GameObject dotClone = (GameObject)Instantiate(prefab, c.transform.position, transform.rotation);
+                GameObject dotClone = Instantiate(prefab, c.transform.position, transform.rotation);
                 dotClone.GetComponent<Explosion>().Init(playerIndex, 1, damage, WeaponType.DAMAGEOVERTIME, false, 5, c);
                 dotClone.transform.SetParent(c.gameObject.transform);
             }

@@ -68,7 +68,7 @@ public class PrismProjectile : Projectile {
 
 	public override void DealDamage () {
 		base.DealDamage ();
-		GameObject center = (GameObject)Instantiate (centerEffect, transform.position, Quaternion.identity);
+		GameObject center = Instantiate (centerEffect, transform.position, Quaternion.identity);
 		if (col != null) {
 			float[] hitData = new float[3];
 			hitData [0] = playerIndex;
@@ -87,7 +87,7 @@ public class PrismProjectile : Projectile {
 
 	public void DealPlayerDamage(){
 		damageDealt = true;
-		GameObject center = (GameObject)Instantiate (centerEffect, transform.position, Quaternion.identity);
+		GameObject center = Instantiate (centerEffect, transform.position, Quaternion.identity);
 		if (col != null) {
 			float[] hitData = new float[3];
 			hitData [0] = playerIndex;
