@@ -380,9 +380,7 @@ public class Weapon{
 			nextFire = Time.time + (rof + stats.additionalRateOfFire * (bulletTypeLevel) * ((100f+GameController.playerRateOfFireMod)/100));
 			ammoCount--;
 			GameObject bullet;
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
@@ -479,9 +477,7 @@ public class Weapon{
 			nextFire = Time.time + rof * ((100f+GameController.playerRateOfFireMod)/100);
 
 			GameObject missile;
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
@@ -659,9 +655,7 @@ public class Weapon{
 	private void FireEnergyWeapon(int slot){
 		//if the laser is not out currently
 		if(laserBeam == null){ 
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
