@@ -25,14 +25,12 @@ public class Weapon{
 	[System.NonSerialized]
 	public GameObject laserBeam; //Reference to spawned lasers to destory when death
 
-	//New for Tier2
 	[System.NonSerialized]
 	public float rof; //Rate of fire modified by sccriptable object
 	private float rofpercent; //% sent by vehicle
 	[HideInInspector]
 	public float damagePct;
 
-	//New vars for Tier3
 	protected int playerIndex;
 	public int ammoCount = 10; //starting ammo count
 	public int initialAmmoCount; //starting ammo count for objectives
