@@ -6,7 +6,7 @@ public class ReflectiveLaser : LaserBeam
     public int beamIndex;
     public int maxBeams;
 
-    private GameObject obj;
+    private GameObject prevBeam;
     private float secondaryDmg;
 
     public void Init(int pIndex, int b_Index, float dam, float secondaryDam, bool shouldLead, bool canJoin, int weaponLevel, float len, Transform tgt = null)
@@ -27,7 +27,7 @@ public class ReflectiveLaser : LaserBeam
 
     public void SetPrevBeam(GameObject prev)
     {
-        obj = prev;
+        prevBeam = prev;
     }
 
     public override void Hit(Collider c)
@@ -60,9 +60,9 @@ public class ReflectiveLaser : LaserBeam
     {
         if (beamIndex != 0 && target != null)
         {
-            if (obj != null)
+            if (prevBeam != null)
             {
-                Vector3 pos = obj.GetComponent<ReflectiveLaser>().position[obj.GetComponent<ReflectiveLaser>().length - 1];
+                Vector3 pos = prevBeam.GetComponent<ReflectiveLaser>().position[prevBeam.GetComponent<ReflectiveLaser>().length - 1];
                 transform.position = Vector3.Lerp(transform.position, pos, Time.deltaTime * 10f);
             }
             transform.LookAt(target.transform);
@@ -129,8 +129,8 @@ public class ReflectiveLaser : LaserBeam
 
     public void DestroyLaser()
     {
-        GameObject[] laserCount = GameObject.FindGameObjectsWithTag("Laser");
-        foreach (GameObject obj in laserCount)
+        GameObject[] lasers = GameObject.FindGameObjectsWithTag("Laser");
+        foreach (GameObject obj in lasers)
         {
             if (obj.GetComponent<ReflectiveLaser>() && obj.GetComponent<ReflectiveLaser>().beamIndex > beamIndex)
             {
