@@ -14,9 +14,9 @@ public class RotatingLaserType : MonoBehaviour {
     }
     
     protected void FindPlayer() {
-        GameObject pTrans = PlayerManager.Instance.players[0];
-        if (pTrans != null) {
-            target = pTrans.transform;
+        GameObject player = PlayerManager.Instance.players[0];
+        if (player != null) {
+            target = player.transform;
         }
     }
 
