@@ -714,13 +714,13 @@ public class Weapon{
 				case 2: //Electrical std laser
 					PlayerManager.Instance.players[0].GetComponent<Plane>().PlayFireSound(type, laserUpgrade, volume);
 					//2 + 4 strings
-					GameObject[] target = Global.FindEnemiesSortedByDistance(shotSpawn[0].gameObject);
+					GameObject[] targets = Global.FindEnemiesSortedByDistance(shotSpawn[0].gameObject);
 					for (int i = 0; i < 2 + EnergyTypeLevel; i++)
 					{
 						//make sure array isnt too short for attempted access
-						if(i < target.Length && target.Length != 0){
+						if(i < targets.Length && targets.Length != 0){
 							//if the enemy close enough to hit
-							if(target[i] != null && Global.DetectIfEnemyIsInRange(shotSpawn[1].gameObject, target[i], distance)){
+							if(targets[i] != null && Global.DetectIfEnemyIsInRange(shotSpawn[1].gameObject, targets[i], distance)){
 								//spawn lasers choosing the target
 								laserBeam = ObjectPool.instance.GetObjectForType(shot[3], false, shotSpawn[0].position, Quaternion.Euler(new Vector3 (0,Random.Range(0,360),0)));
 								laserBeam.transform.SetParent(shotSpawn[0]);
@@ -732,7 +732,7 @@ public class Weapon{
 									true,
 									EnergyTypeLevel, 
 									stats.projectileLifespan+GameController.screenVision*ContentManager.i.loadedData.robsElectricalRangeMultiplier+RangeBonus,
-									target[i].transform);
+									targets[i].transform);
 							} else { //not close enough 
 								//spawn lasers with random heading
 								laserBeam = ObjectPool.instance.GetObjectForType(shot[3], false, shotSpawn[0].position, Quaternion.Euler(new Vector3 (0,Random.Range(0,360),0)));
