@@ -77,8 +77,8 @@ public class EnemyWeapon {
             nextFire = Time.time + rof;
             // Integer Random.Range yields 0 to 99, so enemyShotSkipMod works as a percent: 25
             // skips one shot in four, but only with the matching pilot.
-            int skipped = Random.Range(0, 100);
-            if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
+            int roll = Random.Range(0, 100);
+            if (roll < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                 // A skipped shot pushes the next attempt five seconds past the normal interval.
                 nextFire += 5f;
                 if (virusParticles != null) {
@@ -102,10 +102,10 @@ public class EnemyWeapon {
         if (Time.time > nextFire) {
             nextFire = Time.time + rof;
 
-            int skipped = Random.Range(0, 100);
+            int roll = Random.Range(0, 100);
             // Without a first player, the jam check is passed over and the bullet fires.
             if (PlayerManager.Instance.players[0] != null) {
-                if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
+                if (roll < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                     nextFire += 5f;
                     if (virusParticles != null) {
                         virusParticles.SetActive(true);
@@ -131,8 +131,8 @@ public class EnemyWeapon {
         if (Time.time > nextFire) {
             nextFire = Time.time + rof;
 
-            int skipped = Random.Range(0, 100);
-            if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
+            int roll = Random.Range(0, 100);
+            if (roll < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                 nextFire += 5f;
                 if (virusParticles != null) {
                     virusParticles.SetActive(true);
@@ -157,8 +157,8 @@ public class EnemyWeapon {
             // the beam to Global.LaserCooldown.
             switch (weaponRank) {
                 case 0:
-                    int skipped = Random.Range(0, 100);
-                    if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
+                    int roll = Random.Range(0, 100);
+                    if (roll < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                         // Rank 0 does not read nextFire, so after a skip the roll is made again on
                         // the next call while no beam exists.
                         nextFire += 5f;
@@ -183,8 +183,8 @@ public class EnemyWeapon {
                     if (Time.time > nextFire) {
                         nextFire = Time.time + rof;
 
-                        skipped = Random.Range(0, 100);
-                        if (skipped < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
+                        roll = Random.Range(0, 100);
+                        if (roll < GameController.enemyShotSkipMod && PlayerManager.Instance.players[0].GetComponent<Pilot>().pilot == Characters.ANDREA) {
                             nextFire += 5f;
                             if (virusParticles != null) {
                                 virusParticles.SetActive(true);
