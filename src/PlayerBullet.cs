@@ -204,12 +204,12 @@ public class PlayerBullet : Projectile {
                 colliderComponent.enabled = false;
                 if (col != null)
                 {
-                    float[] listOfVars = new float[3];
-                    listOfVars[0] = (float)playerIndex;
-                    listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                    listOfVars[2] = (int)WeaponType.BULLET;
+                    float[] hitData = new float[3];
+                    hitData[0] = (float)playerIndex;
+                    hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+                    hitData[2] = (int)WeaponType.BULLET;
 
-                    col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+                    col.SendMessage("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
                 }
 
                 if (equippedUpgrade == 2)
@@ -245,12 +245,12 @@ public class PlayerBullet : Projectile {
                 {
                     if (col != null)
                     {
-                        float[] listOfVars = new float[3];
-                        listOfVars[0] = (float)playerIndex;
-                        listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = (int)WeaponType.BULLET;
+                        float[] hitData = new float[3];
+                        hitData[0] = (float)playerIndex;
+                        hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+                        hitData[2] = (int)WeaponType.BULLET;
 
-                        col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+                        col.SendMessage("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 
                         col = null;
 
@@ -269,12 +269,12 @@ public class PlayerBullet : Projectile {
                 {
                     if (col != null)
                     {
-                        float[] listOfVars = new float[3];
-                        listOfVars[0] = (float)playerIndex;
-                        listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = (int)WeaponType.BULLET;
+                        float[] hitData = new float[3];
+                        hitData[0] = (float)playerIndex;
+                        hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+                        hitData[2] = (int)WeaponType.BULLET;
 
-                        col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+                        col.SendMessage("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
 
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
 
@@ -288,12 +288,12 @@ public class PlayerBullet : Projectile {
                 {
                     if (col != null)
                     {
-                        float[] listOfVars = new float[3];
-                        listOfVars[0] = (float)playerIndex;
-                        listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                        listOfVars[2] = (int)WeaponType.BULLET;
+                        float[] hitData = new float[3];
+                        hitData[0] = (float)playerIndex;
+                        hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+                        hitData[2] = (int)WeaponType.BULLET;
 
-                        col.SendMessage("ReceiveDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+                        col.SendMessage("ReceiveDamage", hitData, SendMessageOptions.DontRequireReceiver);
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
                     }
 
@@ -391,12 +391,12 @@ public class PlayerBullet : Projectile {
                 colliderComponent.enabled = false;
                 if (col != null)
                 {
-                    float[] listOfVars = new float[3];
-                    listOfVars[0] = (float)playerIndex;
-                    listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-                    listOfVars[2] = (int)WeaponType.BULLET;
+                    float[] hitData = new float[3];
+                    hitData[0] = (float)playerIndex;
+                    hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+                    hitData[2] = (int)WeaponType.BULLET;
 
-                    col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+                    col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
                 }
 
                 if (equippedUpgrade == 2)
@@ -437,12 +437,12 @@ public class PlayerBullet : Projectile {
 
 				if (enemiesHit == 1) {
 					if (col != null) {
-						float[] listOfVars = new float[3];
-						listOfVars[0] = (float)playerIndex;
-						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = (int)WeaponType.BULLET;
+						float[] hitData = new float[3];
+						hitData[0] = (float)playerIndex;
+						hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+						hitData[2] = (int)WeaponType.BULLET;
 
-						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+						col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 
 						col = null;
 
@@ -459,12 +459,12 @@ public class PlayerBullet : Projectile {
 				}
 				else if (enemiesHit == 2) {
 					if (col != null) {
-						float[] listOfVars = new float[3];
-						listOfVars[0] = (float)playerIndex;
-						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = (int)WeaponType.BULLET;
+						float[] hitData = new float[3];
+						hitData[0] = (float)playerIndex;
+						hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+						hitData[2] = (int)WeaponType.BULLET;
 
-						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+						col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
 
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
 
@@ -476,12 +476,12 @@ public class PlayerBullet : Projectile {
 				}
 				else if (enemiesHit == 3) {
 					if (col != null) {
-						float[] listOfVars = new float[3];
-						listOfVars[0] = (float)playerIndex;
-						listOfVars[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
-						listOfVars[2] = (int)WeaponType.BULLET;
+						float[] hitData = new float[3];
+						hitData[0] = (float)playerIndex;
+						hitData[1] = Global.CalculateDamage(_damage, col.transform, _critChance, true);
+						hitData[2] = (int)WeaponType.BULLET;
 
-						col.SendMessage("TakeDamage", listOfVars, SendMessageOptions.DontRequireReceiver);
+						col.SendMessage("TakeDamage", hitData, SendMessageOptions.DontRequireReceiver);
                         exploder.GetComponent<Explosion>().Init(playerIndex, areaRange, areaDamage, WeaponType.BULLET, true, ExplosionDuration, null);
                     }
 
