@@ -25,14 +25,12 @@ public class Weapon{
 	[System.NonSerialized]
 	public GameObject laserBeam; //Reference to spawned lasers to destory when death
 
-	//New for Tier2
 	[System.NonSerialized]
 	public float rof; //Rate of fire modified by sccriptable object
 	private float rofpercent; //% sent by vehicle
 	[HideInInspector]
 	public float damagePct;
 
-	//New vars for Tier3
 	protected int playerIndex;
 	public int ammoCount = 10; //starting ammo count
 	public int initialAmmoCount; //starting ammo count for objectives
@@ -368,7 +366,7 @@ public class Weapon{
 			float[] damage = new float[3];
 			damage[0] = playerIndex; //player index
 			damage[1] = Global.CalculateDamage(bombDamage,enemy.transform); //damage / dmg
-			damage[2] = 0; //damage / dmg
+			damage[2] = (int)WeaponType.BOMB;
 
 			enemy.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver);
 		}
@@ -380,9 +378,7 @@ public class Weapon{
 			nextFire = Time.time + (rof + stats.additionalRateOfFire * (bulletTypeLevel) * ((100f+GameController.playerRateOfFireMod)/100));
 			ammoCount--;
 			GameObject bullet;
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
@@ -479,9 +475,7 @@ public class Weapon{
 			nextFire = Time.time + rof * ((100f+GameController.playerRateOfFireMod)/100);
 
 			GameObject missile;
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
@@ -659,9 +653,7 @@ public class Weapon{
 	private void FireEnergyWeapon(int slot){
 		//if the laser is not out currently
 		if(laserBeam == null){ 
-			int j = Random.Range(0,100);
-
-			if(j < GameController.playerShotSkipMod){ //chance to be skipped
+			if(Random.Range(0,100) < GameController.playerShotSkipMod){ //chance to be skipped
 				nextFire += 5;
 				return; //skip shot
 			}
@@ -722,13 +714,13 @@ public class Weapon{
 				case 2: //Electrical std laser
 					PlayerManager.Instance.players[0].GetComponent<Plane>().PlayFireSound(type, laserUpgrade, volume);
 					//2 + 4 strings
-					GameObject[] target = Global.FindEnemiesSortedByDistance(shotSpawn[0].gameObject);
+					GameObject[] targets = Global.FindEnemiesSortedByDistance(shotSpawn[0].gameObject);
 					for (int i = 0; i < 2 + EnergyTypeLevel; i++)
 					{
 						//make sure array isnt too short for attempted access
-						if(i < target.Length && target.Length != 0){
+						if(i < targets.Length && targets.Length != 0){
 							//if the enemy close enough to hit
-							if(target[i] != null && Global.DetectIfEnemyIsInRange(shotSpawn[1].gameObject, target[i], distance)){
+							if(targets[i] != null && Global.DetectIfEnemyIsInRange(shotSpawn[1].gameObject, targets[i], distance)){
 								//spawn lasers choosing the target
 								laserBeam = ObjectPool.instance.GetObjectForType(shot[3], false, shotSpawn[0].position, Quaternion.Euler(new Vector3 (0,Random.Range(0,360),0)));
 								laserBeam.transform.SetParent(shotSpawn[0]);
@@ -740,7 +732,7 @@ public class Weapon{
 									true,
 									EnergyTypeLevel, 
 									stats.projectileLifespan+GameController.screenVision*ContentManager.i.loadedData.robsElectricalRangeMultiplier+RangeBonus,
-									target[i].transform);
+									targets[i].transform);
 							} else { //not close enough 
 								//spawn lasers with random heading
 								laserBeam = ObjectPool.instance.GetObjectForType(shot[3], false, shotSpawn[0].position, Quaternion.Euler(new Vector3 (0,Random.Range(0,360),0)));
