@@ -88,7 +88,7 @@ public class BlueprintScreen : Menu
 
 	public void ExitScreen()
 	{
-		if ((bool)menu.model)
+		if (menu.model)
 		{
 			menu.model.SetActive(true);
 		}

@@ -72,22 +72,22 @@ public class LevelSelectMenu : Menu {
         if (ObjectiveManager.i.objectives[index].medals.highestPrevMedal == 0) { return; }
 
         if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ANDREA) {
-            target = Instantiate(andreaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(andreaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ROB){ 
-            target = Instantiate(robMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(robMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.EVA){ 
-            target = Instantiate(evaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(evaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.HAYDE){ 
-            target = Instantiate(haydeMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(haydeMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.HINA){ 
-            target = Instantiate(hinaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(hinaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.SIL){ 
-            target = Instantiate(silMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(silMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
 
 

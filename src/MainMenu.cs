@@ -120,7 +120,7 @@ public class MainMenu : Menu {
         if (model != null)
             Destroy (model);
 		GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/"+type+"_Menu",typeof(GameObject)) as GameObject;
-		model = Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject;
+		model = Instantiate (prefab, Vector3.zero, Quaternion.identity);
 		model.name = "Plane";
 		Vector3 s = model.transform.localScale;
 		model.transform.SetParent (modelPos, true);

@@ -196,7 +196,7 @@ public class PilotsMenu : Menu
         if (pilots[pilotIndex].level == 10)
         {
             exp.text = pilots[pilotIndex].exp.ToString() + "/" + SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level].ToString();
-            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[(int)(pilots[pilotIndex].level)]);
+            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level]);
             expBar.value = x;
         }
         else
@@ -354,7 +354,7 @@ public class PilotsMenu : Menu
         pilots[pilotIndex].skillPoints[0] = 0;
         pilots[pilotIndex].skillPoints[1] = 0;
         pilots[pilotIndex].skillPoints[2] = 0;
-        pilots[pilotIndex].extraPts = (int)pilots[pilotIndex].level;
+        pilots[pilotIndex].extraPts = pilots[pilotIndex].level;
         SetPilotInfo();
     }
 

@@ -156,7 +156,7 @@ public class PlanesMenu : Menu
             Destroy(model);
 
         GameObject prefab = (GameObject)Resources.Load("PlayerPlanes/_MainMenu/" + tp.ToString() + "_Menu", typeof(GameObject));
-        model = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         model.name = "Plane";
 
         // The prefab's own scale is saved and restored so that reparenting under modelPos[0] does
@@ -389,15 +389,15 @@ public class PlanesMenu : Menu
     /// </summary>
     public void SetUpgradeImages()
     {
-        upgrades[0].sprite = SpriteManager.i.upgradeIcons[(int)PlaneCollection.i.stats[currentIndex].upgradeSlot1];
-        upgrades[1].sprite = SpriteManager.i.upgradeIcons[(int)PlaneCollection.i.stats[currentIndex].upgradeSlot2];
+        upgrades[0].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentIndex].upgradeSlot1];
+        upgrades[1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentIndex].upgradeSlot2];
 
-        weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[(int)PlaneCollection.i.stats[currentIndex].selectedWeapon];
+        weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].selectedWeapon];
 
         if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 7)
         {
             weaponUpgrades[1].transform.gameObject.SetActive(true);
-            weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[(int)PlaneCollection.i.stats[currentIndex].secondaryWeapon];
+            weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].secondaryWeapon];
         }
         else
             weaponUpgrades[1].transform.gameObject.SetActive(false);
@@ -405,12 +405,12 @@ public class PlanesMenu : Menu
         // A wingman upgrade of 0 shows upgradeIcons[0]. Any other value indexes wingmanIcons at
         // value minus 38, so 40 picks wingmanIcons[2].
         if (PlaneCollection.i.stats[currentIndex].hunterUpgrade1 != 0)
-            wingmanUpgrades[0].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].hunterUpgrade1 - 38];
+            wingmanUpgrades[0].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].hunterUpgrade1 - 38];
         else
             wingmanUpgrades[0].sprite = SpriteManager.i.upgradeIcons[0];
 
         if (PlaneCollection.i.stats[currentIndex].shieldUpgrade1 != 0)
-            wingmanUpgrades[1].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].shieldUpgrade1 - 38];
+            wingmanUpgrades[1].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].shieldUpgrade1 - 38];
         else
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
 
@@ -420,12 +420,12 @@ public class PlanesMenu : Menu
             wingmanUpgrades[3].transform.gameObject.SetActive(true);
 
             if (PlaneCollection.i.stats[currentIndex].hunterUpgrade2 != 0)
-                wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].hunterUpgrade2 - 38];
+                wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].hunterUpgrade2 - 38];
             else
                 wingmanUpgrades[2].sprite = SpriteManager.i.upgradeIcons[0];
 
             if (PlaneCollection.i.stats[currentIndex].shieldUpgrade2 != 0)
-                wingmanUpgrades[3].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].shieldUpgrade2 - 38];
+                wingmanUpgrades[3].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].shieldUpgrade2 - 38];
             else
                 wingmanUpgrades[3].sprite = SpriteManager.i.upgradeIcons[0];
         }

@@ -11,7 +11,7 @@ public class PlayIntroVideo : MonoBehaviour {
 
     void Start () {
         p = ReInput.players.GetPlayer(0);
-        GetComponent<UnityEngine.UI.RawImage>().texture = movie as MovieTexture;
+        GetComponent<UnityEngine.UI.RawImage>().texture = movie;
         audio = GetComponent<AudioSource>();
         audio.clip = movie.audioClip;
         movie.Play();

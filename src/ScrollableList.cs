@@ -41,7 +41,7 @@ public class ScrollableList : MonoBehaviour
                 j++;
 
             //create a new item, name it, and set the parent
-            GameObject newItem = Instantiate(itemPrefab) as GameObject;
+            GameObject newItem = Instantiate(itemPrefab);
             newItem.name = gameObject.name + " item at (" + i + "," + j + ")";
             newItem.transform.SetParent(gameObject.transform, false);
 

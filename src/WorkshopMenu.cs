@@ -332,7 +332,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.stats[i] != null)
             {
-                GameObject button = (GameObject)Instantiate(planeButtonPrefab, scrollContent.position, Quaternion.identity);
+                GameObject button = Instantiate(planeButtonPrefab, scrollContent.position, Quaternion.identity);
 
                 int local = i;
 
@@ -418,7 +418,7 @@ public class WorkshopMenu : Menu{
 
         GameObject node = Resources.Load("PlayerPlanes/_MainMenuMasked/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        GameObject _model = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject _model = Instantiate(node, Vector3.zero, Quaternion.identity);
         _model.name = "Plane";
         Vector3 scale = _model.transform.localScale;
         _model.transform.SetParent(spawn.transform);
@@ -466,7 +466,7 @@ public class WorkshopMenu : Menu{
         }
         GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        upgradePanelPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        upgradePanelPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
         upgradePanelPlane.name = "Model";
         Vector3 scale = upgradePanelPlane.transform.localScale;
         upgradePanelPlane.transform.SetParent(spawnPt.transform);
@@ -516,7 +516,7 @@ public class WorkshopMenu : Menu{
             {
                 if (PlaneCollection.i.parts[i].part == part)
                 {
-                    GameObject button = (GameObject)Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
+                    GameObject button = Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
 
                     int local = i;
 
@@ -587,7 +587,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.parts[i] != null)
             {
-                GameObject button = (GameObject)Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
+                GameObject button = Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
 
                 int local = i;
 
@@ -715,7 +715,7 @@ public class WorkshopMenu : Menu{
         }
         GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        dismantlePlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        dismantlePlane = Instantiate(node, Vector3.zero, Quaternion.identity);
         dismantlePlane.name = "Model";
         Vector3 scale = dismantlePlane.transform.localScale;
         dismantlePlane.transform.SetParent(dismantleSpawn.transform);
@@ -760,7 +760,7 @@ public class WorkshopMenu : Menu{
         }
         GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        sellPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        sellPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
         sellPlane.name = "Model";
         Vector3 scale = sellPlane.transform.localScale;
         sellPlane.transform.SetParent(sellSpawn.transform);
@@ -812,7 +812,7 @@ public class WorkshopMenu : Menu{
         }
         GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        decalPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        decalPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
         decalPlane.name = "Model";
         Vector3 scale = decalPlane.transform.localScale;
         decalPlane.transform.SetParent(decalSpawn.transform);
@@ -838,7 +838,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.unusedDecals != null)
             {
-                GameObject button = (GameObject)Instantiate(decalButton, decalScrollList.position, Quaternion.identity);
+                GameObject button = Instantiate(decalButton, decalScrollList.position, Quaternion.identity);
 
                 int local = i;
 
