@@ -34,9 +34,8 @@ public class BlueprintScreen : Menu
 
 	public void SetBlueprint()
 	{
-		string text = "Materials/";
 		PlaneType type = PlaneCollection.i.stats[menu.currentIndex].type;
-		string str = text + type.ToString() + "/" + type.ToString();
+		string str = "Materials/" + type.ToString() + "/" + type.ToString();
 		// Only the last quality label gets the _perfect material, so with seven labels index 6
 		// loads it and 0–5 load _normal.
 		if (index >= qualityNames.Length - 1)

@@ -109,9 +109,7 @@ public class CustomGamesScreen : Menu
 		{
 			if (ContentManager.i.loadedData.isModifierUnlocked[i])
 			{
-				ref Modifier reference = ref modifiers[i];
-				bool flag2 = (modifierToggles[i].isOn = loadedData.modifierOn[i]);
-				reference.isOn = flag2;
+				modifiers[i].isOn = modifierToggles[i].isOn = loadedData.modifierOn[i];
 			}
 			else
 			{
@@ -344,8 +342,7 @@ public class CustomGamesScreen : Menu
 	public int SetBonusPercentage()
 	{
 		int num = 0;
-		Modifier[] array = modifiers;
-		foreach (Modifier modifier in array)
+		foreach (Modifier modifier in modifiers)
 		{
 			if (modifier.isOn)
 			{
@@ -446,8 +443,7 @@ public class CustomGamesScreen : Menu
 			break;
 		}
 		ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().ClearModifierList();
-		Modifier[] array = modifiers;
-		foreach (Modifier modifier in array)
+		foreach (Modifier modifier in modifiers)
 		{
 			if (modifier.isOn)
 			{

@@ -14,10 +14,7 @@ public class FixScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 	{
 		if (MainScroll == null)
 		{
-			Transform parent = base.transform.parent;
-			Transform parent2 = parent.transform.parent;
-			Transform parent3 = parent2.transform.parent;
-			MainScroll = parent3.GetComponent<ScrollRect>();
+			MainScroll = base.transform.parent.parent.parent.GetComponent<ScrollRect>();
 		}
 	}
 

@@ -133,8 +133,7 @@ public class LevelSelectMenu : Menu {
                 EventTrigger.Entry entry = new EventTrigger.Entry();
                 entry.eventID = EventTriggerType.Select;
                 entry.callback = new EventTrigger.TriggerEvent();
-                UnityAction<BaseEventData> callback3 = new UnityAction<BaseEventData>(SetIndex);
-                entry.callback.AddListener(callback3);
+                entry.callback.AddListener(SetIndex);
                 if (!buttonsListening) trigger.triggers.Add(entry);
 
 

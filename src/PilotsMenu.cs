@@ -196,13 +196,11 @@ public class PilotsMenu : Menu
         if (pilots[pilotIndex].level == 10)
         {
             exp.text = pilots[pilotIndex].exp.ToString() + "/" + SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level].ToString();
-            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level]);
-            expBar.value = x;
+            expBar.value = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level]);
         }
         else
         {
-            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1]);
-            expBar.value = x;
+            expBar.value = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1]);
             exp.text = pilots[pilotIndex].exp.ToString() + "/" + SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1].ToString();
         }
 

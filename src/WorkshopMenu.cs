@@ -209,22 +209,18 @@ public class WorkshopMenu : Menu{
     }
     public void RefreshBlueprintButtons()
     {
-        int i = 0;
         foreach (GameObject g in blueprintButtons)
         {
             Destroy(g);
-            i++;
         }
         blueprintButtons.Clear();
         LoadBlueprints();
     }
     public void RefreshPlanesButtons()
     {
-        int i = 0;
         foreach (GameObject g in planeCol)
         {
             Destroy(g);
-            i++;
         }
         planeCol.Clear();
         PopulatePlanesGrid();
