@@ -35,18 +35,18 @@ public class BlueprintScreen : Menu
 	public void SetBlueprint()
 	{
 		PlaneType type = PlaneCollection.i.stats[menu.currentIndex].type;
-		string str = "Materials/" + type.ToString() + "/" + type.ToString();
+		string path = "Materials/" + type.ToString() + "/" + type.ToString();
 		// Only the last quality label gets the _perfect material, so with seven labels index 6
 		// loads it and 0–5 load _normal.
 		if (index >= qualityNames.Length - 1)
 		{
-			str += "_perfect";
+			path += "_perfect";
 		}
 		else
 		{
-			str += "_normal";
+			path += "_normal";
 		}
-		Material material = Resources.Load("Blueprints/BluePrints/" + str, typeof(Material)) as Material;
+		Material material = Resources.Load("Blueprints/BluePrints/" + path, typeof(Material)) as Material;
 		BlueprintSpawnPoint.GetComponent<MeshRenderer>().material = material;
 		if (index <= qualityNames.Length - 2)
 		{

@@ -147,8 +147,8 @@ public class CustomGamesScreen : Menu
 		{
 			Object.Destroy(model);
 		}
-		GameObject original = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
-		model = Object.Instantiate(original, Vector3.zero, Quaternion.identity);
+		GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+		model = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		model.name = "Plane";
 		Vector3 localScale = new Vector3(1f, 1f, 1f);
 		model.transform.SetParent(modelPos);
@@ -299,11 +299,11 @@ public class CustomGamesScreen : Menu
 
 	public void PreviousMap()
 	{
-		for (int num = loadedData.selectedMap; num > 0; num--)
+		for (int i = loadedData.selectedMap; i > 0; i--)
 		{
-			if (ContentManager.i.loadedData.isMapUnlocked[num - 1])
+			if (ContentManager.i.loadedData.isMapUnlocked[i - 1])
 			{
-				loadedData.selectedMap = num - 1;
+				loadedData.selectedMap = i - 1;
 				if (loadedData.selectedMap < 0)
 				{
 					loadedData.selectedMap = 0;
@@ -341,15 +341,15 @@ public class CustomGamesScreen : Menu
 
 	public int SetBonusPercentage()
 	{
-		int num = 0;
+		int total = 0;
 		foreach (Modifier modifier in modifiers)
 		{
 			if (modifier.isOn)
 			{
-				num += modifier.percent;
+				total += modifier.percent;
 			}
 		}
-		return num;
+		return total;
 	}
 
 	public void SetPercentageDisplay()

@@ -60,8 +60,8 @@ public class HangarMainMenu : Menu {
 		if (model != null) {
 			Destroy (model);
 		}
-		GameObject PoolModel = Resources.Load("PlayerPlanes/_MainMenu/" + plane.ToString() + "_Menu", typeof(GameObject)) as GameObject;
-		model = Instantiate(PoolModel, Vector3.zero, Quaternion.identity);
+		GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + plane.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+		model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 		model.name = "Plane";
 		Vector3 originalScale = model.transform.localScale;
 		model.transform.SetParent(modelPos);

@@ -150,12 +150,12 @@ public class PlanesMenu : Menu
     /// </summary>
     public void SetFavoritePlaneModel()
     {
-        PlaneType tp = PlaneCollection.i.stats[currentIndex].type;
+        PlaneType type = PlaneCollection.i.stats[currentIndex].type;
 
         if (model != null)
             Destroy(model);
 
-        GameObject prefab = (GameObject)Resources.Load("PlayerPlanes/_MainMenu/" + tp.ToString() + "_Menu", typeof(GameObject));
+        GameObject prefab = (GameObject)Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject));
         model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         model.name = "Plane";
 
@@ -560,13 +560,13 @@ public class PlanesMenu : Menu
     }
 
     /// <summary>
-    /// i is the plane's level, so blueprintTitles needs an entry for every level a plane can reach.
+    /// blueprintTitles needs an entry for every level a plane can reach.
     /// </summary>
-    public void SetBlueprintTitle(int i)
+    public void SetBlueprintTitle(int level)
     {
         foreach (GameObject g in blueprintTitles)
             g.SetActive(false);
-        blueprintTitles[i].SetActive(true);
+        blueprintTitles[level].SetActive(true);
     }
 
     /// <summary>

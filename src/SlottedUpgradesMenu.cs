@@ -163,8 +163,8 @@ public class SlottedUpgradesMenu : Menu {
 
     public void SetButtonNavigation(){
         int index = 0; 
-        foreach(Button weaponButton in activeButtons){
-            Navigation newNav = weaponButton.GetComponent<Selectable>().navigation;
+        foreach(Button upgradeButton in activeButtons){
+            Navigation newNav = upgradeButton.GetComponent<Selectable>().navigation;
 
             if(index != (activeButtons.Count -1)){
                 newNav.selectOnDown = activeButtons[index+1].GetComponent<Selectable>();
@@ -183,7 +183,7 @@ public class SlottedUpgradesMenu : Menu {
 
             newNav.selectOnRight = backButtonSelectable;
             newNav.selectOnLeft = backButtonSelectable;
-            weaponButton.GetComponent<Selectable>().navigation = newNav;
+            upgradeButton.GetComponent<Selectable>().navigation = newNav;
 
             index++;
         }

@@ -412,9 +412,9 @@ public class WorkshopMenu : Menu{
     {
         PlaneType type = PlaneCollection.i.stats[index].type;
 
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenuMasked/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenuMasked/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        GameObject _model = Instantiate(node, Vector3.zero, Quaternion.identity);
+        GameObject _model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         _model.name = "Plane";
         Vector3 scale = _model.transform.localScale;
         _model.transform.SetParent(spawn.transform);
@@ -460,9 +460,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(upgradePanelPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        upgradePanelPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
+        upgradePanelPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         upgradePanelPlane.name = "Model";
         Vector3 scale = upgradePanelPlane.transform.localScale;
         upgradePanelPlane.transform.SetParent(spawnPt.transform);
@@ -709,9 +709,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(dismantlePlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        dismantlePlane = Instantiate(node, Vector3.zero, Quaternion.identity);
+        dismantlePlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         dismantlePlane.name = "Model";
         Vector3 scale = dismantlePlane.transform.localScale;
         dismantlePlane.transform.SetParent(dismantleSpawn.transform);
@@ -754,9 +754,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(sellPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        sellPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
+        sellPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         sellPlane.name = "Model";
         Vector3 scale = sellPlane.transform.localScale;
         sellPlane.transform.SetParent(sellSpawn.transform);
@@ -806,9 +806,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(decalPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        decalPlane = Instantiate(node, Vector3.zero, Quaternion.identity);
+        decalPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         decalPlane.name = "Model";
         Vector3 scale = decalPlane.transform.localScale;
         decalPlane.transform.SetParent(decalSpawn.transform);
