@@ -173,7 +173,7 @@ public class MainMenu : Menu {
 		upgrades [0].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentPreset].upgradeSlot1];
 		upgrades [1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentPreset].upgradeSlot2];
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentPreset].selectedWeapon];
-        if(PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 7)
+        if(PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             weaponUpgrades[1].transform.gameObject.SetActive(true);
             weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentPreset].secondaryWeapon];
@@ -197,7 +197,7 @@ public class MainMenu : Menu {
         else
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
 
-        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             wingmanUpgrades[2].transform.parent.gameObject.GetComponent<Animator>().Play("UI_Wingman Extra ONOFF");
             if (PlaneCollection.i.stats[currentPreset].hunterUpgrade2 != 0)

@@ -394,7 +394,7 @@ public class PlanesMenu : Menu
 
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].selectedWeapon];
 
-        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 7)
+        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             weaponUpgrades[1].transform.gameObject.SetActive(true);
             weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].secondaryWeapon];
@@ -414,7 +414,7 @@ public class PlanesMenu : Menu
         else
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
 
-        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             wingmanUpgrades[2].transform.gameObject.SetActive(true);
             wingmanUpgrades[3].transform.gameObject.SetActive(true);

@@ -54,7 +54,7 @@ public class SlottedUpgradesMenu : Menu {
         upgrades[1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2]; 
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[menu.currentIndex].selectedWeapon];
 
-        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == 7 || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == 7){
+        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY){
             weaponUpgrades[1].transform.gameObject.SetActive(true);
             weaponUpgrades[1].sprite  = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[menu.currentIndex].secondaryWeapon];
         }
@@ -74,7 +74,7 @@ public class SlottedUpgradesMenu : Menu {
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
         }
 
-        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == 24){
+        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN){
             wingmanUpgrades[2].transform.gameObject.SetActive(true);
             wingmanUpgrades[3].transform.gameObject.SetActive(true);
             if( PlaneCollection.i.stats[menu.currentIndex].hunterUpgrade2 != 0){

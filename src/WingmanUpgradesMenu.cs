@@ -44,7 +44,7 @@ public class WingmanUpgradesMenu : Menu
         upgrades[1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2];
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[menu.currentIndex].selectedWeapon];
         
-        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == 7 || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == 7)
+        if(PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             weaponUpgrades[1].gameObject.transform.gameObject.SetActive(true);
             weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[menu.currentIndex].secondaryWeapon];
@@ -73,7 +73,7 @@ public class WingmanUpgradesMenu : Menu
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
         }
 
-        if (PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             wingmanUpgrades[2].gameObject.transform.gameObject.SetActive(true);
             wingmanUpgrades[3].gameObject.transform.gameObject.SetActive(true);
@@ -198,8 +198,8 @@ public class WingmanUpgradesMenu : Menu
             upgradeButtons[index].interactable = true;
             activeButtons.Add(upgradeButtons[index].gameObject);
 
-            if (PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 != 24 && 
-                PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 != 24)
+            if (PlaneCollection.i.stats[menu.currentIndex].upgradeSlot1 != (int)UpgradeType.NEXTGENWINGMAN && 
+                PlaneCollection.i.stats[menu.currentIndex].upgradeSlot2 != (int)UpgradeType.NEXTGENWINGMAN)
             {
                 slots[index].SetActive(false);
             }
