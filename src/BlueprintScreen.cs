@@ -6,8 +6,6 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 public class BlueprintScreen : Menu
 {

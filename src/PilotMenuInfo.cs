@@ -3,7 +3,6 @@
  * arrays, points, level and experience.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 [System.Serializable]
 public class PilotMenuInfo

@@ -2,7 +2,6 @@
  * Menu subclass whose PlayVideo only logs the requested index.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 public class PilotStoryMenu : Menu
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Rewired;
 using UnityEngine.EventSystems;
 
 public class PlaneViewNavigationButton : MonoBehaviour

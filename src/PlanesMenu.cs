@@ -8,7 +8,6 @@
  * ReturnToMainMenu saves before the main menu is shown.
  */
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
