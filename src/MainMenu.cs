@@ -352,26 +352,22 @@ public class MainMenu : Menu {
 
     public void SetButtons()
     {
-        bool foundCurrent = false;
         for (int i = currentPreset + 1; i < System.Enum.GetNames(typeof(PlaneType)).Length-2; i++ ) //-2 accounts for removing Hurricane from inventory (used in campaign)
         {
 			if (i != System.Enum.GetNames (typeof(Characters)).Length - 2) {
 				if (PlaneCollection.i.stats [i].level >= 1) {
 					nextButton.transform.gameObject.SetActive (true);
 					nextButton.sprite = SpriteManager.i.planeIcons [(int)PlaneCollection.i.stats [i].type];
-					foundCurrent = true;
 					break;
 				} 
 			}
         }
-		foundCurrent = false;
 		for (int i = currentPreset - 1; i >= 0; i-- )
 		{
 			if (PlaneCollection.i.stats[i].level >= 1)
 			{
 				prevButton.transform.gameObject.SetActive(true);
 				prevButton.sprite = SpriteManager.i.planeIcons[(int)PlaneCollection.i.stats[i].type];
-				foundCurrent = true;
 				break;
 			}
 		}
