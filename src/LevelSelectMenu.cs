@@ -57,11 +57,11 @@ public class LevelSelectMenu : Menu {
     public void SnapTo (RectTransform target) {
         Canvas.ForceUpdateCanvases();
 
-        Vector2 etr = (Vector2)scrollRect.transform.InverseTransformPoint(contentPanel.position);
-        Vector2 vtr = (Vector2)scrollRect.transform.InverseTransformPoint(target.position);
-        Vector2 del = etr-vtr;
+        Vector2 contentPosition = (Vector2)scrollRect.transform.InverseTransformPoint(contentPanel.position);
+        Vector2 targetPosition = (Vector2)scrollRect.transform.InverseTransformPoint(target.position);
+        Vector2 offset = contentPosition-targetPosition;
        
-        contentPanel.anchoredPosition = new Vector2(contentPanel.anchoredPosition.x, del.y+target.rect.height);
+        contentPanel.anchoredPosition = new Vector2(contentPanel.anchoredPosition.x, offset.y+target.rect.height);
     }
 
     public void AssignMedal (GameObject parent, int index) {
