@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
 using System.Collections.Generic;
 
 public class LevelSelectMenu : Menu {
@@ -59,11 +57,11 @@ public class LevelSelectMenu : Menu {
     public void SnapTo (RectTransform target) {
         Canvas.ForceUpdateCanvases();
 
-        Vector2 etr = (Vector2)scrollRect.transform.InverseTransformPoint(contentPanel.position);
-        Vector2 vtr = (Vector2)scrollRect.transform.InverseTransformPoint(target.position);
-        Vector2 del = etr-vtr;
+        Vector2 contentPosition = (Vector2)scrollRect.transform.InverseTransformPoint(contentPanel.position);
+        Vector2 targetPosition = (Vector2)scrollRect.transform.InverseTransformPoint(target.position);
+        Vector2 offset = contentPosition-targetPosition;
        
-        contentPanel.anchoredPosition = new Vector2(contentPanel.anchoredPosition.x, del.y+target.rect.height);
+        contentPanel.anchoredPosition = new Vector2(contentPanel.anchoredPosition.x, offset.y+target.rect.height);
     }
 
     public void AssignMedal (GameObject parent, int index) {
@@ -72,22 +70,22 @@ public class LevelSelectMenu : Menu {
         if (ObjectiveManager.i.objectives[index].medals.highestPrevMedal == 0) { return; }
 
         if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ANDREA) {
-            target = Instantiate(andreaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(andreaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.ROB){ 
-            target = Instantiate(robMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(robMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.EVA){ 
-            target = Instantiate(evaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(evaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.HAYDE){ 
-            target = Instantiate(haydeMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(haydeMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.HINA){ 
-            target = Instantiate(hinaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(hinaMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
         else if (ObjectiveManager.i.objectives[index].GetComponent<PilotComponent>().pilot == Characters.SIL){ 
-            target = Instantiate(silMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal] as GameObject, Vector3.zero, Quaternion.identity);
+            target = Instantiate(silMedals[ObjectiveManager.i.objectives[index].medals.highestPrevMedal], Vector3.zero, Quaternion.identity);
         }
 
 
@@ -133,8 +131,7 @@ public class LevelSelectMenu : Menu {
                 EventTrigger.Entry entry = new EventTrigger.Entry();
                 entry.eventID = EventTriggerType.Select;
                 entry.callback = new EventTrigger.TriggerEvent();
-                UnityAction<BaseEventData> callback3 = new UnityAction<BaseEventData>(SetIndex);
-                entry.callback.AddListener(callback3);
+                entry.callback.AddListener(SetIndex);
                 if (!buttonsListening) trigger.triggers.Add(entry);
 
 

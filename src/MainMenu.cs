@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -120,7 +119,7 @@ public class MainMenu : Menu {
         if (model != null)
             Destroy (model);
 		GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/"+type+"_Menu",typeof(GameObject)) as GameObject;
-		model = Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject;
+		model = Instantiate (prefab, Vector3.zero, Quaternion.identity);
 		model.name = "Plane";
 		Vector3 s = model.transform.localScale;
 		model.transform.SetParent (modelPos, true);
@@ -173,7 +172,7 @@ public class MainMenu : Menu {
 		upgrades [0].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentPreset].upgradeSlot1];
 		upgrades [1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentPreset].upgradeSlot2];
         weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentPreset].selectedWeapon];
-        if(PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 7)
+        if(PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             weaponUpgrades[1].transform.gameObject.SetActive(true);
             weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentPreset].secondaryWeapon];
@@ -197,7 +196,7 @@ public class MainMenu : Menu {
         else
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
 
-        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[currentPreset].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[currentPreset].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             wingmanUpgrades[2].transform.parent.gameObject.GetComponent<Animator>().Play("UI_Wingman Extra ONOFF");
             if (PlaneCollection.i.stats[currentPreset].hunterUpgrade2 != 0)
@@ -353,26 +352,22 @@ public class MainMenu : Menu {
 
     public void SetButtons()
     {
-        bool foundCurrent = false;
         for (int i = currentPreset + 1; i < System.Enum.GetNames(typeof(PlaneType)).Length-2; i++ ) //-2 accounts for removing Hurricane from inventory (used in campaign)
         {
 			if (i != System.Enum.GetNames (typeof(Characters)).Length - 2) {
 				if (PlaneCollection.i.stats [i].level >= 1) {
 					nextButton.transform.gameObject.SetActive (true);
 					nextButton.sprite = SpriteManager.i.planeIcons [(int)PlaneCollection.i.stats [i].type];
-					foundCurrent = true;
 					break;
 				} 
 			}
         }
-		foundCurrent = false;
 		for (int i = currentPreset - 1; i >= 0; i-- )
 		{
 			if (PlaneCollection.i.stats[i].level >= 1)
 			{
 				prevButton.transform.gameObject.SetActive(true);
 				prevButton.sprite = SpriteManager.i.planeIcons[(int)PlaneCollection.i.stats[i].type];
-				foundCurrent = true;
 				break;
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
@@ -196,13 +195,11 @@ public class PilotsMenu : Menu
         if (pilots[pilotIndex].level == 10)
         {
             exp.text = pilots[pilotIndex].exp.ToString() + "/" + SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level].ToString();
-            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[(int)(pilots[pilotIndex].level)]);
-            expBar.value = x;
+            expBar.value = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level]);
         }
         else
         {
-            float x = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1]);
-            expBar.value = x;
+            expBar.value = (float)(pilots[pilotIndex].exp)/(float)(SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1]);
             exp.text = pilots[pilotIndex].exp.ToString() + "/" + SaveDataManager.i.save.xpTargets[pilots[pilotIndex].level + 1].ToString();
         }
 
@@ -354,7 +351,7 @@ public class PilotsMenu : Menu
         pilots[pilotIndex].skillPoints[0] = 0;
         pilots[pilotIndex].skillPoints[1] = 0;
         pilots[pilotIndex].skillPoints[2] = 0;
-        pilots[pilotIndex].extraPts = (int)pilots[pilotIndex].level;
+        pilots[pilotIndex].extraPts = pilots[pilotIndex].level;
         SetPilotInfo();
     }
 

@@ -8,7 +8,6 @@
  * ReturnToMainMenu saves before the main menu is shown.
  */
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Rewired;
@@ -150,13 +149,13 @@ public class PlanesMenu : Menu
     /// </summary>
     public void SetFavoritePlaneModel()
     {
-        PlaneType tp = PlaneCollection.i.stats[currentIndex].type;
+        PlaneType type = PlaneCollection.i.stats[currentIndex].type;
 
         if (model != null)
             Destroy(model);
 
-        GameObject prefab = (GameObject)Resources.Load("PlayerPlanes/_MainMenu/" + tp.ToString() + "_Menu", typeof(GameObject));
-        model = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject prefab = (GameObject)Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject));
+        model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         model.name = "Plane";
 
         // The prefab's own scale is saved and restored so that reparenting under modelPos[0] does
@@ -389,15 +388,15 @@ public class PlanesMenu : Menu
     /// </summary>
     public void SetUpgradeImages()
     {
-        upgrades[0].sprite = SpriteManager.i.upgradeIcons[(int)PlaneCollection.i.stats[currentIndex].upgradeSlot1];
-        upgrades[1].sprite = SpriteManager.i.upgradeIcons[(int)PlaneCollection.i.stats[currentIndex].upgradeSlot2];
+        upgrades[0].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentIndex].upgradeSlot1];
+        upgrades[1].sprite = SpriteManager.i.upgradeIcons[PlaneCollection.i.stats[currentIndex].upgradeSlot2];
 
-        weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[(int)PlaneCollection.i.stats[currentIndex].selectedWeapon];
+        weaponUpgrades[0].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].selectedWeapon];
 
-        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 7 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 7)
+        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == (int)UpgradeType.DUALWEAPONRY || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == (int)UpgradeType.DUALWEAPONRY)
         {
             weaponUpgrades[1].transform.gameObject.SetActive(true);
-            weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[(int)PlaneCollection.i.stats[currentIndex].secondaryWeapon];
+            weaponUpgrades[1].sprite = SpriteManager.i.weaponIcons[PlaneCollection.i.stats[currentIndex].secondaryWeapon];
         }
         else
             weaponUpgrades[1].transform.gameObject.SetActive(false);
@@ -405,27 +404,27 @@ public class PlanesMenu : Menu
         // A wingman upgrade of 0 shows upgradeIcons[0]. Any other value indexes wingmanIcons at
         // value minus 38, so 40 picks wingmanIcons[2].
         if (PlaneCollection.i.stats[currentIndex].hunterUpgrade1 != 0)
-            wingmanUpgrades[0].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].hunterUpgrade1 - 38];
+            wingmanUpgrades[0].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].hunterUpgrade1 - 38];
         else
             wingmanUpgrades[0].sprite = SpriteManager.i.upgradeIcons[0];
 
         if (PlaneCollection.i.stats[currentIndex].shieldUpgrade1 != 0)
-            wingmanUpgrades[1].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].shieldUpgrade1 - 38];
+            wingmanUpgrades[1].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].shieldUpgrade1 - 38];
         else
             wingmanUpgrades[1].sprite = SpriteManager.i.upgradeIcons[0];
 
-        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == 24 || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == 24)
+        if (PlaneCollection.i.stats[currentIndex].upgradeSlot1 == (int)UpgradeType.NEXTGENWINGMAN || PlaneCollection.i.stats[currentIndex].upgradeSlot2 == (int)UpgradeType.NEXTGENWINGMAN)
         {
             wingmanUpgrades[2].transform.gameObject.SetActive(true);
             wingmanUpgrades[3].transform.gameObject.SetActive(true);
 
             if (PlaneCollection.i.stats[currentIndex].hunterUpgrade2 != 0)
-                wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].hunterUpgrade2 - 38];
+                wingmanUpgrades[2].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].hunterUpgrade2 - 38];
             else
                 wingmanUpgrades[2].sprite = SpriteManager.i.upgradeIcons[0];
 
             if (PlaneCollection.i.stats[currentIndex].shieldUpgrade2 != 0)
-                wingmanUpgrades[3].sprite = SpriteManager.i.wingmanIcons[(int)PlaneCollection.i.stats[currentIndex].shieldUpgrade2 - 38];
+                wingmanUpgrades[3].sprite = SpriteManager.i.wingmanIcons[PlaneCollection.i.stats[currentIndex].shieldUpgrade2 - 38];
             else
                 wingmanUpgrades[3].sprite = SpriteManager.i.upgradeIcons[0];
         }
@@ -560,13 +559,13 @@ public class PlanesMenu : Menu
     }
 
     /// <summary>
-    /// i is the plane's level, so blueprintTitles needs an entry for every level a plane can reach.
+    /// blueprintTitles needs an entry for every level a plane can reach.
     /// </summary>
-    public void SetBlueprintTitle(int i)
+    public void SetBlueprintTitle(int level)
     {
         foreach (GameObject g in blueprintTitles)
             g.SetActive(false);
-        blueprintTitles[i].SetActive(true);
+        blueprintTitles[level].SetActive(true);
     }
 
     /// <summary>

@@ -209,22 +209,18 @@ public class WorkshopMenu : Menu{
     }
     public void RefreshBlueprintButtons()
     {
-        int i = 0;
         foreach (GameObject g in blueprintButtons)
         {
             Destroy(g);
-            i++;
         }
         blueprintButtons.Clear();
         LoadBlueprints();
     }
     public void RefreshPlanesButtons()
     {
-        int i = 0;
         foreach (GameObject g in planeCol)
         {
             Destroy(g);
-            i++;
         }
         planeCol.Clear();
         PopulatePlanesGrid();
@@ -332,7 +328,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.stats[i] != null)
             {
-                GameObject button = (GameObject)Instantiate(planeButtonPrefab, scrollContent.position, Quaternion.identity);
+                GameObject button = Instantiate(planeButtonPrefab, scrollContent.position, Quaternion.identity);
 
                 int local = i;
 
@@ -416,9 +412,9 @@ public class WorkshopMenu : Menu{
     {
         PlaneType type = PlaneCollection.i.stats[index].type;
 
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenuMasked/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenuMasked/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        GameObject _model = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject _model = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         _model.name = "Plane";
         Vector3 scale = _model.transform.localScale;
         _model.transform.SetParent(spawn.transform);
@@ -464,9 +460,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(upgradePanelPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        upgradePanelPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        upgradePanelPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         upgradePanelPlane.name = "Model";
         Vector3 scale = upgradePanelPlane.transform.localScale;
         upgradePanelPlane.transform.SetParent(spawnPt.transform);
@@ -516,7 +512,7 @@ public class WorkshopMenu : Menu{
             {
                 if (PlaneCollection.i.parts[i].part == part)
                 {
-                    GameObject button = (GameObject)Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
+                    GameObject button = Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
 
                     int local = i;
 
@@ -587,7 +583,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.parts[i] != null)
             {
-                GameObject button = (GameObject)Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
+                GameObject button = Instantiate(partsButton, partsScrollList.position, Quaternion.identity);
 
                 int local = i;
 
@@ -713,9 +709,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(dismantlePlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        dismantlePlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        dismantlePlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         dismantlePlane.name = "Model";
         Vector3 scale = dismantlePlane.transform.localScale;
         dismantlePlane.transform.SetParent(dismantleSpawn.transform);
@@ -758,9 +754,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(sellPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        sellPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        sellPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         sellPlane.name = "Model";
         Vector3 scale = sellPlane.transform.localScale;
         sellPlane.transform.SetParent(sellSpawn.transform);
@@ -810,9 +806,9 @@ public class WorkshopMenu : Menu{
         {
             Destroy(decalPlane);
         }
-        GameObject node = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
+        GameObject prefab = Resources.Load("PlayerPlanes/_MainMenu/" + type.ToString() + "_Menu", typeof(GameObject)) as GameObject;
 
-        decalPlane = Instantiate(node, Vector3.zero, Quaternion.identity) as GameObject;
+        decalPlane = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         decalPlane.name = "Model";
         Vector3 scale = decalPlane.transform.localScale;
         decalPlane.transform.SetParent(decalSpawn.transform);
@@ -838,7 +834,7 @@ public class WorkshopMenu : Menu{
         {
             if (PlaneCollection.i.unusedDecals != null)
             {
-                GameObject button = (GameObject)Instantiate(decalButton, decalScrollList.position, Quaternion.identity);
+                GameObject button = Instantiate(decalButton, decalScrollList.position, Quaternion.identity);
 
                 int local = i;
 
