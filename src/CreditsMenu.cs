@@ -1,6 +1,3 @@
 public class CreditsMenu : Menu
 {
-	public CreditsMenu()
-	{
-	}
 }

@@ -70,10 +70,6 @@ public class CustomGamesScreen : Menu
 
 	private int selectedEnemy;
 
-	public CustomGamesScreen()
-	{
-	}
-
 	private void Start()
 	{
 		p = ReInput.players.GetPlayer(0);

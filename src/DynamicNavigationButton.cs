@@ -19,10 +19,6 @@ public class DynamicNavigationButton : MonoBehaviour
 	[SerializeField]
 	private EventSystem eventSystem;
 
-	public DynamicNavigationButton()
-	{
-	}
-
 	private void Start()
 	{
 		if (!eventSystem)

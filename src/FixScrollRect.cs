@@ -6,10 +6,6 @@ public class FixScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
 {
 	public ScrollRect MainScroll;
 
-	public FixScrollRect()
-	{
-	}
-
 	public void Start()
 	{
 		if (MainScroll == null)

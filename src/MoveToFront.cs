@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class MoveToFront : MonoBehaviour
 {
-    public MoveToFront()
-    {
-    }
-
     void OnEnable()
     {
         transform.SetAsLastSibling();

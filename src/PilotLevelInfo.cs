@@ -6,8 +6,4 @@ public class PilotLevelInfo
 	public string[] skillNames;
 
 	public string[] skillDescriptions;
-
-	public PilotLevelInfo()
-	{
-	}
 }

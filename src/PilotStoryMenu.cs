@@ -5,10 +5,6 @@ using UnityEngine;
 
 public class PilotStoryMenu : Menu
 {
-    public PilotStoryMenu()
-    {
-    }
-
     public void PlayVideo(int index)
     {
         Debug.Log("Playing video at index " + index);
