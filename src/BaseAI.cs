@@ -699,7 +699,7 @@ public abstract class BaseAI : MonoBehaviour
 
     }
 
-    public virtual void TakeDamage(float[] arry)
+    public virtual void TakeDamage(float[] hitData)
     {
 
 
@@ -708,7 +708,7 @@ public abstract class BaseAI : MonoBehaviour
             return;
         }
 
-        if ((int)arry[2] == (int)DamageType.LASER)
+        if ((int)hitData[2] == (int)DamageType.LASER)
         {
             isTargeted = true;
             timeLastDamagedByLaser = Time.time;
@@ -716,12 +716,12 @@ public abstract class BaseAI : MonoBehaviour
 
 
         // check if only can take damage from special
-        if ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+        if ((int)hitData[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
         {
             return;
         }
 
-        GameObject opponent = PlayerManager.Instance.players[((int)arry[0] % PlayerManager.Instance.numPlayers)];
+        GameObject opponent = PlayerManager.Instance.players[((int)hitData[0] % PlayerManager.Instance.numPlayers)];
         if (opponent == null)
         {
             return;
@@ -732,8 +732,8 @@ public abstract class BaseAI : MonoBehaviour
         // ignore the damage if the objective's modifiers forbid it
         if (opponent.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY)
             || ((!(opponent.GetComponent<Plane>().isSpecialActive)) && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL))
-            || ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
-            || (arry[0] < PlayerManager.Instance.numPlayers && (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY))))
+            || ((int)hitData[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+            || (hitData[0] < PlayerManager.Instance.numPlayers && (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY))))
 
         {
 
@@ -742,18 +742,18 @@ public abstract class BaseAI : MonoBehaviour
 
 
 
-        if (Mathf.Abs(arry[1]) > health)
+        if (Mathf.Abs(hitData[1]) > health)
         {
-            arry[1] = health;
+            hitData[1] = health;
         }
-        health = health - Mathf.Abs(arry[1]);
-        InGameStatTracker.i.AddDamageDealt(arry[1]);
+        health = health - Mathf.Abs(hitData[1]);
+        InGameStatTracker.i.AddDamageDealt(hitData[1]);
 
-        if (arry[1] < 0)
+        if (hitData[1] < 0)
         {
             if (SettingsManager.i.loadedData.shouldShowEnemyDamageNumbers)
             {
-                Global.CreateCritPopup(Mathf.Abs((int)arry[1]), gameObject.transform);
+                Global.CreateCritPopup(Mathf.Abs((int)hitData[1]), gameObject.transform);
             }
             int index = Random.Range(0, 3);
             if (critExplosions[index] != null)
@@ -766,7 +766,7 @@ public abstract class BaseAI : MonoBehaviour
         {
             if (SettingsManager.i.loadedData.shouldShowEnemyDamageNumbers)
             {
-                Global.CreateDamagePopup((int)arry[1], gameObject.transform);
+                Global.CreateDamagePopup((int)hitData[1], gameObject.transform);
             }
             if (Random.value >= 0.5f && (health / Armor) <= .5f)
             {
@@ -784,7 +784,7 @@ public abstract class BaseAI : MonoBehaviour
         lastDamage = Time.time;
 
         // check for death
-        if (health <= 0 && Mathf.Abs(arry[1]) > 0)
+        if (health <= 0 && Mathf.Abs(hitData[1]) > 0)
         {
             if (TutorialManager.Instance.tutorial.Count != 0 && TutorialManager.Instance.tutorial.Count > TutorialManager.Instance.messageIndex &&
                 TutorialManager.Instance.tutorial[TutorialManager.Instance.messageIndex].startingTrigger == TutorialStartTriggers.ENEMYDEFEATED &&
@@ -808,53 +808,53 @@ public abstract class BaseAI : MonoBehaviour
             if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>())
             {
               
-                if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)arry[0] > PlayerManager.Instance.numPlayers)
+                if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)hitData[0] > PlayerManager.Instance.numPlayers)
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 } else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && (opponent.GetComponent<Plane>().isSpecialActive))
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.MINIMUM_DAMAGE) && (Mathf.Abs(arry[1]) >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageThreshold))
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.MINIMUM_DAMAGE) && (Mathf.Abs(hitData[1]) >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageThreshold))
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)arry[2] == (int)DamageType.COLLISION)
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && (int)hitData[2] == (int)DamageType.COLLISION)
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.AMMO) && hitsTaken >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().minShots && hitsTaken <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().maxShots)
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.ENEMY_RADIUS) && distanceFromPlayer >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMinProximity && distanceFromPlayer <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMaxProximity)
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.POWERUP_KILLS))
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
 
                 }
-                else if (arry[0] >= 0 && arry[0] < 10)
+                else if (hitData[0] >= 0 && hitData[0] < 10)
                 {
-                    playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else
                 {
-                    playerManager.GetComponent<PlayerManager>().AddAllyScore((int)arry[0], scoreValue);
+                    playerManager.GetComponent<PlayerManager>().AddAllyScore((int)hitData[0], scoreValue);
                 }
             }
-            else if (arry[0] >= 0 && arry[0] < 10)
+            else if (hitData[0] >= 0 && hitData[0] < 10)
             {
-                playerManager.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                playerManager.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
             }
             else
             {
-                playerManager.GetComponent<PlayerManager>().AddAllyScore((int)arry[0], scoreValue);
+                playerManager.GetComponent<PlayerManager>().AddAllyScore((int)hitData[0], scoreValue);
             }
 
-            if ((arry[0] >= 0 && arry[0] < 10))
+            if ((hitData[0] >= 0 && hitData[0] < 10))
             {
                 PlayerManager.Instance.players[0].GetComponent<Pilot>().AddExp(expValue);
                 InGameStatTracker.i.AddEnemiesDestroyed();

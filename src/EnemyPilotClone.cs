@@ -440,23 +440,23 @@ public class EnemyPilotClone : BaseAI
     }
 
     //to adjust damage received from player based on player stats
-    public override void TakeDamage(float[] arry)
+    public override void TakeDamage(float[] hitData)
     {
         if (!canTakeDamage || health < 0)
             return;
 
-        if ((int)arry[2] == (int)DamageType.LASER)
+        if ((int)hitData[2] == (int)DamageType.LASER)
         {
             isTargeted = true;
             timeLastDamagedByLaser = Time.time;
         }
 
-        if ((int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
+        if ((int)hitData[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier(Conditions.GameplayModifiers.DOT_ONLY))
         {
             return;
         }
 
-        GameObject opponent = PlayerManager.Instance.players[(int)arry[0] % PlayerManager.Instance.numPlayers];
+        GameObject opponent = PlayerManager.Instance.players[(int)hitData[0] % PlayerManager.Instance.numPlayers];
 
         if (opponent == null)
         {
@@ -470,38 +470,38 @@ public class EnemyPilotClone : BaseAI
         //if they only want damage numbers while the special move is active, just add an && isSpecial in there
         if ( ( opponent.GetComponent<Plane>().HealthPercent() > 0.2f && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.DAMAGE_WITH_LOW_HEALTH_ONLY ) )
            || ( !opponent.GetComponent<Plane>().isSpecialActive && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.DAMAGE_WITH_SPECIAL ) )
-           || ( (int)arry[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.DOT_ONLY ) )
-           || ( arry[0] < PlayerManager.Instance.numPlayers && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY ) ) )
+           || ( (int)hitData[2] != (int)DamageType.DOT && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.DOT_ONLY ) )
+           || ( hitData[0] < PlayerManager.Instance.numPlayers && ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasGameplayModifier( Conditions.GameplayModifiers.WINGMAN_DAMAGE_ONLY ) ) )
         {
             return;
         }
 
         //if the current damage is higher than our current health, just tell them how much damage was done
-        if (Mathf.Abs(arry[1]) > health)
+        if (Mathf.Abs(hitData[1]) > health)
         {
-            arry[1] = health;
+            hitData[1] = health;
         }
 
         if (myPilot.pilot == Characters.SEBASTIAN)
         {
             if (sebastianSpecialActive) //heal instead
-                health += Mathf.Abs(arry[1]) * sebastianHealingModifer;
+                health += Mathf.Abs(hitData[1]) * sebastianHealingModifer;
             else
-                health -= Mathf.Abs(arry[1]);
+                health -= Mathf.Abs(hitData[1]);
         }
         else
-            health -= Mathf.Abs(arry[1]);
+            health -= Mathf.Abs(hitData[1]);
 
-        InGameStatTracker.i.AddDamageDealt(arry[1]);
+        InGameStatTracker.i.AddDamageDealt(hitData[1]);
 
 
         //show damage if setting is enabled
 
-        if (arry[1] < 0)
+        if (hitData[1] < 0)
         {
             if (SettingsManager.i.loadedData.shouldShowEnemyDamageNumbers)
             {
-                Global.CreateCritPopup(Mathf.Abs((int)arry[1]), gameObject.transform);
+                Global.CreateCritPopup(Mathf.Abs((int)hitData[1]), gameObject.transform);
             }
 
             StartCoroutine(DisableExplosion());
@@ -510,7 +510,7 @@ public class EnemyPilotClone : BaseAI
         {
             if (SettingsManager.i.loadedData.shouldShowEnemyDamageNumbers)
             {
-                Global.CreateDamagePopup((int)arry[1], gameObject.transform);
+                Global.CreateDamagePopup((int)hitData[1], gameObject.transform);
             }
 
             //normal shots create sparks 50% of the time once health is at half or below
@@ -521,7 +521,7 @@ public class EnemyPilotClone : BaseAI
         lastDamage = Time.time;
 
         //destroy enemy if out of health
-        if (health <= 0 && Mathf.Abs(arry[1]) > 0)
+        if (health <= 0 && Mathf.Abs(hitData[1]) > 0)
         {
             if (tutorialDeathTrigger && TutorialManager.Instance.tutorial.Count != 0 && TutorialManager.Instance.tutorial.Count > TutorialManager.Instance.messageIndex && TutorialManager.Instance.tutorial[TutorialManager.Instance.messageIndex].startingTrigger == TutorialStartTriggers.ENEMYDEFEATED && !TutorialManager.Instance.tutorial[TutorialManager.Instance.messageIndex].hasSpoken)
             {
@@ -538,63 +538,63 @@ public class EnemyPilotClone : BaseAI
             GameObject playerController = PlayerManager.Instance.gameObject;
             if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>())
             {
-                if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)arry[0] > PlayerManager.Instance.numPlayers)
+                if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.WINGMAN_KILLS) && (int)hitData[0] > PlayerManager.Instance.numPlayers)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.SPECIAL_KILLS) && opponent.GetComponent<Plane>().isSpecialActive)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.MINIMUM_DAMAGE) && (Mathf.Abs(arry[1])) >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageThreshold)
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.MINIMUM_DAMAGE) && (Mathf.Abs(hitData[1])) >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().damageThreshold)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
-                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && arry[2] == (int)DamageType.COLLISION)
+                else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.COLLISION_KILLS) && hitData[2] == (int)DamageType.COLLISION)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.AMMO) && hitsTaken >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().minShots
                     && hitsTaken <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().maxShots)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.ENEMY_RADIUS) && distanceFromPlayer >= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMinProximity
                     && distanceFromPlayer <= ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().enemyMaxProximity)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else if (ObjectiveManager.i.GetActiveObjective().GetComponent<Conditions>().hasScoreRestriction(Conditions.ScoreRestrictions.POWERUP_KILLS))
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else
                 {
-                    if (arry[0] >= 0 && arry[0] < 10)
+                    if (hitData[0] >= 0 && hitData[0] < 10)
                     {
-                        playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                        playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                     }
                     else
                     {
-                        playerController.GetComponent<PlayerManager>().AddAllyScore((int)arry[0], scoreValue); //ally score used in challenges only, part of missions
+                        playerController.GetComponent<PlayerManager>().AddAllyScore((int)hitData[0], scoreValue); //ally score used in challenges only, part of missions
                     }
                 }
             }
             else
             {
-                if (arry[0] >= 0 && arry[0] < 10)
+                if (hitData[0] >= 0 && hitData[0] < 10)
                 {
-                    playerController.GetComponent<PlayerManager>().AddScore((int)arry[0] % PlayerManager.Instance.numPlayers, scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddScore((int)hitData[0] % PlayerManager.Instance.numPlayers, scoreValue);
                 }
                 else
                 {
-                    playerController.GetComponent<PlayerManager>().AddAllyScore((int)arry[0], scoreValue);
+                    playerController.GetComponent<PlayerManager>().AddAllyScore((int)hitData[0], scoreValue);
                 }
             }
 
 
             //sends the exp to pilot, but in the future if we want XP for wingmen we will have to change this
-            if (arry[0] >= 0 && arry[0] < 10)
+            if (hitData[0] >= 0 && hitData[0] < 10)
             {
                 PlayerManager.Instance.players[0].GetComponent<Pilot>().AddExp(expValue);
                 InGameStatTracker.i.AddEnemiesDestroyed();

@@ -290,27 +290,27 @@ public class Wingman : BaseAI {
 
 
     //get hit with a projectile that has a triggercollider
-    public override void TakeDamage(float[] arry) {
-        // A negative arry[0] is ignored by wingmen with a negative playerIndex. arry[1] carries
+    public override void TakeDamage(float[] hitData) {
+        // A negative hitData[0] is ignored by wingmen with a negative playerIndex. hitData[1] carries
         // the damage.
-        if (arry[0] < 0 && playerIndex < 0) {
+        if (hitData[0] < 0 && playerIndex < 0) {
             return;
         }
 
-        // One-second grace after any hit. The timestamp is refreshed even when arry[1] is not
+        // One-second grace after any hit. The timestamp is refreshed even when hitData[1] is not
         // positive.
         if (timeLastDamaged + 1f > Time.time) {
             return;
         }
 
-        if (arry[1] > 0) {
+        if (hitData[1] > 0) {
             // The amount is reduced in place, so the caller's array holds the reduced value
             // afterward.
-            arry[1] *= damageReductionPercent;
-            health -= arry[1];
+            hitData[1] *= damageReductionPercent;
+            health -= hitData[1];
 
             if (SettingsManager.i.loadedData.shouldShowPlayerDamageNumbers) {
-                Global.CreateDamagePopup((int)arry[1], transform);
+                Global.CreateDamagePopup((int)hitData[1], transform);
 
             }
         }

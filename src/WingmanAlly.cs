@@ -234,7 +234,7 @@ public class WingmanAlly : Wingman {
         }
     }
 
-    public override void TakeDamage(float[] arry)
+    public override void TakeDamage(float[] hitData)
     {
         if (timeLastDamaged + 1 > Time.time)    // can't take damage more than 1 time per second
             return;
@@ -243,11 +243,11 @@ public class WingmanAlly : Wingman {
             return;
 
         const int DAMAGE_LOCATION = 1;
-        arry[DAMAGE_LOCATION] -= damageReduction;
+        hitData[DAMAGE_LOCATION] -= damageReduction;
 
-        if (arry[DAMAGE_LOCATION] > 0)
+        if (hitData[DAMAGE_LOCATION] > 0)
         {
-            health -= arry[DAMAGE_LOCATION];
+            health -= hitData[DAMAGE_LOCATION];
         }
 
         timeLastDamaged = Time.time;

@@ -160,12 +160,12 @@ public class WingmanRogue : Wingman {
 
 
 
-    public override void TakeDamage(float[] arry) {
+    public override void TakeDamage(float[] hitData) {
         // Takes no damage whenever it has a target, which includes the return leg, because the
         // slot's object is then the target.
         if (currentTarget != null) { // no damage when moving to pickup
             return;
         }
-        base.TakeDamage(arry);
+        base.TakeDamage(hitData);
     }
 }

@@ -23,15 +23,15 @@ public class WingmanShield : Wingman {
         }
     }
 
-    public override void TakeDamage(float[] arry) {
+    public override void TakeDamage(float[] hitData) {
         GameObject player = PlayerManager.Instance.players[0];
 
         if (player.GetComponent<Plane>().wingmanShield > 0f) {
             // Damage is truncated to an int first, so hits below 1 cost the shield nothing.
-            player.GetComponent<Plane>().DamageShield((int)arry[1]);
+            player.GetComponent<Plane>().DamageShield((int)hitData[1]);
         }
         else {
-            base.TakeDamage(arry);
+            base.TakeDamage(hitData);
         }
     }
 

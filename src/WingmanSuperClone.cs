@@ -59,7 +59,7 @@ public class WingmanSuperClone : Wingman {
         }
     }
 
-    public override void TakeDamage(float[] arry) {
+    public override void TakeDamage(float[] hitData) {
         //do nothing no damage for clone wingmen
     }
 }
